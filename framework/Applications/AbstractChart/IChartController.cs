@@ -1,0 +1,8 @@
+using System;
+
+namespace Torrimex.Obdatra.Applications.AbstractChart
+{
+    public interface IChartController
+    {
+    }
+}

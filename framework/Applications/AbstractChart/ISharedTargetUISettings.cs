@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.Applications.AbstractChart
+{
+    public interface ISharedTargetUISettings
+    {
+        bool ShowCPA { get; }
+    }
+}

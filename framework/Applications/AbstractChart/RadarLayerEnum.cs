@@ -1,0 +1,10 @@
+using System;
+
+namespace Torrimex.Obdatra.Applications.AbstractChart
+{
+    public enum RadarLayerEnum
+    {
+        RadarLayer,
+        HistorySymbolLayer
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace Torrimex.Obdatra.Applications.AbstractChart
+{
+    public enum WaypointEditMode
+    {
+        Normal,
+        Add,
+        Split,
+        Merge,
+        Move,
+        AddAfter,
+        ModifySelected
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Torrimex.Obdatra.Applications.Common
+{
+    public enum AppUnavailableReason
+    {
+        Available,
+        ServerError,
+        ChartHandlerNotAvailable
+    }
+}

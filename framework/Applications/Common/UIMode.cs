@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.Applications.Common
+{
+    public enum UIMode
+    {
+        Menu
+    }
+}

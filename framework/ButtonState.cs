@@ -1,0 +1,15 @@
+using System;
+
+namespace Torrimex.Obdatra
+{
+    public enum ButtonState
+    {
+        Normal,
+        Off,
+        On,
+        Enabled,
+        Disabled,
+        Inactive,
+        Available
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.Common.UI
+{
+    public class DateSelectedEventArgs : System.EventArgs
+    {
+        public DateTime NewDate { get; }
+    }
+}

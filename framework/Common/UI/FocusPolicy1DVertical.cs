@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.Common.UI
+{
+    public class FocusPolicy1DVertical
+    {
+        public FocusPolicy1DVertical() { }
+    }
+}

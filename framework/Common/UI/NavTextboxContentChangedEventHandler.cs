@@ -1,0 +1,6 @@
+using System;
+
+namespace Torrimex.Obdatra.Common.UI
+{
+    public delegate void NavTextboxContentChangedEventHandler(object sender, NavTextboxContentChangedArgs e);
+}

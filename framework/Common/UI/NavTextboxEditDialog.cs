@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.Common.UI
+{
+    public class NavTextboxEditDialog : global::Torrimex.Obdatra.Common.UI.NavEditDialog
+    {
+        public NavTextboxEditDialog(string initText) { }
+    }
+}

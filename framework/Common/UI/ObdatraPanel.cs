@@ -1,0 +1,9 @@
+using System;
+using System.Windows.Forms;
+
+namespace Torrimex.Obdatra.Common.UI
+{
+    public class ObdatraPanel : System.Windows.Forms.Panel
+    {
+    }
+}

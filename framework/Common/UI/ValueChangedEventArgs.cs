@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.Common.UI
+{
+    public class ValueChangedEventArgs : System.EventArgs
+    {
+        public float NewValue { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Torrimex.Obdatra.EventMediator
+{
+    public static class EventMediatorFacade
+    {
+        public static void Subscribe(object subscriber, bool flag) { }
+        public static void Unsubscribe(object subscriber) { }
+    }
+}

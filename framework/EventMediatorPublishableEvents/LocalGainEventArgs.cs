@@ -1,0 +1,8 @@
+using System;
+
+namespace Torrimex.Obdatra.EventMediatorPublishableEvents
+{
+    public class LocalGainEventArgs : System.EventArgs
+    {
+    }
+}

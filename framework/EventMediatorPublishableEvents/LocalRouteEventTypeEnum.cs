@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.EventMediatorPublishableEvents
+{
+    public enum LocalRouteEventTypeEnum
+    {
+        Saved
+    }
+}

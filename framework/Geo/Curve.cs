@@ -1,0 +1,12 @@
+using System;
+
+namespace Torrimex.Obdatra.Geo
+{
+    public enum Curve
+    {
+        Loxodrome,
+        Geodesic,
+        Rhumb,
+        GreatCircle
+    }
+}

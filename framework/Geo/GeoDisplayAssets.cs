@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.Geo
+{
+    public static class GeoDisplayAssets
+    {
+        public const int KiteGuardZone = 0;
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Torrimex.Obdatra.Geo
+{
+    public interface IGraphicsSettings
+    {
+    }
+}

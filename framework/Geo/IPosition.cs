@@ -1,0 +1,10 @@
+using System;
+using Torrimex.Toolkit.AbstractNavClasses;
+
+namespace Torrimex.Obdatra.Geo
+{
+    public interface IPosition
+    {
+        GlobePoint Position { get; }
+    }
+}

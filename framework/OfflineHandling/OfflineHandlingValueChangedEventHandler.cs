@@ -1,0 +1,11 @@
+using System;
+using Torrimex.Obdatra.Common.UI;
+
+namespace Torrimex.Obdatra.OfflineHandling
+{
+    public class OfflineHandlingValueChangedEventHandler
+    {
+        public OfflineHandlingValueChangedEventHandler(ValueChangedEventHandler handler, bool flag) { }
+        public ValueChangedEventHandler EventHandler { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.RoutesTracks
+{
+    public enum RouteQueryType
+    {
+        Name
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedLocalModules.AIS
+{
+    public enum AISDataSort
+    {
+        
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedLocalModules.AIS
+{
+    public class AISUpdateDataEventArgs : System.EventArgs
+    {
+    }
+}

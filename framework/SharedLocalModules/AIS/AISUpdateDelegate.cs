@@ -1,0 +1,6 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedLocalModules.AIS
+{
+    public delegate void AISUpdateDelegate(object sender, AISUpdateDataEventArgs e);
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Drawing;
+
+namespace Torrimex.Obdatra.SharedLocalModules
+{
+    public class ChartObjectInfo
+    {
+        public string LongInfo { get; }
+        public Bitmap[] Pictures { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedLocalModules
+{
+    public enum ChartPalette
+    {
+        Day,
+        Dusk,
+        Night
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedLocalModules
+{
+    public interface IMapCanvas
+    {
+        string SettingsID { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedLocalModules
+{
+    [Flags]
+    public enum ObjectFlags
+    {
+        AllowCache = 1
+    }
+}

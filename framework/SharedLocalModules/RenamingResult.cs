@@ -1,0 +1,10 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedLocalModules
+{
+    public enum RenamingResult
+    {
+        ErrorDuplicateName,
+        DuplicatedName
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedLocalModules
+{
+    public enum RouteType
+    {
+        Error,
+        Temporary,
+        Standard,
+        Waypoint,
+        Passage
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedLocalModules
+{
+    public class UIModeHandler
+    {
+        public void SetMenuModeAndNotify() { }
+        public void SetPaneModeAndNotify() { }
+    }
+}

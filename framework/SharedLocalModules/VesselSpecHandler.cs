@@ -1,0 +1,8 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedLocalModules
+{
+    public class VesselSpecHandler
+    {
+    }
+}

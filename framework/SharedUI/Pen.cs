@@ -1,0 +1,10 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedUI
+{
+    public enum Pen
+    {
+        Gray,
+        SelectedPen
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedUI.RangeBearing
+{
+    public class RangeBearingResources
+    {
+        public static RangeBearingResources Instance { get; }
+        public void SetPalette() { }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedUI
+{
+    public class SharedShapeResources
+    {
+        public static SharedShapeResources Instance { get; }
+        public void SetPalette() { }
+    }
+}

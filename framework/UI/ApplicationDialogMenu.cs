@@ -1,0 +1,24 @@
+using System;
+
+namespace Torrimex.Obdatra.UI
+{
+    public enum ApplicationDialogMenu
+    {
+        DialogPositionInput,
+        DialogAISList,
+        DialogAISMessagesList,
+        dlgApplicationDialogTideInfo,
+        dlgApplicationDialogAISDetails,
+        dlgApplicationDialogAISMsgDetails,
+        dlgApplicationDialogObjectInfo,
+        dlgApplicationDialogPhotos,
+        dlgApplicationDialogRouteDetails,
+        dlgApplicationDialogSelectWaypoint,
+        dlgApplicationDialogSelectRoute,
+        dlgApplicationDialogChartOverlays,
+        dlgApplicationDialogRouteLibrary,
+        dlgApplicationDialogTrackLibrary,
+        dlgApplicationDialogWaypointDetail,
+        dlgApplicationDialogWaypointLibrary
+    }
+}

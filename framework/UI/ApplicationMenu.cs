@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.UI
+{
+    public enum ApplicationMenu
+    {
+        Chart
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using Torrimex.Obdatra.Common.UI;
+
+namespace Torrimex.Obdatra.UI
+{
+    public enum ThemeLocation
+    {
+        NavTextboxEditDialog
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using Torrimex.Obdatra.Common.UI;
+
+namespace Torrimex.Obdatra.UI
+{
+    public enum ThemeSize
+    {
+        Widest,
+        NavTextboxEditDialog
+    }
+}

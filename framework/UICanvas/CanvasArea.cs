@@ -1,0 +1,12 @@
+using System;
+
+namespace Torrimex.Obdatra.UICanvas
+{
+    public enum CanvasArea
+    {
+        Up,
+        Down,
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.UICanvas
+{
+    public enum CursorFeature
+    {
+        StickyMouseMove
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Torrimex.Obdatra.UICanvas
+{
+    public interface IDiagnostics
+    {
+        string CheckConsistency();
+        string Repair();
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace Torrimex.Obdatra.UICanvas
+{
+    public delegate InteractionHandler InteractionHandlerCreator(IViewHandler vh);
+}

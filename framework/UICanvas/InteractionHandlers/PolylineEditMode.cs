@@ -1,0 +1,14 @@
+using System;
+
+namespace Torrimex.Obdatra.UICanvas.InteractionHandlers
+{
+    public enum PolylineEditMode
+    {
+        Default,
+        Add,
+        Split,
+        Merge,
+        Edit,
+        AddAfter
+    }
+}

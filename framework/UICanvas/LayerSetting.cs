@@ -1,0 +1,11 @@
+using System;
+
+namespace Torrimex.Obdatra.UICanvas
+{
+    public enum LayerSetting
+    {
+        Visible,
+        Findable,
+        Enabled
+    }
+}

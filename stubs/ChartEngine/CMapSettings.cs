@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.Applications.Chart.CMap
+{
+    public class CMapSettings
+    {
+        public void ApplyFixedSettings() { }
+    }
+}

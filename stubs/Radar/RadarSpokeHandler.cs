@@ -1,0 +1,9 @@
+using System;
+
+namespace Torrimex.Obdatra.SharedLocalModules
+{
+    public class RadarSpokeHandler
+    {
+        public bool ProcessSpokes { get; set; }
+    }
+}
