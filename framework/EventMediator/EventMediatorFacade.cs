@@ -6,5 +6,6 @@ namespace Torrimex.Obdatra.EventMediator
     {
         public static void Subscribe(object subscriber, bool flag) { }
         public static void Unsubscribe(object subscriber) { }
+        public static void Publish(EventArgs e) { }
     }
 }

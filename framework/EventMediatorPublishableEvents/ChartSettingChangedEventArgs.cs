@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class ChartSettingChangedEventArgs : System.EventArgs
+    public class ChartSettingChangedEventArgs : MediatorEventArgs
     {
+        public ChartSettingChangedEventArgs(string group, string methodName, object value) : base(group, methodName, value) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalBearingOffsetChangedEventArgs : System.EventArgs
+    public class LocalBearingOffsetChangedEventArgs : MediatorEventArgs
     {
+        public LocalBearingOffsetChangedEventArgs(ushort offset) : base(offset) { }
     }
 }

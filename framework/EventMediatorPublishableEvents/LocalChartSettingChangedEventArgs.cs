@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalChartSettingChangedEventArgs : System.EventArgs
+    public class LocalChartSettingChangedEventArgs : MediatorEventArgs
     {
+        public LocalChartSettingChangedEventArgs(string methodName, object value) : base(methodName, value) { }
     }
 }

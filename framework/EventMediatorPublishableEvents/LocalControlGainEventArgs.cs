@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalControlGainEventArgs : System.EventArgs
+    public class LocalControlGainEventArgs : MediatorEventArgs
     {
+        public LocalControlGainEventArgs(int mode) : base(mode) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalControlSTCRainEventArgs : System.EventArgs
+    public class LocalControlSTCRainEventArgs : MediatorEventArgs
     {
+        public LocalControlSTCRainEventArgs(int mode) : base(mode) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalControlSTCRangeEventArgs : System.EventArgs
+    public class LocalControlSTCRangeEventArgs : MediatorEventArgs
     {
+        public LocalControlSTCRangeEventArgs(int mode) : base(mode) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalControlSTCSeaEventArgs : System.EventArgs
+    public class LocalControlSTCSeaEventArgs : MediatorEventArgs
     {
+        public LocalControlSTCSeaEventArgs(int mode) : base(mode) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalFTCEventArgs : System.EventArgs
+    public class LocalFTCEventArgs : MediatorEventArgs
     {
+        public LocalFTCEventArgs(byte value) : base(value) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalGainEventArgs : System.EventArgs
+    public class LocalGainEventArgs : MediatorEventArgs
     {
+        public LocalGainEventArgs(byte value) : base(value) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalGainRangeRiderModeChangedEventArgs : System.EventArgs
+    public class LocalGainRangeRiderModeChangedEventArgs : MediatorEventArgs
     {
+        public LocalGainRangeRiderModeChangedEventArgs(bool toSet) : base(toSet) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalRangeOffsetChangedEventArgs : System.EventArgs
+    public class LocalRangeOffsetChangedEventArgs : MediatorEventArgs
     {
+        public LocalRangeOffsetChangedEventArgs(int value) : base(value) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalRouteEventArgs : System.EventArgs
+    public class LocalRouteEventArgs : MediatorEventArgs
     {
+        public LocalRouteEventArgs(Guid routeID, LocalRouteEventTypeEnum type, string settingsID) : base(routeID, type, settingsID) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalSTCRainEventArgs : System.EventArgs
+    public class LocalSTCRainEventArgs : MediatorEventArgs
     {
+        public LocalSTCRainEventArgs(byte value) : base(value) { }
     }
 }

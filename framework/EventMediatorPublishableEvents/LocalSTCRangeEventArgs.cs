@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalSTCRangeEventArgs : System.EventArgs
+    public class LocalSTCRangeEventArgs : MediatorEventArgs
     {
+        public LocalSTCRangeEventArgs(byte value) : base(value) { }
     }
 }

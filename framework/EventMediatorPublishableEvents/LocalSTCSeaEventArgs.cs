@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalSTCSeaEventArgs : System.EventArgs
+    public class LocalSTCSeaEventArgs : MediatorEventArgs
     {
+        public LocalSTCSeaEventArgs(byte value) : base(value) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalSeaRangeRiderModeChangedEventArgs : System.EventArgs
+    public class LocalSeaRangeRiderModeChangedEventArgs : MediatorEventArgs
     {
+        public LocalSeaRangeRiderModeChangedEventArgs(bool toSet) : base(toSet) { }
     }
 }

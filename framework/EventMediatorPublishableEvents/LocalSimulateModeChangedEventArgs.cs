@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalSimulateModeChangedEventArgs : System.EventArgs
+    public class LocalSimulateModeChangedEventArgs : MediatorEventArgs
     {
+        public LocalSimulateModeChangedEventArgs(bool simulate) : base(simulate) { }
     }
 }

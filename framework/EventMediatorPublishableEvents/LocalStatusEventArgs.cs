@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class LocalStatusEventArgs : System.EventArgs
+    public class LocalStatusEventArgs : MediatorEventArgs
     {
+        public LocalStatusEventArgs(RadarStatusEnum status) : base(status) { }
     }
 }

@@ -2,7 +2,8 @@ using System;
 
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
-    public class ShowBoatEventArgs : System.EventArgs
+    public class ShowBoatEventArgs : MediatorEventArgs
     {
+        public ShowBoatEventArgs(bool value, string settingsID) : base(value, settingsID) { }
     }
 }

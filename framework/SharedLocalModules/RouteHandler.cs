@@ -6,6 +6,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class RouteHandler
     {
+        public event Action<Guid> RouteChanged;
+        public event Action<Guid> RouteDeleted;
         public GlobePoint SelectedRoutePointPosition { get; }
         public Route Route(Guid routeID) { throw new NotImplementedException(); }
         public RoutePoint ActiveRoutePoint() { throw new NotImplementedException(); }

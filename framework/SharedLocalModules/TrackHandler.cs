@@ -5,6 +5,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class TrackHandler
     {
+        public event Action<Guid> TrackChanged;
+        public event Action<Guid> TrackDeleted;
         public TrackLocal Track(Guid id) { throw new NotImplementedException(); }
         public void CreateTrack() { }
         public void DeleteTrack(Guid id) { }

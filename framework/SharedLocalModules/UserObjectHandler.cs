@@ -5,6 +5,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class UserObjectHandler
     {
+        public event Action<Guid> UserObjectChanged;
+        public event Action<Guid> UserObjectDeleted;
         public UserObject UserObject(Guid id) { throw new NotImplementedException(); }
         public UserObject UserObject(RoutePoint routePoint) { throw new NotImplementedException(); }
         public Guid Create(GlobePoint pos, string name) { throw new NotImplementedException(); }

@@ -6,6 +6,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class VoyageHandler
     {
+        public event EventHandler VoyageChanged;
         public GlobePoint Position { get; }
         public Angle Heading { get; }
         public HeadingSourceEnum HeadingSource { get; }

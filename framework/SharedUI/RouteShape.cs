@@ -7,6 +7,7 @@ namespace Torrimex.Obdatra.SharedUI
 {
     public class RouteShape : global::Torrimex.Obdatra.UICanvas.IShape
     {
+        public RouteShape(Route route) { }
         public Guid ID { get; }
         public int Count { get; }
         public IShape this[int index] { get { throw new NotImplementedException(); } }

@@ -1,4 +1,5 @@
 using System;
+using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.UICanvas;
 
@@ -6,6 +7,7 @@ namespace Torrimex.Obdatra.SharedUI
 {
     public class TrackShape : global::Torrimex.Obdatra.UICanvas.IShape
     {
+        public TrackShape(TrackLocal track) { }
         public bool Contains(IGlobeContext g, GlobePoint pos) { throw new NotImplementedException(); }
         public void Draw(IGlobeContext g) { }
         public string Label { get; set; }

@@ -8,6 +8,7 @@ namespace Torrimex.Obdatra.SharedUI
 {
     public class UserObjectShape : global::Torrimex.Obdatra.UICanvas.IShape, global::Torrimex.Obdatra.Geo.IPosition
     {
+        public UserObjectShape(UserObject userObject) { }
         public Guid ID { get; }
         public GlobePoint Position { get; }
         public void BeginEdit() { }

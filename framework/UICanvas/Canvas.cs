@@ -8,7 +8,10 @@ namespace Torrimex.Obdatra.UICanvas
     public class Canvas : System.Windows.Forms.UserControl
     {
         public Control PaneBaseForm { get; set; }
-        public IViewHandler ViewHandler { get; }
+        public IViewHandler ViewHandler { get; set; }
+        public GlobePoint Center { get; set; }
+        public double MapScale { get; set; }
+        public Angle Azimuth { get; set; }
         public System.Drawing.Pen[] PenSet { get; }
         public System.Drawing.Brush[] BrushSet { get; }
         public Layer GetLayer(string name) { throw new NotImplementedException(); }

@@ -10,5 +10,7 @@ namespace Torrimex.Obdatra.UICanvas
         InteractionHandler CurrentInteractionHandler { get; }
         int Depth { get; }
         void SetMenuMode(bool menuMode);
+        void Push(ViewDef view, InteractionHandler handler);
+        void Pop();
     }
 }

@@ -9,6 +9,8 @@ namespace Torrimex.Obdatra.UICanvas
         public ViewDef(string viewID, string panelName) { }
         public ViewDef(string viewID, string panelName, InteractionHandlerCreator creator) { }
         public string Name { get; }
+        public string PanelName { get; }
+        public InteractionHandlerCreator Creator { get; }
         public GlobePoint Position { get; }
     }
 }

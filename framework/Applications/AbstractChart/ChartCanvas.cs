@@ -11,6 +11,8 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
 {
     public class ChartCanvas : global::Torrimex.Obdatra.UICanvas.Canvas, global::Torrimex.Obdatra.SharedLocalModules.IMapCanvas
     {
+        protected ChartCanvas(string viewName) { }
+        protected virtual void DrawChart(IGlobeContext g) { }
         public static double MaxZoomIn { get; }
         public string ViewName { get; }
         public string SettingsID { get; set; }
@@ -18,13 +20,10 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         public ChartViewHandler ChartViewHandler { get; }
         public PPIOverlay PPI { get; }
         public ChartViewport Viewport { get; }
-        public ITideDiagram TideDiagram { get; }
+        public virtual ITideDiagram TideDiagram { get; }
         public bool IsValid { get; }
-        public GlobePoint Center { get; set; }
-        public double MapScale { get; set; }
         public double Resolution { get; }
         public double ZoomFactor { get; }
-        public Angle Azimuth { get; }
         public int BoatSymbol { get; }
         public string DepthUnitLabel { get; }
         public bool ShowBoat { get; set; }
@@ -51,8 +50,8 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         public void UserInitiatedPan(CanvasArea area) { }
         public void EndPan() { }
         public void HasResized() { }
-        public ChartObjectInfo QuickInfo(GlobePoint pos, bool flag) { throw new NotImplementedException(); }
-        public ChartObjectInfo FullInfo(GlobePoint pos) { throw new NotImplementedException(); }
+        public virtual ChartObjectInfo QuickInfo(GlobePoint pos, bool flag) { throw new NotImplementedException(); }
+        public virtual ChartObjectInfo FullInfo(GlobePoint pos) { throw new NotImplementedException(); }
         public void SetPositionInfo(IPositionInfo info) { }
         public void SetChartInfo(IChartInfo info) { }
         public void SetVoyageInfo(IVoyageInfo info) { }

@@ -10,6 +10,8 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
     public class ChartViewHandler : global::Torrimex.Obdatra.UICanvas.IViewHandler, System.IDisposable
     {
         public ChartViewHandler(ChartCanvas canvas) { }
+        public void Push(ViewDef view, InteractionHandler handler) { }
+        public void Pop() { }
         public ViewDef CurrentView { get; }
         public InteractionHandler CurrentInteractionHandler { get; }
         public int Depth { get; }

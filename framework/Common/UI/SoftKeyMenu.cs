@@ -6,6 +6,8 @@ namespace Torrimex.Obdatra.Common.UI
     public class SoftKeyMenu : System.Windows.Forms.UserControl
     {
         public SoftKeyMenu() { }
+        public void AddButton(string panelName, MultiButton button) { }
+        public void AddControl(string panelName, Control control) { }
         public MultiButton GetButton(string panelName, string buttonName) { throw new NotImplementedException(); }
         public MultiButton GetButton(string buttonName) { throw new NotImplementedException(); }
         public MultiButton[] GetButtonsBySettingID(string settingIDPattern) { throw new NotImplementedException(); }

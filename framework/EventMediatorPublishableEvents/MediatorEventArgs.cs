@@ -1,0 +1,18 @@
+using System;
+
+namespace Torrimex.Obdatra.EventMediatorPublishableEvents
+{
+    /// <summary>
+    /// An event published through the event mediator: Values are handed, in order,
+    /// to the parameters of each method marked [EventHandler(typeof(ThisType))].
+    /// </summary>
+    public abstract class MediatorEventArgs : EventArgs
+    {
+        protected MediatorEventArgs(params object[] values)
+        {
+            Values = values;
+        }
+
+        public object[] Values { get; }
+    }
+}
