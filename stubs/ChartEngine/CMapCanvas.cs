@@ -5,6 +5,6 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
 {
     public class CMapCanvas : global::Torrimex.Obdatra.Applications.AbstractChart.ChartCanvas
     {
-        public CMapCanvas(string viewName, object implementation) { }
+        public CMapCanvas(string viewName, object implementation) : base(viewName) { }
     }
 }
