@@ -1,11 +1,9 @@
-using System;
-using Torrimex.Obdatra.Common.UnitConversion.Constants;
-
 namespace Torrimex.Obdatra.Common
 {
+    /// <summary>Lets code that imports Torrimex.Obdatra.Common write Constants.Conversion.X.</summary>
     public static class Constants
     {
-        public class Conversion : global::Torrimex.Obdatra.Common.UnitConversion.Constants.Conversion
+        public class Conversion : UnitConversion.Constants.Conversion
         {
         }
     }

@@ -1,12 +1,12 @@
 using System;
 using System.Drawing;
-using Torrimex.Obdatra.SharedUI;
-using Pen = Torrimex.Obdatra.SharedUI.Pen;
-using Brush = Torrimex.Obdatra.SharedUI.Brush;
-using Font = Torrimex.Obdatra.SharedUI.Font;
 
 namespace Torrimex.Obdatra.Geo
 {
+    /// <summary>
+    /// What shapes draw with: the projection of the canvas (ToDev/ToGlobe), the Graphics while painting,
+    /// the current pen, brush and font, and the canvas's shared pens and brushes by palette id.
+    /// </summary>
     public interface IGlobeContext
     {
         Graphics Graphics { get; }

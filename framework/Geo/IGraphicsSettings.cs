@@ -2,6 +2,9 @@ using System;
 
 namespace Torrimex.Obdatra.Geo
 {
+    /// <summary>
+    /// Drawing state saved by IGlobeContext.Save, for Restore.
+    /// </summary>
     public interface IGraphicsSettings
     {
     }

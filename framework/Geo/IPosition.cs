@@ -1,6 +1,3 @@
-using System;
-using Torrimex.Toolkit.AbstractNavClasses;
-
 namespace Torrimex.Obdatra.Geo
 {
     public interface IPosition

@@ -1,10 +1,34 @@
-using System;
-
 namespace Torrimex.Obdatra.Geo
 {
-    public class KiteDart : global::Torrimex.Obdatra.Geo.GlobeArea
+    /// <summary>
+    /// The area ahead of a position: from the position out to the given length on the course,
+    /// and as far on the courses HalfWidth to either side.
+    /// </summary>
+    public class KiteDart : GlobeArea
     {
-        public KiteDart(GlobePoint pos, Angle course, Distance length) { }
+        private readonly GlobePoint _Pos;
+        private readonly Angle _Course;
+        private readonly Distance _Length;
+
+        public KiteDart(GlobePoint pos, Angle course, Distance length)
+        {
+            _Pos = pos;
+            _Course = course;
+            _Length = length;
+        }
+
         public Angle HalfWidth { get; set; }
+
+        protected override GlobePoint[] Outline()
+        {
+            GlobeCalc calc = GlobeCalc.Instance(Curve.GreatCircle);
+            return new[]
+            {
+                _Pos,
+                calc.Move(_Pos, _Course - HalfWidth, _Length),
+                calc.Move(_Pos, _Course, _Length),
+                calc.Move(_Pos, _Course + HalfWidth, _Length)
+            };
+        }
     }
 }

@@ -1,9 +1,18 @@
-using System;
-
 namespace Torrimex.Obdatra.Geo
 {
     public struct Speed
     {
-        public double InMetersPerSecond { get; }
+        private readonly double _MetersPerSecond;
+
+        private Speed(double metersPerSecond)
+        {
+            _MetersPerSecond = metersPerSecond;
+        }
+
+        public static Speed MetersPerSecond(double metersPerSecond) { return new Speed(metersPerSecond); }
+
+        public static Speed Knots(double knots) { return new Speed(knots * 1852.0 / 3600.0); }
+
+        public double InMetersPerSecond { get { return _MetersPerSecond; } }
     }
 }

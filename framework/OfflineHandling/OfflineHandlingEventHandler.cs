@@ -2,9 +2,24 @@ using System;
 
 namespace Torrimex.Obdatra.OfflineHandling
 {
-    public class OfflineHandlingEventHandler
+    public class OfflineHandlingEventHandler : OfflineHandlingBase
     {
-        public OfflineHandlingEventHandler(System.EventHandler handler, bool flag) { }
-        public System.EventHandler EventHandler { get; }
+        private readonly System.EventHandler _Handler;
+
+        public OfflineHandlingEventHandler(System.EventHandler handler, bool onlineOnly) : base(onlineOnly)
+        {
+            _Handler = handler;
+        }
+
+        public System.EventHandler EventHandler
+        {
+            get { return Handle; }
+        }
+
+        private void Handle(object sender, EventArgs e)
+        {
+            if (MayHandle)
+                _Handler(sender, e);
+        }
     }
 }

@@ -3,9 +3,24 @@ using Torrimex.Obdatra.Common.UI;
 
 namespace Torrimex.Obdatra.OfflineHandling
 {
-    public class OfflineHandlingMultiClickedEventHandler
+    public class OfflineHandlingMultiClickedEventHandler : OfflineHandlingBase
     {
-        public OfflineHandlingMultiClickedEventHandler(MultiClickedEventHandler handler, bool flag) { }
-        public MultiClickedEventHandler EventHandler { get; }
+        private readonly MultiClickedEventHandler _Handler;
+
+        public OfflineHandlingMultiClickedEventHandler(MultiClickedEventHandler handler, bool onlineOnly) : base(onlineOnly)
+        {
+            _Handler = handler;
+        }
+
+        public MultiClickedEventHandler EventHandler
+        {
+            get { return Handle; }
+        }
+
+        private void Handle(object sender, EventArgs e)
+        {
+            if (MayHandle)
+                _Handler(sender, e);
+        }
     }
 }

@@ -3,9 +3,24 @@ using Torrimex.Obdatra.Common.UI;
 
 namespace Torrimex.Obdatra.OfflineHandling
 {
-    public class OfflineHandlingValueChangedEventHandler
+    public class OfflineHandlingValueChangedEventHandler : OfflineHandlingBase
     {
-        public OfflineHandlingValueChangedEventHandler(ValueChangedEventHandler handler, bool flag) { }
-        public ValueChangedEventHandler EventHandler { get; }
+        private readonly ValueChangedEventHandler _Handler;
+
+        public OfflineHandlingValueChangedEventHandler(ValueChangedEventHandler handler, bool onlineOnly) : base(onlineOnly)
+        {
+            _Handler = handler;
+        }
+
+        public ValueChangedEventHandler EventHandler
+        {
+            get { return Handle; }
+        }
+
+        private void Handle(object sender, ValueChangedEventArgs e)
+        {
+            if (MayHandle)
+                _Handler(sender, e);
+        }
     }
 }

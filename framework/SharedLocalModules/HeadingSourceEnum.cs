@@ -2,6 +2,9 @@ using System;
 
 namespace Torrimex.Obdatra.SharedLocalModules
 {
+    /// <summary>
+    /// Where the heading comes from, shown as one letter of "USCR": unknown, heading sensor, course over ground, reserved.
+    /// </summary>
     public enum HeadingSourceEnum
     {
         U = 0,

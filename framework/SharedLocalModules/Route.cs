@@ -1,21 +1,67 @@
 using System;
-using System.Drawing;
+using System.Collections.Generic;
 using Torrimex.Obdatra.Geo;
 
 namespace Torrimex.Obdatra.SharedLocalModules
 {
+    /// <summary>
+    /// An ordered list of route points; its legs are rhumb lines.
+    /// </summary>
     public class Route
     {
+        internal readonly List<RoutePoint> Points = new List<RoutePoint>();
+
+        internal Route(RouteHandler handler, string name, RouteType routeType)
+        {
+            Handler = handler;
+            ID = Guid.NewGuid();
+            Name = name;
+            RouteType = routeType;
+            Display = true;
+        }
+
+        internal RouteHandler Handler { get; }
         public Guid ID { get; }
-        public string Name { get; }
-        public int Count { get; }
-        public Curve Curve { get; }
-        public bool Display { get; }
-        public bool IsTemporary { get; }
-        public RoutePoint Point(int index) { throw new NotImplementedException(); }
-        public RoutePoint Point(Guid routePointID) { throw new NotImplementedException(); }
-        public int Index(Guid routePointID) { throw new NotImplementedException(); }
-        public Distance TotalDistance() { throw new NotImplementedException(); }
-        public Distance PartialDistance(GlobePoint from, int index) { throw new NotImplementedException(); }
+        public string Name { get; internal set; }
+        public RouteType RouteType { get; }
+        public int Count { get { return Points.Count; } }
+        public Curve Curve { get { return Curve.Rhumb; } }
+        public bool Display { get; internal set; }
+        public bool IsTemporary { get { return RouteType == RouteType.Temporary; } }
+
+        public RoutePoint Point(int index)
+        {
+            return index >= 0 && index < Points.Count ? Points[index] : null;
+        }
+
+        public RoutePoint Point(Guid routePointID)
+        {
+            return Points.Find(p => p.ID == routePointID);
+        }
+
+        public int Index(Guid routePointID)
+        {
+            return Points.FindIndex(p => p.ID == routePointID);
+        }
+
+        public Distance TotalDistance()
+        {
+            return Count == 0 ? Distance.Zero : PartialDistance(Points[0].Position, 1);
+        }
+
+        /// <summary>
+        /// Distance from a position to the route point at index, then along the route to its end.
+        /// </summary>
+        public Distance PartialDistance(GlobePoint from, int index)
+        {
+            IGlobeCalc calc = GlobeCalc.Instance(Curve);
+            Distance total = Distance.Zero;
+            for (int i = Math.Max(index, 0); i < Points.Count; i++)
+            {
+                total = total + calc.Length(from, Points[i].Position);
+                from = Points[i].Position;
+            }
+            return total;
+        }
     }
 }

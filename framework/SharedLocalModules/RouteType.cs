@@ -2,6 +2,9 @@ using System;
 
 namespace Torrimex.Obdatra.SharedLocalModules
 {
+    /// <summary>
+    /// Kind of route (Temporary for a go-to, Standard otherwise) and the outcome of a route save (Waypoint, Passage, Error).
+    /// </summary>
     public enum RouteType
     {
         Error,

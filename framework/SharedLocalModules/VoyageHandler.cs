@@ -1,36 +1,349 @@
 using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
 using Torrimex.Obdatra.Geo;
-using Torrimex.Toolkit.AbstractNavClasses;
 
 namespace Torrimex.Obdatra.SharedLocalModules
 {
+    /// <summary>
+    /// The own vessel's voyage: position, heading and vectors (fed by the NMEA replay) and the route it follows.
+    /// The active leg runs from its origin (the previous route point, or the vessel where the leg was started or its
+    /// cross-track error reset) to the current route point. VoyageChanged follows every change.
+    /// </summary>
     public class VoyageHandler
     {
+        private const double UnderwayKnots = 0.5;
+
+        private readonly RouteHandler _Routes;
+        private readonly Timer _Replay = new Timer();
+        private NMEAReader _Reader;
+        private bool _PositionValid;
+        private bool _HasGround;
+        private bool _HasHeadingSensor;
+        private Angle _SensorHeading;
+        private Guid _OriginID;
+        private GlobePoint _Origin;
+
+        public VoyageHandler(RouteHandler routes)
+        {
+            _Routes = routes;
+            routes.Voyage = this;
+            routes.RouteChanged += OnRouteChanged;
+            routes.RouteDeleted += delegate(Guid id)
+            {
+                if (id == CurrentRouteID)
+                {
+                    AbortVoyage();
+                }
+            };
+            _Replay.Interval = 1000;
+            _Replay.Tick += delegate { _Reader.ReplayNext(this); };
+        }
+
         public event EventHandler VoyageChanged;
-        public GlobePoint Position { get; }
-        public Angle Heading { get; }
-        public HeadingSourceEnum HeadingSource { get; }
-        public Vector Ground { get; }
-        public Vector Water { get; }
-        public Guid CurrentRouteID { get; }
-        public Guid CurrentRoutePointID { get; }
-        public Guid CurrentTrackID { get; }
-        public bool HasActiveRoute { get; }
+
+        public GlobePoint Position { get; private set; }
+        public Vector Ground { get; private set; }
+        public Guid CurrentRouteID { get; private set; }
+        public Guid CurrentRoutePointID { get; private set; }
+        public Guid CurrentTrackID { get; internal set; }
         public string NMEAFile { get; set; }
-        public bool PositionGenerator { get; set; }
-        public bool HasReliableHeading() { throw new NotImplementedException(); }
-        public bool HasReliablePosition() { throw new NotImplementedException(); }
-        public bool HasReliableGroundVector() { throw new NotImplementedException(); }
-        public bool HasGroundVector() { throw new NotImplementedException(); }
-        public void AbortVoyage() { }
-        public void Follow(Guid routePointID) { }
-        public void FollowNext() { }
-        public void FollowPrevious() { }
-        public bool FollowRoute(Guid routeID, Guid routePointID) { throw new NotImplementedException(); }
-        public void GoToPosition(GlobePoint pos) { }
-        public void MoveActive(GlobePoint pos, bool newOrigin) { }
-        public void ResetXTE() { }
-        public Guid RoutePointOffset(int offset) { throw new NotImplementedException(); }
-        public string GetStateString() { throw new NotImplementedException(); }
+
+        /// <summary>
+        /// The heading sensor's heading, else the course over ground.
+        /// </summary>
+        public Angle Heading
+        {
+            get { return _HasHeadingSensor ? _SensorHeading : _HasGround ? Ground.Course : Angle.Zero; }
+        }
+
+        public HeadingSourceEnum HeadingSource
+        {
+            get { return _HasHeadingSensor ? HeadingSourceEnum.S : _HasGround ? HeadingSourceEnum.C : HeadingSourceEnum.U; }
+        }
+
+        /// <summary>
+        /// Heading and speed through the water (no log here: the speed over ground).
+        /// </summary>
+        public Vector Water
+        {
+            get { return new Vector(Heading, Ground.Speed); }
+        }
+
+        public bool HasActiveRoute
+        {
+            get { return CurrentRouteID != Guid.Empty; }
+        }
+
+        public bool Underway
+        {
+            get { return _HasGround && Ground.Speed.InMetersPerSecond > Speed.Knots(UnderwayKnots).InMetersPerSecond; }
+        }
+
+        /// <summary>
+        /// Whether NMEAFile is being replayed, one fix a second and round again after its end. Setting it starts the
+        /// replay (a relative file name is taken from the program's folder) or stops it.
+        /// </summary>
+        public bool PositionGenerator
+        {
+            get { return _Replay.Enabled; }
+            set
+            {
+                _Replay.Stop();
+                string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (NMEAFile ?? string.Empty).Trim());
+                if (value && File.Exists(path))
+                {
+                    _Reader = new NMEAReader(path);
+                    _Replay.Enabled = _Reader.ReplayNext(this);
+                }
+            }
+        }
+
+        public Distance DistanceToActive
+        {
+            get { return Leg(p => GlobeCalc.Instance(p.Route.Curve).Length(Position, p.Position), Distance.Zero); }
+        }
+
+        public Angle BearingToActive
+        {
+            get { return Leg(p => GlobeCalc.Instance(p.Route.Curve).Course(Position, p.Position), Angle.Zero); }
+        }
+
+        /// <summary>
+        /// Distance of the vessel from the active leg, positive to starboard of it.
+        /// </summary>
+        public Distance CrossTrackError
+        {
+            get
+            {
+                return Leg(p =>
+                {
+                    IGlobeCalc calc = GlobeCalc.Instance(p.Route.Curve);
+                    Angle off = calc.Course(_Origin, Position) - calc.Course(_Origin, p.Position);
+                    return Distance.Meters(calc.Length(_Origin, Position).InMeters * Math.Sin(off.InRad));
+                }, Distance.Zero);
+            }
+        }
+
+        public bool HasReliableHeading()
+        {
+            return _HasHeadingSensor;
+        }
+
+        public bool HasReliablePosition()
+        {
+            return _PositionValid;
+        }
+
+        public bool HasReliableGroundVector()
+        {
+            return _HasGround && _PositionValid;
+        }
+
+        public bool HasGroundVector()
+        {
+            return _HasGround;
+        }
+
+        /// <summary>
+        /// Stops following; a go-to route is deleted.
+        /// </summary>
+        public void AbortVoyage()
+        {
+            Route route = _Routes.Route(CurrentRouteID);
+            CurrentRouteID = Guid.Empty;
+            CurrentRoutePointID = Guid.Empty;
+            if (route != null && route.IsTemporary)
+            {
+                _Routes.Remove(route, true);
+            }
+            Changed();
+        }
+
+        /// <summary>
+        /// Goes on to the route point of the followed route.
+        /// </summary>
+        public void Follow(Guid routePointID)
+        {
+            Route route = _Routes.Route(CurrentRouteID);
+            RoutePoint point = route == null ? null : route.Point(routePointID);
+            if (point != null)
+            {
+                Activate(point);
+            }
+        }
+
+        public void FollowNext()
+        {
+            Follow(RoutePointOffset(1));
+        }
+
+        public void FollowPrevious()
+        {
+            Follow(RoutePointOffset(-1));
+        }
+
+        /// <summary>
+        /// Follows the route from the route point (from its first point when none is given); false when there is no
+        /// such route or point. A go-to route followed before is deleted.
+        /// </summary>
+        public bool FollowRoute(Guid routeID, Guid routePointID)
+        {
+            Route route = _Routes.Route(routeID);
+            RoutePoint point = route == null ? null : routePointID == Guid.Empty ? route.Point(0) : route.Point(routePointID);
+            if (point == null)
+            {
+                return false;
+            }
+            Route previous = _Routes.Route(CurrentRouteID);
+            CurrentRouteID = routeID;
+            if (previous != null && previous != route && previous.IsTemporary)
+            {
+                _Routes.Remove(previous, true);
+            }
+            Activate(point);
+            return true;
+        }
+
+        /// <summary>
+        /// Goes to the position: follows a new one-point go-to route.
+        /// </summary>
+        public void GoToPosition(GlobePoint pos)
+        {
+            FollowRoute(_Routes.CreateTemporaryRoute(pos).ID, Guid.Empty);
+        }
+
+        /// <summary>
+        /// After a route point was dragged to pos: a go-to point moves there, and when the active point lies there
+        /// newOrigin starts the active leg at the vessel.
+        /// </summary>
+        public void MoveActive(GlobePoint pos, bool newOrigin)
+        {
+            RoutePoint point = _Routes.ActiveRoutePoint();
+            if (point == null)
+            {
+                return;
+            }
+            if (point.Route.IsTemporary)
+            {
+                _Routes.MoveRoutePoint(point.Route.ID, point.ID, pos);
+            }
+            if (newOrigin && point.Position.ExactlyEquals(pos))
+            {
+                SetOrigin(null);
+            }
+            Changed();
+        }
+
+        /// <summary>
+        /// Starts the active leg at the vessel's position.
+        /// </summary>
+        public void ResetXTE()
+        {
+            SetOrigin(null);
+            Changed();
+        }
+
+        /// <summary>
+        /// The route point offset places from the current one in the followed route, Guid.Empty past its ends.
+        /// </summary>
+        public Guid RoutePointOffset(int offset)
+        {
+            Route route = _Routes.Route(CurrentRouteID);
+            RoutePoint point = route == null ? null : route.Point(route.Index(CurrentRoutePointID) + offset);
+            return point == null ? Guid.Empty : point.ID;
+        }
+
+        public string GetStateString()
+        {
+            StringBuilder state = new StringBuilder();
+            state.AppendFormat(CultureInfo.InvariantCulture, "Pos {0:0.00000} {1:0.00000} {2}; SOG {3:0.0} COG {4:000} HDG {5:000} {6}{7}",
+                Position.LatDeg, Position.LonDeg, _PositionValid ? "valid" : "invalid", Ground.Speed.InMetersPerSecond * 3600 / 1852,
+                Ground.Course.InDeg, Heading.InDeg, HeadingSource, Underway ? " underway" : string.Empty);
+            RoutePoint point = _Routes.ActiveRoutePoint();
+            if (point != null)
+            {
+                state.AppendFormat(CultureInfo.InvariantCulture, "; {0} w{1}/{2} DTW {3:0}m BTW {4:000} XTE {5:0}m",
+                    point.Route.Name, point.Route.Index(point.ID) + 1, point.Route.Count, DistanceToActive.InMeters, BearingToActive.InDeg, CrossTrackError.InMeters);
+            }
+            if (PositionGenerator)
+            {
+                state.Append("; NMEA ").Append(NMEAFile);
+            }
+            return state.ToString();
+        }
+
+        internal void SetFix(GlobePoint pos, bool valid, Vector? ground)
+        {
+            Position = pos;
+            _PositionValid = valid;
+            _HasGround = ground.HasValue;
+            Ground = ground.GetValueOrDefault();
+            Changed();
+        }
+
+        internal void SetHeading(Angle heading)
+        {
+            _SensorHeading = heading;
+            _HasHeadingSensor = true;
+            Changed();
+        }
+
+        private T Leg<T>(Func<RoutePoint, T> measure, T none)
+        {
+            RoutePoint point = _Routes.ActiveRoutePoint();
+            return point == null ? none : measure(point);
+        }
+
+        private void Activate(RoutePoint point)
+        {
+            CurrentRouteID = point.Route.ID;
+            CurrentRoutePointID = point.ID;
+            SetOrigin(point.Route.Point(point.Route.Index(point.ID) - 1));
+            Changed();
+        }
+
+        private void SetOrigin(RoutePoint point)
+        {
+            _OriginID = point == null ? Guid.Empty : point.ID;
+            _Origin = point == null ? Position : point.Position;
+        }
+
+        private void OnRouteChanged(Guid routeID)
+        {
+            Route route = _Routes.Route(routeID);
+            if (routeID != CurrentRouteID || route == null)
+            {
+                return;
+            }
+            int index = route.Index(CurrentRoutePointID);
+            int origin = route.Index(_OriginID);
+            if (index < 0)
+            {
+                Activate(route.Point(Math.Min(origin + 1, route.Count - 1)));
+            }
+            else if (origin == index + 1)
+            {
+                Activate(route.Point(origin));
+            }
+            else
+            {
+                if (origin >= 0)
+                {
+                    _Origin = route.Point(origin).Position;
+                }
+                Changed();
+            }
+        }
+
+        private void Changed()
+        {
+            if (VoyageChanged != null)
+            {
+                VoyageChanged(this, EventArgs.Empty);
+            }
+        }
     }
 }

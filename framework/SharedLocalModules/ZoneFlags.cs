@@ -5,8 +5,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
     [Flags]
     public enum ZoneFlags
     {
-        None = 1,
-        EntryZone = 2,
-        CollisionZone = 4
+        None = 0,
+        EntryZone = 1,
+        CollisionZone = 2
     }
 }

@@ -4,13 +4,47 @@ using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI
 {
-    public class BoatShapeSelector : global::Torrimex.Obdatra.UICanvas.IShape
+    /// <summary>
+    /// Draws one of its shapes, the one chosen by its ShapeIndex.
+    /// </summary>
+    public class BoatShapeSelector : ShapeBase
     {
-        public BoatShapeSelector(ShapeIndex index, params IShape[] shapes) { }
-        public bool Contains(IGlobeContext g, GlobePoint pos) { throw new NotImplementedException(); }
-        public void Draw(IGlobeContext g) { }
-        public string Label { get; set; }
-        public void Move(GlobePoint pos) { }
-        public void OnRemove() { }
+        private readonly IShape[] _Shapes;
+
+        public BoatShapeSelector(ShapeIndex index, params IShape[] shapes)
+        {
+            Index = index;
+            _Shapes = shapes;
+        }
+
+        public ShapeIndex Index { get; private set; }
+
+        private IShape Current
+        {
+            get { return Index.Value >= 0 && Index.Value < _Shapes.Length ? _Shapes[Index.Value] : null; }
+        }
+
+        public override bool Contains(IGlobeContext g, GlobePoint pos)
+        {
+            IShape shape = Current;
+            return shape != null && shape.Contains(g, pos);
+        }
+
+        public override void Draw(IGlobeContext g)
+        {
+            IShape shape = Current;
+            if (shape != null)
+            {
+                shape.Draw(g);
+            }
+        }
+
+        public override void OnRemove()
+        {
+            foreach (IShape shape in _Shapes)
+            {
+                shape.OnRemove();
+            }
+        }
     }
 }

@@ -2,8 +2,11 @@ using System;
 
 namespace Torrimex.Obdatra.SharedUI
 {
-    public enum Brush
+    /// <summary>
+    /// Brush ids: the palette ids of Pen, plus None for no fill.
+    /// </summary>
+    public static class Brush
     {
-        None
+        public const int None = -1;
     }
 }

@@ -2,8 +2,13 @@ using System;
 
 namespace Torrimex.Obdatra.SharedUI
 {
-    public enum Font
+    /// <summary>
+    /// Ids of the theme's fonts (Palette.GetFont).
+    /// </summary>
+    public static class Font
     {
-        GeneralPane
+        public const int Small = 0;
+        public const int Label = 1;
+        public const int GeneralPane = 2;
     }
 }

@@ -1,16 +1,32 @@
 using System;
 using Torrimex.Obdatra.Geo;
+using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI
 {
-    public class NavigationSymbol : global::Torrimex.Obdatra.UICanvas.IShape
+    /// <summary>
+    /// The line from the own vessel to the waypoint it is going to (when it follows a route).
+    /// </summary>
+    public class NavigationSymbol : ShapeBase
     {
-        public NavigationSymbol() { }
-        public bool Contains(IGlobeContext g, GlobePoint pos) { throw new NotImplementedException(); }
-        public void Draw(IGlobeContext g) { }
-        public string Label { get; set; }
-        public void Move(GlobePoint pos) { }
-        public void OnRemove() { }
+        public override bool Contains(IGlobeContext g, GlobePoint pos)
+        {
+            return false;
+        }
+
+        public override void Draw(IGlobeContext g)
+        {
+            VoyageHandler voyage = SharedModuleManager.VoyageHandler;
+            if (!voyage.HasActiveRoute)
+            {
+                return;
+            }
+            RoutePoint target = SharedModuleManager.RouteHandler.ActiveRoutePoint();
+            if (target != null)
+            {
+                g.Graphics.DrawLine(SharedShapeResources.Instance.NavigationPen, g.ToDev(voyage.Position), g.ToDev(target.Position));
+            }
+        }
     }
 }

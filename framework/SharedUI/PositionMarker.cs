@@ -1,21 +1,61 @@
 using System;
+using System.Drawing;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI
 {
-    public class PositionMarker : global::Torrimex.Obdatra.UICanvas.IShape
+    /// <summary>
+    /// A marker symbol at a position, drawn with a palette pen, with its label in a palette font.
+    /// </summary>
+    public class PositionMarker : ShapeBase
     {
-        public PositionMarker(PositionMarker.Symbol symbol, Pen pen, Font font, GlobePoint pos) { }
-        public PositionMarker(int symbol, int pen, int font, GlobePoint pos) { }
-        public bool Contains(IGlobeContext g, GlobePoint pos) { throw new NotImplementedException(); }
-        public void Draw(IGlobeContext g) { }
-        public string Label { get; set; }
-        public void Move(GlobePoint pos) { }
-        public void OnRemove() { }
-        public enum Symbol
+        private const int Arm = 8;
+
+        private readonly int _Symbol;
+        private readonly int _Pen;
+        private readonly int _Font;
+        private GlobePoint _Position;
+
+        public PositionMarker(int symbol, int pen, int font, GlobePoint pos)
         {
-            Cross
+            _Symbol = symbol;
+            _Pen = pen;
+            _Font = font;
+            _Position = pos;
+        }
+
+        public override bool Contains(IGlobeContext g, GlobePoint pos)
+        {
+            return ShapeGeometry.Near(g.ToDev(_Position), g.ToDev(pos), Arm);
+        }
+
+        public override void Draw(IGlobeContext g)
+        {
+            Point p = g.ToDev(_Position);
+            System.Drawing.Pen pen = g.GetSharedPen(_Pen);
+            if (_Symbol == Symbol.Cross)
+            {
+                g.Graphics.DrawLine(pen, p.X - Arm, p.Y, p.X + Arm, p.Y);
+                g.Graphics.DrawLine(pen, p.X, p.Y - Arm, p.X, p.Y + Arm);
+            }
+            if (!string.IsNullOrEmpty(Label))
+            {
+                g.Graphics.DrawString(Label, Palette.GetFont(_Font), g.GetSharedBrush(_Pen), p.X + Arm, p.Y + 2);
+            }
+        }
+
+        public override void Move(GlobePoint pos)
+        {
+            _Position = pos;
+        }
+
+        /// <summary>
+        /// Symbol ids.
+        /// </summary>
+        public static class Symbol
+        {
+            public const int Cross = 1;
         }
     }
 }

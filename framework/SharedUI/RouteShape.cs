@@ -1,26 +1,172 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI
 {
-    public class RouteShape : global::Torrimex.Obdatra.UICanvas.IShape
+    /// <summary>
+    /// The legs of a route; its points are RoutePointShapes, which live in the same layer as the route shape.
+    /// Between BeginEdit and EndEdit the points are moved locally (LocalEditMode); EndEdit saves the moved
+    /// points of a cached route to the route handler.
+    /// </summary>
+    public class RouteShape : ShapeBase
     {
-        public RouteShape(Route route) { }
+        private readonly List<RoutePointShape> _Points = new List<RoutePointShape>();
+
+        public RouteShape(Route route)
+        {
+            ID = route.ID;
+            Label = route.Name;
+            for (int i = 0; i < route.Count; i++)
+            {
+                _Points.Add(new RoutePointShape(this, route.Point(i)));
+            }
+        }
+
         public Guid ID { get; }
-        public int Count { get; }
-        public IShape this[int index] { get { throw new NotImplementedException(); } }
-        public Route Route() { throw new NotImplementedException(); }
-        public void BeginEdit() { }
-        public void EndEdit() { }
-        public void SetChanged() { }
-        public void Insert(int index, RoutePointShape point) { }
-        public void Append(RoutePointShape point) { }
-        public bool Contains(IGlobeContext g, GlobePoint pos) { throw new NotImplementedException(); }
-        public void Draw(IGlobeContext g) { }
-        public string Label { get; set; }
-        public void Move(GlobePoint pos) { }
-        public void OnRemove() { }
+
+        public int Count
+        {
+            get { return _Points.Count; }
+        }
+
+        public IShape this[int index]
+        {
+            get { return _Points[index]; }
+        }
+
+        /// <summary>
+        /// True once the points were changed (moved, added or removed) or SetChanged was called.
+        /// </summary>
+        public bool Changed { get; private set; }
+
+        internal bool Editing { get; private set; }
+
+        /// <summary>
+        /// The route's rubber band: a leg drawn from this point to RubberBandEnd while a point is being placed (null: none).
+        /// </summary>
+        internal RoutePointShape RubberBandStart { get; set; }
+
+        internal GlobePoint RubberBandEnd { get; set; }
+
+        /// <summary>
+        /// The cached route (null when the route handler does not hold it).
+        /// </summary>
+        public Route Route()
+        {
+            return SharedModuleManager.RouteHandler.Route(ID);
+        }
+
+        public int IndexOf(RoutePointShape point)
+        {
+            return _Points.IndexOf(point);
+        }
+
+        public void BeginEdit()
+        {
+            Editing = true;
+        }
+
+        public void EndEdit()
+        {
+            Editing = false;
+            if (Route() == null)
+            {
+                return;
+            }
+            foreach (RoutePointShape point in _Points)
+            {
+                RoutePoint cached = point.RoutePoint();
+                if (cached != null && !cached.Position.ExactlyEquals(point.Position))
+                {
+                    SharedModuleManager.RouteHandler.MoveRoutePoint(ID, point.RoutePointID, point.Position);
+                }
+            }
+        }
+
+        public void SetChanged()
+        {
+            Changed = true;
+        }
+
+        public void Insert(int index, RoutePointShape point)
+        {
+            _Points.Insert(index, point);
+            SetChanged();
+        }
+
+        public void Append(RoutePointShape point)
+        {
+            Insert(_Points.Count, point);
+        }
+
+        public void Remove(RoutePointShape point)
+        {
+            _Points.Remove(point);
+            SetChanged();
+        }
+
+        /// <summary>
+        /// On a leg, away from the points (those are hit by their own shapes).
+        /// </summary>
+        public override bool Contains(IGlobeContext g, GlobePoint pos)
+        {
+            return NearestLeg(g, g.ToDev(pos), ShapeGeometry.LineTolerance) >= 0;
+        }
+
+        /// <summary>
+        /// The index of the leg (from point i to point i + 1) nearest to the screen point within the tolerance,
+        /// not counting the ends of the legs, or -1.
+        /// </summary>
+        internal int NearestLeg(IGlobeContext g, Point p, double tolerance)
+        {
+            int nearest = -1;
+            for (int i = 0; i + 1 < _Points.Count; i++)
+            {
+                Point a = g.ToDev(_Points[i].Position);
+                Point b = g.ToDev(_Points[i + 1].Position);
+                double d = ShapeGeometry.DistanceToSegment(p, a, b);
+                if (d <= tolerance && !ShapeGeometry.Near(p, a, ShapeGeometry.PointTolerance) && !ShapeGeometry.Near(p, b, ShapeGeometry.PointTolerance))
+                {
+                    nearest = i;
+                    tolerance = d;
+                }
+            }
+            return nearest;
+        }
+
+        public override void Draw(IGlobeContext g)
+        {
+            RouteResources resources = RouteResources.Instance(DraggableHandleType.Start);
+            if (_Points.Count > 1)
+            {
+                Point[] legs = new Point[_Points.Count];
+                for (int i = 0; i < legs.Length; i++)
+                {
+                    legs[i] = g.ToDev(_Points[i].Position);
+                }
+                g.Graphics.DrawLines(LegPen(resources), legs);
+            }
+            if (RubberBandStart != null)
+            {
+                g.Graphics.DrawLine(resources.RubberBandPen, g.ToDev(RubberBandStart.Position), g.ToDev(RubberBandEnd));
+            }
+        }
+
+        private System.Drawing.Pen LegPen(RouteResources resources)
+        {
+            if (SharedModuleManager.SelectionHandler.Edited == ID)
+            {
+                return resources.EditPen;
+            }
+            if (SharedModuleManager.SelectionHandler.SelectedRoute == ID)
+            {
+                return resources.SelectedPen;
+            }
+            return SharedModuleManager.VoyageHandler.CurrentRouteID == ID ? resources.ActivePen : resources.RoutePen;
+        }
     }
 }

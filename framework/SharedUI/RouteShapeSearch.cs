@@ -5,7 +5,9 @@ namespace Torrimex.Obdatra.SharedUI
 {
     public class RouteShapeSearch : global::Torrimex.Obdatra.UICanvas.Layer.ISearch
     {
-        public RouteShapeSearch() { }
-        public bool Match(IShape shape) { throw new NotImplementedException(); }
+        public bool Match(IShape shape)
+        {
+            return shape is RouteShape;
+        }
     }
 }

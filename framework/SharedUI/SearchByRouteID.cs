@@ -5,7 +5,17 @@ namespace Torrimex.Obdatra.SharedUI
 {
     public class SearchByRouteID : global::Torrimex.Obdatra.UICanvas.Layer.ISearch
     {
-        public SearchByRouteID(Guid id) { }
-        public bool Match(IShape shape) { throw new NotImplementedException(); }
+        private readonly Guid _ID;
+
+        public SearchByRouteID(Guid id)
+        {
+            _ID = id;
+        }
+
+        public bool Match(IShape shape)
+        {
+            RouteShape route = shape as RouteShape;
+            return route != null && route.ID == _ID;
+        }
     }
 }

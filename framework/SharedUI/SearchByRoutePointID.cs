@@ -5,7 +5,17 @@ namespace Torrimex.Obdatra.SharedUI
 {
     public class SearchByRoutePointID : global::Torrimex.Obdatra.UICanvas.Layer.ISearch
     {
-        public SearchByRoutePointID(Guid id) { }
-        public bool Match(IShape shape) { throw new NotImplementedException(); }
+        private readonly Guid _ID;
+
+        public SearchByRoutePointID(Guid id)
+        {
+            _ID = id;
+        }
+
+        public bool Match(IShape shape)
+        {
+            RoutePointShape point = shape as RoutePointShape;
+            return point != null && point.RoutePointID == _ID;
+        }
     }
 }

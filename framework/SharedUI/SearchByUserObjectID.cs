@@ -5,7 +5,17 @@ namespace Torrimex.Obdatra.SharedUI
 {
     public class SearchByUserObjectID : global::Torrimex.Obdatra.UICanvas.Layer.ISearch
     {
-        public SearchByUserObjectID(Guid id) { }
-        public bool Match(IShape shape) { throw new NotImplementedException(); }
+        private readonly Guid _ID;
+
+        public SearchByUserObjectID(Guid id)
+        {
+            _ID = id;
+        }
+
+        public bool Match(IShape shape)
+        {
+            UserObjectShape userObject = shape as UserObjectShape;
+            return userObject != null && userObject.ID == _ID;
+        }
     }
 }

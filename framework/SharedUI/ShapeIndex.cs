@@ -2,8 +2,16 @@ using System;
 
 namespace Torrimex.Obdatra.SharedUI
 {
+    /// <summary>
+    /// The index of the shape a BoatShapeSelector draws; whoever owns the setting changes Value.
+    /// </summary>
     public class ShapeIndex
     {
-        public ShapeIndex(int index) { }
+        public ShapeIndex(int index)
+        {
+            Value = index;
+        }
+
+        public int Value { get; set; }
     }
 }

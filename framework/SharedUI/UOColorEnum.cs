@@ -2,8 +2,12 @@ using System;
 
 namespace Torrimex.Obdatra.SharedUI
 {
+    /// <summary>
+    /// The shared pens of UserObjectResources.
+    /// </summary>
     public enum UOColorEnum
     {
-        WarningZone
+        WarningZone,
+        Selected
     }
 }

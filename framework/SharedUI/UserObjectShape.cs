@@ -1,23 +1,78 @@
 using System;
+using System.Drawing;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.UICanvas;
-using Torrimex.Toolkit.AbstractNavClasses;
 
 namespace Torrimex.Obdatra.SharedUI
 {
-    public class UserObjectShape : global::Torrimex.Obdatra.UICanvas.IShape, global::Torrimex.Obdatra.Geo.IPosition
+    /// <summary>
+    /// A waypoint: its icon in its colour, with its name when its flags ask.
+    /// Between BeginEdit and EndEdit it is dragged locally; the caller saves the new position.
+    /// </summary>
+    public class UserObjectShape : ShapeBase, global::Torrimex.Obdatra.Geo.IPosition
     {
-        public UserObjectShape(UserObject userObject) { }
+        private const int Half = ChartIcons.Size / 2;
+
+        private bool _Editing;
+
+        public UserObjectShape(UserObject userObject)
+        {
+            ID = userObject.ID;
+            Position = userObject.Position;
+            Label = userObject.Name;
+        }
+
         public Guid ID { get; }
-        public GlobePoint Position { get; }
-        public void BeginEdit() { }
-        public void EndEdit() { }
-        public UserObject GetUserObject() { throw new NotImplementedException(); }
-        public bool Contains(IGlobeContext g, GlobePoint pos) { throw new NotImplementedException(); }
-        public void Draw(IGlobeContext g) { }
-        public string Label { get; set; }
-        public void Move(GlobePoint pos) { }
-        public void OnRemove() { }
+
+        public GlobePoint Position { get; private set; }
+
+        public void BeginEdit()
+        {
+            _Editing = true;
+        }
+
+        public void EndEdit()
+        {
+            _Editing = false;
+        }
+
+        /// <summary>
+        /// The cached user object (null when the handler does not hold it).
+        /// </summary>
+        public UserObject GetUserObject()
+        {
+            return SharedModuleManager.UserObjectHandler.UserObject(ID);
+        }
+
+        public override bool Contains(IGlobeContext g, GlobePoint pos)
+        {
+            return ShapeGeometry.Near(g.ToDev(Position), g.ToDev(pos), Half);
+        }
+
+        public override void Draw(IGlobeContext g)
+        {
+            UserObject uo = GetUserObject();
+            if (uo == null)
+            {
+                return;
+            }
+            UserObjectResources resources = UserObjectResources.Instance();
+            Point p = g.ToDev(Position);
+            g.Graphics.DrawImage(ChartIcons.Instance.Get(uo.ImageID, resources.GetColor(uo.ColorID)), p.X - Half, p.Y - Half);
+            if (_Editing || SharedModuleManager.SelectionHandler.SelectedWaypoint == ID)
+            {
+                g.Graphics.DrawRectangle(resources.GetSharedPen(UOColorEnum.Selected), p.X - Half - 2, p.Y - Half - 2, 2 * Half + 4, 2 * Half + 4);
+            }
+            if (uo.OneOf(UserObjectFlags.ShowName))
+            {
+                g.Graphics.DrawString(uo.Name, Palette.GetFont(Font.Label), resources.TextBrush, p.X + Half + 2, p.Y - Half);
+            }
+        }
+
+        public override void Move(GlobePoint pos)
+        {
+            Position = pos;
+        }
     }
 }

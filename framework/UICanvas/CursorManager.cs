@@ -5,11 +5,19 @@ namespace Torrimex.Obdatra.UICanvas
 {
     public class CursorManager
     {
-        public static CursorManager Instance { get; }
-        public Cursor EditCursor { get; }
-        public Cursor MoveCursor { get; }
-        public Cursor ViewCursor { get; }
-        public Cursor RadiusCursor { get; }
-        public bool MissingFeature(CursorFeature feature) { throw new NotImplementedException(); }
+        public static CursorManager Instance { get; } = new CursorManager();
+
+        public Cursor EditCursor { get { return Cursors.Cross; } }
+        public Cursor MoveCursor { get { return Cursors.SizeAll; } }
+        public Cursor ViewCursor { get { return Cursors.Default; } }
+        public Cursor RadiusCursor { get { return Cursors.SizeNWSE; } }
+
+        /// <summary>
+        /// True when the pointing device lacks the feature (a plain mouse has no sticky move: the canvas emulates it).
+        /// </summary>
+        public bool MissingFeature(CursorFeature feature)
+        {
+            return feature == CursorFeature.StickyMouseMove;
+        }
     }
 }

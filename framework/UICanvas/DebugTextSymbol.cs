@@ -3,10 +3,21 @@ using Torrimex.Obdatra.Geo;
 
 namespace Torrimex.Obdatra.UICanvas
 {
+    /// <summary>
+    /// Debug shape writing its Label at the top left of the canvas.
+    /// </summary>
     public class DebugTextSymbol : global::Torrimex.Obdatra.UICanvas.IShape
     {
-        public bool Contains(IGlobeContext g, GlobePoint pos) { throw new NotImplementedException(); }
-        public void Draw(IGlobeContext g) { }
+        public bool Contains(IGlobeContext g, GlobePoint pos) { return false; }
+
+        public void Draw(IGlobeContext g)
+        {
+            if (!string.IsNullOrEmpty(Label))
+            {
+                g.Graphics.DrawString(Label, g.Font, g.GetSharedBrush(Colors.ChartWidget), 4, 4);
+            }
+        }
+
         public string Label { get; set; }
         public void Move(GlobePoint pos) { }
         public void OnRemove() { }

@@ -1,30 +1,119 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Torrimex.Obdatra.Geo;
 
 namespace Torrimex.Obdatra.UICanvas
 {
+    /// <summary>
+    /// Named list of shapes, drawn in the order added. Enabled: takes part at all; Visible: drawn;
+    /// Findable: found by position (FindFirst(g, pos), Canvas.FindNearest).
+    /// </summary>
     public class Layer
     {
-        public Layer(string name) { }
+        private readonly List<IShape> _Shapes = new List<IShape>();
+
+        public Layer(string name)
+        {
+            Name = name;
+            Enabled = true;
+            Findable = true;
+            Visible = true;
+        }
+
         public string Name { get; }
         public bool Enabled { get; set; }
         public bool Findable { get; set; }
-        public void Add(IShape shape) { }
-        public void Remove(IShape shape) { }
-        public void Remove(Type shapeType) { }
-        public void Clear() { }
-        public IShape FindFirst(Layer.ISearch search) { throw new NotImplementedException(); }
-        public IShape FindFirst(IGlobeContext g, GlobePoint pos) { throw new NotImplementedException(); }
-        public IList FindAll() { throw new NotImplementedException(); }
+        public bool Visible { get; set; }
+
+        public void Add(IShape shape)
+        {
+            _Shapes.Add(shape);
+        }
+
+        public void Remove(IShape shape)
+        {
+            if (_Shapes.Remove(shape))
+            {
+                shape.OnRemove();
+            }
+        }
+
+        public void Remove(Type shapeType)
+        {
+            foreach (IShape shape in _Shapes.FindAll(s => shapeType.IsInstanceOfType(s)))
+            {
+                Remove(shape);
+            }
+        }
+
+        public void Clear()
+        {
+            foreach (IShape shape in _Shapes.ToArray())
+            {
+                Remove(shape);
+            }
+        }
+
+        public IShape FindFirst(Layer.ISearch search)
+        {
+            return _Shapes.Find(search.Match);
+        }
+
+        /// <summary>
+        /// The topmost (last added) shape containing the position; null when the layer is not findable.
+        /// </summary>
+        public IShape FindFirst(IGlobeContext g, GlobePoint pos)
+        {
+            if (!Enabled || !Findable)
+            {
+                return null;
+            }
+            IShape[] shapes = _Shapes.ToArray();
+            for (int i = shapes.Length - 1; i >= 0; i--)
+            {
+                if (shapes[i].Contains(g, pos))
+                {
+                    return shapes[i];
+                }
+            }
+            return null;
+        }
+
+        public IList FindAll()
+        {
+            return new ArrayList(_Shapes);
+        }
+
+        internal void Draw(IGlobeContext g)
+        {
+            if (Enabled && Visible)
+            {
+                foreach (IShape shape in _Shapes.ToArray())
+                {
+                    shape.Draw(g);
+                }
+            }
+        }
+
         public interface ISearch
         {
             bool Match(IShape shape);
         }
+
         public class TypeSearch : global::Torrimex.Obdatra.UICanvas.Layer.ISearch
         {
-            public TypeSearch(Type type) { }
-            public bool Match(IShape shape) { throw new NotImplementedException(); }
+            private readonly Type _Type;
+
+            public TypeSearch(Type type)
+            {
+                _Type = type;
+            }
+
+            public bool Match(IShape shape)
+            {
+                return _Type.IsInstanceOfType(shape);
+            }
         }
     }
 }

@@ -1,15 +1,61 @@
 // Stand-in for the C-Map chart engine (a renderer): what ChartHandler.Implementation hands to CMapCanvas.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Torrimex.Obdatra.SharedLocalModules;
 
 namespace Torrimex.Obdatra.Applications.Chart.CMap
 {
     public class CMapEngine
     {
-        public bool Available { get; }
-        public void Suspend() { }
-        public void Resume() { }
-        public ChartHandler.VADInfo[] GetSupplementaryDatabases() { throw new NotImplementedException(); }
-        public void SetLayerEnabled(int vadID, bool enabled) { }
+        private ChartData _Data;
+
+        public CMapEngine()
+        {
+            Resume();
+        }
+
+        public bool Available
+        {
+            get { return _Data != null; }
+        }
+
+        internal List<ChartCell> Cells
+        {
+            get { return _Data.Cells; }
+        }
+
+        internal List<ChartObject> Objects
+        {
+            get { return _Data.Objects; }
+        }
+
+        public void Suspend()
+        {
+            _Data = null;
+        }
+
+        public void Resume()
+        {
+            if (_Data == null)
+            {
+                _Data = ChartData.Load();
+            }
+        }
+
+        public ChartHandler.VADInfo[] GetSupplementaryDatabases()
+        {
+            return _Data.Layers.Select(l => new ChartHandler.VADInfo(l.ID, l.Description, l.Enabled)).ToArray();
+        }
+
+        public void SetLayerEnabled(int vadID, bool enabled)
+        {
+            _Data.Layers.First(l => l.ID == vadID).Enabled = enabled;
+        }
+
+        internal bool IsLayerEnabled(int vadID)
+        {
+            return _Data.Layers.Any(l => l.ID == vadID && l.Enabled);
+        }
     }
 }

@@ -1,9 +1,52 @@
+// Stand-in for a C-Map tide station: position, UTC offset and harmonic constants, with the tide height they predict.
 using System;
+using System.Security.Cryptography;
+using System.Text;
+using Torrimex.Obdatra.Geo;
 
 namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class TidePosition
     {
+        // Angular speeds (degrees per hour) of the M2, S2, K1 and O1 constituents.
+        private static readonly double[] Speeds = { 28.9841042, 30.0, 15.0410686, 13.9430356 };
+        private static readonly DateTime Epoch = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        private readonly double _MeanLevel;
+        private readonly double[] _Constants;
+
+        /// <param name="constants">amplitude (m) and phase (degrees, UTC) of M2, S2, K1 and O1 in turn</param>
+        public TidePosition(string name, GlobePoint position, TimeSpan utcOffset, double meanLevel, double[] constants)
+        {
+            using (MD5 md5 = MD5.Create())
+            {
+                ID = new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(name)));
+            }
+            Name = name;
+            Position = position;
+            UtcOffset = utcOffset;
+            _MeanLevel = meanLevel;
+            _Constants = constants;
+        }
+
         public Guid ID { get; }
+        public string Name { get; }
+        public GlobePoint Position { get; }
+        public TimeSpan UtcOffset { get; }
+
+        /// <summary>
+        /// Height of tide (metres above chart datum) at the given UTC time.
+        /// </summary>
+        public double Height(DateTime utc)
+        {
+            double hours = (utc - Epoch).TotalHours;
+            double height = _MeanLevel;
+            for (int i = 0; i < Speeds.Length; i++)
+            {
+                double degrees = Speeds[i] * hours - _Constants[2 * i + 1];
+                height += _Constants[2 * i] * Math.Cos(degrees * Math.PI / 180);
+            }
+            return height;
+        }
     }
 }

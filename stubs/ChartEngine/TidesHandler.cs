@@ -1,12 +1,42 @@
+// Stand-in for the C-Map tide database: the tide stations of the chart data file.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Torrimex.Obdatra.Applications.Chart.CMap;
 using Torrimex.Obdatra.Geo;
 
 namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class TidesHandler
     {
-        public TidePosition Find(IGlobeContext g, GlobePoint pos) { throw new NotImplementedException(); }
-        public void Suspend() { }
-        public void Resume() { }
+        private List<TidePosition> _Stations;
+
+        public TidesHandler()
+        {
+            Resume();
+        }
+
+        /// <summary>
+        /// The station nearest to the point within the chart query area, or null.
+        /// </summary>
+        public TidePosition Find(IGlobeContext g, GlobePoint pos)
+        {
+            return ChartData.Near(g, pos, _Stations, s => s.Position).FirstOrDefault();
+        }
+
+        public TidePosition Station(Guid id)
+        {
+            return _Stations.FirstOrDefault(s => s.ID == id);
+        }
+
+        public void Suspend()
+        {
+            _Stations = new List<TidePosition>();
+        }
+
+        public void Resume()
+        {
+            _Stations = ChartData.Load().Stations;
+        }
     }
 }

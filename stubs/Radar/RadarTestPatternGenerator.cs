@@ -1,9 +1,10 @@
+// Stand-in for the radar test pattern generator (switched on from the test-values form).
 using System;
 
 namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class RadarTestPatternGenerator
     {
-        public bool Enabled { get; }
+        public bool Enabled { get; set; }
     }
 }

@@ -1,12 +1,25 @@
+// Stand-in for the server's route edit leases: with a single node every lease is granted and no other node edits.
 using System;
 
 namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class LeaseHandler
     {
-        public bool IsOtherEditingSelectedRoute() { throw new NotImplementedException(); }
-        public bool OtherHoldsEditLease() { throw new NotImplementedException(); }
-        public bool RequestEditLease() { throw new NotImplementedException(); }
+        public bool IsOtherEditingSelectedRoute()
+        {
+            return false;
+        }
+
+        public bool OtherHoldsEditLease()
+        {
+            return false;
+        }
+
+        public bool RequestEditLease()
+        {
+            return true;
+        }
+
         public void CancelEditLease() { }
     }
 }

@@ -1,10 +1,22 @@
+// Stand-in for the server node status register: this node's online state, from the setting NodeOnline (default true).
 using System;
+using System.Configuration;
 
 namespace Torrimex.Obdatra.ServerStatusTracking
 {
     public class NodeStatusRegister
     {
-        public static NodeStatusRegister Instance { get; }
-        public bool Online { get; }
+        public static NodeStatusRegister Instance { get; } = new NodeStatusRegister();
+
+        public bool Online { get; } = Setting("NodeOnline");
+
+        /// <summary>
+        /// A yes/no setting of this node from the application settings; true when it is not set.
+        /// </summary>
+        internal static bool Setting(string key)
+        {
+            bool value;
+            return !bool.TryParse(ConfigurationManager.AppSettings[key], out value) || value;
+        }
     }
 }

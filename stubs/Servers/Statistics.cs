@@ -1,9 +1,23 @@
+// Stand-in for the toolkit's run-time statistics shown on the test-values form.
 using System;
+using System.Diagnostics;
 
 namespace Torrimex.Toolkit.Stats
 {
     public class Statistics
     {
-        public static Statistics Instance { get; }
+        private readonly DateTime _Started = DateTime.UtcNow;
+
+        public static Statistics Instance { get; } = new Statistics();
+
+        public TimeSpan Uptime
+        {
+            get { return DateTime.UtcNow - _Started; }
+        }
+
+        public long WorkingSet
+        {
+            get { return Process.GetCurrentProcess().WorkingSet64; }
+        }
     }
 }

@@ -4,6 +4,12 @@ namespace Torrimex.Obdatra.Applications.Common
 {
     public class ChangePaneContentsEventArgs : System.EventArgs
     {
-        public string View { get; }
+        public ChangePaneContentsEventArgs(string view)
+        {
+            View = view;
+        }
+
+        /// <summary>The view asked for (for a chart pane: its chart settings id, e.g. "Ch.Unshared").</summary>
+        public string View { get; private set; }
     }
 }

@@ -4,6 +4,7 @@ namespace Torrimex.Obdatra.Applications.Common
 {
     public enum UIMode
     {
-        Menu
+        Menu,
+        Pane
     }
 }

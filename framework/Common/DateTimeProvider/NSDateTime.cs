@@ -4,7 +4,8 @@ namespace Torrimex.Obdatra.Common.DateTimeProvider
 {
     public class NSDateTime
     {
-        public static NSDateTime Instance { get; }
-        public DateTime UtcNow { get; }
+        public static NSDateTime Instance { get; } = new NSDateTime();
+
+        public DateTime UtcNow { get { return DateTime.UtcNow; } }
     }
 }

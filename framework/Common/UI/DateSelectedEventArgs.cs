@@ -4,6 +4,11 @@ namespace Torrimex.Obdatra.Common.UI
 {
     public class DateSelectedEventArgs : System.EventArgs
     {
-        public DateTime NewDate { get; }
+        public DateSelectedEventArgs(DateTime newDate)
+        {
+            NewDate = newDate;
+        }
+
+        public DateTime NewDate { get; private set; }
     }
 }

@@ -4,7 +4,13 @@ namespace Torrimex.Obdatra.Common.UI
 {
     public class ImageSelectedEventArgs : System.EventArgs
     {
-        public string SelectedImageKey { get; }
-        public int SelectedColor { get; }
+        public ImageSelectedEventArgs(string selectedImageKey, int selectedColor)
+        {
+            SelectedImageKey = selectedImageKey;
+            SelectedColor = selectedColor;
+        }
+
+        public string SelectedImageKey { get; private set; }
+        public int SelectedColor { get; private set; }
     }
 }

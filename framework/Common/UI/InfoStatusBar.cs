@@ -4,12 +4,48 @@ using System.Windows.Forms;
 
 namespace Torrimex.Obdatra.Common.UI
 {
+    /// <summary>A status bar that draws its panels itself: text in the bar's colours and font, a border line between panels.</summary>
     public class InfoStatusBar : System.Windows.Forms.StatusBar
     {
+        public InfoStatusBar()
+        {
+            BorderColor = Color.White;
+            StringAlignment = StringAlignment.Near;
+            LineAlignment = StringAlignment.Center;
+        }
+
         public Color BorderColor { get; set; }
         public StringAlignment LineAlignment { get; set; }
         public StringAlignment StringAlignment { get; set; }
         public StringFormatFlags StringFormatFlags { get; set; }
         public StringTrimming StringTrimming { get; set; }
+
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            foreach (StatusBarPanel panel in Panels)
+            {
+                if (panel.Style != StatusBarPanelStyle.OwnerDraw)
+                    panel.Style = StatusBarPanelStyle.OwnerDraw;
+            }
+            base.OnLayout(levent);
+        }
+
+        protected override void OnDrawItem(StatusBarDrawItemEventArgs sbdevent)
+        {
+            Rectangle r = sbdevent.Bounds;
+            using (StringFormat format = new StringFormat(StringFormatFlags))
+            using (SolidBrush back = new SolidBrush(BackColor))
+            using (SolidBrush fore = new SolidBrush(ForeColor))
+            using (System.Drawing.Pen border = new System.Drawing.Pen(BorderColor))
+            {
+                format.Alignment = StringAlignment;
+                format.LineAlignment = LineAlignment;
+                format.Trimming = StringTrimming;
+                sbdevent.Graphics.FillRectangle(back, r);
+                sbdevent.Graphics.DrawString(sbdevent.Panel.Text, Font, fore, r, format);
+                sbdevent.Graphics.DrawLine(border, r.Right - 1, r.Top, r.Right - 1, r.Bottom);
+            }
+            base.OnDrawItem(sbdevent);
+        }
     }
 }

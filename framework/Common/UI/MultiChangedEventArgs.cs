@@ -4,6 +4,12 @@ namespace Torrimex.Obdatra.Common.UI
 {
     public class MultiChangedEventArgs : System.EventArgs
     {
-        public MultiButton EventTemplate { get; }
+        public MultiChangedEventArgs(MultiButton eventTemplate)
+        {
+            EventTemplate = eventTemplate;
+        }
+
+        /// <summary>The new value: the chosen child, or the key itself (plain, slider and up/down keys).</summary>
+        public MultiButton EventTemplate { get; private set; }
     }
 }

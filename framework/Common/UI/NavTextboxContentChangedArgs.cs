@@ -4,6 +4,11 @@ namespace Torrimex.Obdatra.Common.UI
 {
     public class NavTextboxContentChangedArgs : System.EventArgs
     {
-        public string NewContent { get; }
+        public NavTextboxContentChangedArgs(string newContent)
+        {
+            NewContent = newContent;
+        }
+
+        public string NewContent { get; private set; }
     }
 }

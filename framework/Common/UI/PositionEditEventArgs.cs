@@ -1,11 +1,15 @@
 using System;
 using Torrimex.Obdatra.Geo;
-using Torrimex.Toolkit.AbstractNavClasses;
 
 namespace Torrimex.Obdatra.Common.UI
 {
     public class PositionEditEventArgs : System.EventArgs
     {
-        public GlobePoint Position { get; }
+        public PositionEditEventArgs(GlobePoint position)
+        {
+            Position = position;
+        }
+
+        public GlobePoint Position { get; private set; }
     }
 }

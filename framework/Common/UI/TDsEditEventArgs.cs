@@ -5,6 +5,11 @@ namespace Torrimex.Obdatra.Common.UI
 {
     public class TDsEditEventArgs : System.EventArgs
     {
-        public TDPair TDPair { get; }
+        public TDsEditEventArgs(TDPair tdPair)
+        {
+            TDPair = tdPair;
+        }
+
+        public TDPair TDPair { get; private set; }
     }
 }

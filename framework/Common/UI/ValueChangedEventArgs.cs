@@ -4,6 +4,11 @@ namespace Torrimex.Obdatra.Common.UI
 {
     public class ValueChangedEventArgs : System.EventArgs
     {
-        public float NewValue { get; }
+        public ValueChangedEventArgs(float newValue)
+        {
+            NewValue = newValue;
+        }
+
+        public float NewValue { get; private set; }
     }
 }

@@ -1,28 +1,197 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using Torrimex.Obdatra.Common.UnitConversion;
 using Torrimex.Obdatra.Geo;
+using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedLocalModules.AIS
 {
+    /// <summary>
+    /// The AIS ships and safety messages received (held in memory), their list orders and
+    /// selections, and the ship shapes on the "AIS" layer of the attached canvases.
+    /// </summary>
     public class AISHandler
     {
-        public bool Enabled { get; }
-        public int AISObjectsCount { get; }
-        public int AISMsgCount { get; }
+        /// <summary>How near, in pixels, a click must be to a ship to find it.</summary>
+        private const int HitRadius = 10;
+
+        private readonly Dictionary<string, AISRemoteShipInfo> _Ships = new Dictionary<string, AISRemoteShipInfo>();
+        private readonly List<AISSafetyMessage> _Messages = new List<AISSafetyMessage>();
+        private readonly List<Canvas> _Canvases = new List<Canvas>();
+        private int _MessageCounter;
+
+        public event AISUpdateDelegate AISUpdateEvent;
+        public event AISUpdateSafetyMessageDelegate AISUpdateSafetyMessageEvent;
+
+        /// <summary>True once the AIS receiver has delivered data.</summary>
+        public bool Enabled { get; private set; }
+
+        public int AISObjectsCount
+        {
+            get { return _Ships.Count; }
+        }
+
+        public int AISMsgCount
+        {
+            get { return _Messages.Count; }
+        }
+
         public string SelectedAISSourceKey { get; set; }
         public string SelectedAISMsgKey { get; set; }
         public AISDataSort ShipListSortBy { get; set; }
         public AISMessageSort SafetyMessagesListSortBy { get; set; }
+
+        /// <summary>While on, ships keep their earlier positions.</summary>
         public bool TrackingHistoryOn { get; set; }
-        public event AISUpdateDelegate AISUpdateEvent;
-        public event AISUpdateSafetyMessageDelegate AISUpdateSafetyMessageEvent;
-        public AISRemoteShipInfo Find(string key) { throw new NotImplementedException(); }
-        public AISRemoteShipInfo Find(IGlobeContext g, GlobePoint pos) { throw new NotImplementedException(); }
-        public AISSafetyMessage GetMessage(string key) { throw new NotImplementedException(); }
-        public string[][] GetSortedAISSourcesStrings() { throw new NotImplementedException(); }
-        public string[][] GetSortedAISMessagesStrings() { throw new NotImplementedException(); }
-        public void ClearHistoryForSelectedAISSource() { }
-        public void ClearMessages() { }
-        public void AttachCanvas(IMapCanvas canvas) { }
-        public void DetachCanvas(IMapCanvas canvas) { }
+
+        /// <summary>A ship report from the receiver: a new ship, or new data for a known one.</summary>
+        public void Update(AISRemoteShipInfo report)
+        {
+            Enabled = true;
+            AISRemoteShipInfo ship;
+            if (_Ships.TryGetValue(report.ID, out ship))
+            {
+                ship.Update(report, TrackingHistoryOn);
+            }
+            else
+            {
+                _Ships.Add(report.ID, report);
+                foreach (Canvas canvas in _Canvases)
+                    canvas.GetLayer("AIS").Add(new AISShape(report));
+            }
+            ShipsChanged();
+        }
+
+        /// <summary>A safety message from the receiver; it gets its Key here.</summary>
+        public void AddMessage(AISSafetyMessage message)
+        {
+            Enabled = true;
+            message.Key = (++_MessageCounter).ToString(CultureInfo.InvariantCulture);
+            _Messages.Add(message);
+            AISUpdateSafetyMessageEvent?.Invoke(this, new AISUpdateSafetyMessageEventArgs());
+        }
+
+        public AISRemoteShipInfo Find(string key)
+        {
+            AISRemoteShipInfo ship;
+            return key != null && _Ships.TryGetValue(key, out ship) ? ship : null;
+        }
+
+        /// <summary>The ship nearest to pos on the screen, within HitRadius pixels; null when none.</summary>
+        public AISRemoteShipInfo Find(IGlobeContext g, GlobePoint pos)
+        {
+            Point at = g.ToDev(pos);
+            AISRemoteShipInfo nearest = null;
+            double best = HitRadius;
+            foreach (AISRemoteShipInfo ship in _Ships.Values.Where(s => s.Position != null))
+            {
+                Point p = g.ToDev(ship.Position.Value);
+                double d = Math.Sqrt((double)(p.X - at.X) * (p.X - at.X) + (double)(p.Y - at.Y) * (p.Y - at.Y));
+                if (d <= best)
+                {
+                    best = d;
+                    nearest = ship;
+                }
+            }
+            return nearest;
+        }
+
+        public AISSafetyMessage GetMessage(string key)
+        {
+            return _Messages.FirstOrDefault(m => m.Key == key);
+        }
+
+        /// <summary>
+        /// The ship list in ShipListSortBy order; each row: key (MMSI), name, MMSI, range from the own vessel.
+        /// </summary>
+        public string[][] GetSortedAISSourcesStrings()
+        {
+            VoyageHandler voyage = SharedModuleManager.VoyageHandler;
+            GlobePoint? own = voyage.HasReliablePosition() ? voyage.Position : (GlobePoint?)null;
+            IGlobeCalc calc = GlobeCalc.Instance(Curve.GreatCircle);
+            Func<AISRemoteShipInfo, double> range = s =>
+                own != null && s.Position != null ? calc.Length(own.Value, s.Position.Value).InMeters : double.MaxValue;
+
+            IEnumerable<AISRemoteShipInfo> ships = _Ships.Values;
+            switch (ShipListSortBy)
+            {
+                case AISDataSort.MMSI:
+                    ships = ships.OrderBy(s => s.ID, StringComparer.Ordinal);
+                    break;
+                case AISDataSort.Range:
+                    ships = ships.OrderBy(range).ThenBy(s => s.Name, StringComparer.CurrentCultureIgnoreCase);
+                    break;
+                default:
+                    ships = ships.OrderBy(s => s.Name, StringComparer.CurrentCultureIgnoreCase).ThenBy(s => s.ID, StringComparer.Ordinal);
+                    break;
+            }
+            return ships.Select(s => new[] { s.ID, s.Name, s.ID, RangeText(range(s)) }).ToArray();
+        }
+
+        /// <summary>
+        /// The safety messages in SafetyMessagesListSortBy order; each row: key, time (UTC), sender MMSI, text.
+        /// </summary>
+        public string[][] GetSortedAISMessagesStrings()
+        {
+            IEnumerable<AISSafetyMessage> messages = _Messages;
+            if (SafetyMessagesListSortBy == AISMessageSort.Source)
+                messages = messages.OrderBy(m => m.ID).ThenByDescending(m => m.UtcTime);
+            else
+                messages = messages.OrderByDescending(m => m.UtcTime);
+            return messages.Select(m => new[]
+            {
+                m.Key,
+                m.UtcTime.ToString("HH:mm", CultureInfo.InvariantCulture),
+                m.ID.ToString(CultureInfo.InvariantCulture),
+                m.Text
+            }).ToArray();
+        }
+
+        public void ClearHistoryForSelectedAISSource()
+        {
+            AISRemoteShipInfo ship = Find(SelectedAISSourceKey);
+            if (ship == null)
+                return;
+            ship.ClearHistory();
+            ShipsChanged();
+        }
+
+        public void ClearMessages()
+        {
+            _Messages.Clear();
+            SelectedAISMsgKey = null;
+            AISUpdateSafetyMessageEvent?.Invoke(this, new AISUpdateSafetyMessageEventArgs());
+        }
+
+        public void AttachCanvas(IMapCanvas canvas)
+        {
+            var c = (Canvas)canvas;
+            Layer layer = c.GetLayer("AIS");
+            foreach (AISRemoteShipInfo ship in _Ships.Values)
+                layer.Add(new AISShape(ship));
+            _Canvases.Add(c);
+        }
+
+        public void DetachCanvas(IMapCanvas canvas)
+        {
+            var c = (Canvas)canvas;
+            if (_Canvases.Remove(c))
+                c.GetLayer("AIS").Remove(typeof(AISShape));
+        }
+
+        private static string RangeText(double meters)
+        {
+            return meters == double.MaxValue ? "-" : string.Format(NauticalFormatProvider.Instance, NauticalFormatProvider.DistFmt(meters), meters);
+        }
+
+        private void ShipsChanged()
+        {
+            foreach (Canvas canvas in _Canvases)
+                canvas.Redraw();
+            AISUpdateEvent?.Invoke(this, new AISUpdateDataEventArgs());
+        }
     }
 }

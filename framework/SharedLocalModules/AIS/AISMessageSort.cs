@@ -2,8 +2,10 @@ using System;
 
 namespace Torrimex.Obdatra.SharedLocalModules.AIS
 {
+    /// <summary>Safety message list order: newest first, or by sender (MMSI) then newest first.</summary>
     public enum AISMessageSort
     {
-        
+        Time,
+        Source
     }
 }

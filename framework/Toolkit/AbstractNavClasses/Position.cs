@@ -1,10 +1,19 @@
-using System;
 using Torrimex.Obdatra.Geo;
 
 namespace Torrimex.Toolkit.AbstractNavClasses
 {
     public class Position
     {
-        public static implicit operator GlobePoint(Position p) { throw new NotImplementedException(); }
+        private readonly GlobePoint _Point;
+
+        public Position(GlobePoint point)
+        {
+            _Point = point;
+        }
+
+        public static implicit operator GlobePoint(Position p)
+        {
+            return p._Point;
+        }
     }
 }

@@ -4,8 +4,17 @@ namespace Torrimex.Obdatra.Common.UnitConversion.Constants
 {
     public class Conversion
     {
-        public static string DegreesSymbol { get; }
-        public static float BytesToPercentage(byte value) { throw new NotImplementedException(); }
-        public static byte PercentageToByte(float percentage) { throw new NotImplementedException(); }
+        public static string DegreesSymbol { get { return "°"; } }
+
+        /// <summary>A device byte (0..255) as a percentage (0..100).</summary>
+        public static float BytesToPercentage(byte value)
+        {
+            return value * 100f / 255f;
+        }
+
+        public static byte PercentageToByte(float percentage)
+        {
+            return (byte)Math.Round(percentage * 255f / 100f);
+        }
     }
 }
