@@ -34,6 +34,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                     pane.PanEventEnd();
             };
             window.Shown += delegate { pane.ActivatePane(); };
+            window.FormClosing += delegate { ClosePane(pane); };
             Application.Run(window);
         }
 
@@ -48,6 +49,14 @@ namespace Torrimex.Obdatra.Applications.Chart
                 pane.Controller.SetUpDialogs(menuController);
             }
             return pane;
+        }
+
+        /// <summary>Closes a pane the way the shell does: its work ends, its controller lets go, it is disposed.</summary>
+        public static void ClosePane(PaneBaseControl pane)
+        {
+            pane.EndProcessing();
+            ((ChartController)pane.Controller).Disable();
+            pane.Dispose();
         }
 
         /// <summary>Hands a key to the pane: +/- zoom, arrows pan, PageUp/PageDown/Home/End browse the route.</summary>
@@ -67,7 +76,8 @@ namespace Torrimex.Obdatra.Applications.Chart
                 case Keys.Right:
                 case Keys.Up:
                 case Keys.Down:
-                    return pane.PanEvent(key) || true;
+                    pane.PanEvent(key);
+                    return true;
                 case Keys.PageUp:
                 case Keys.PageDown:
                 case Keys.Home:

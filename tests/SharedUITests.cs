@@ -231,14 +231,22 @@ namespace Torrimex.Obdatra.Tests
             }
         }
 
+        private class FrameZoomIH : ZoomIH
+        {
+            public ZoomFrame Frame
+            {
+                get { return _Frame; }
+            }
+        }
+
         [Theory]
         [InlineData(100, 300, 10, true, 0.5)]
         [InlineData(300, 100, 10, true, 2.0)]
         [InlineData(100, 108, 10, false, 1.0)]
         public void ZoomFrameZoomsInRightwardsOutLeftwardsAndNotBelowItsMinimum(int x0, int x1, int minimum, bool zooms, double factor)
         {
-            ZoomIH ih = Push(new ZoomIH());
-            ZoomFrame frame = (ZoomFrame)typeof(ZoomIH).GetField("_Frame", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ih);
+            FrameZoomIH ih = Push(new FrameZoomIH());
+            ZoomFrame frame = ih.Frame;
             frame.Minimum = minimum;
             GlobePoint frameCenter = At((x0 + x1) / 2, 150);
 
