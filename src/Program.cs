@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Torrimex.Obdatra.Applications.Common;
+using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.UI;
 
 namespace Torrimex.Obdatra.Applications.Chart
@@ -34,6 +35,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                     pane.PanEventEnd();
             };
             window.Shown += delegate { pane.ActivatePane(); };
+            window.Resize += delegate { pane.PaneHasResized(); };
             window.FormClosing += delegate { ClosePane(pane); };
             Application.Run(window);
         }
@@ -59,7 +61,10 @@ namespace Torrimex.Obdatra.Applications.Chart
             pane.Dispose();
         }
 
-        /// <summary>Hands a key to the pane: +/- zoom, arrows pan, PageUp/PageDown/Home/End browse the route.</summary>
+        /// <summary>
+        /// Hands a key to the pane: +/- zoom, arrows pan, PageUp/PageDown/Home/End browse the route;
+        /// the console's MOB (F9), event mark (F10) and show boat (F11) keys notify it.
+        /// </summary>
         public static bool HandKey(PaneBaseControl pane, Keys key)
         {
             switch (key)
@@ -83,6 +88,16 @@ namespace Torrimex.Obdatra.Applications.Chart
                 case Keys.Home:
                 case Keys.End:
                     return pane.AppKey(key);
+                case Keys.F9:
+                    pane.NotifyMOB();
+                    ((ChartController)pane.Controller).MOBConfirmedConfirmation(SharedModuleManager.VoyageHandler.Position);
+                    return true;
+                case Keys.F10:
+                    pane.NotifyEventMark();
+                    return true;
+                case Keys.F11:
+                    pane.ShowBoat();
+                    return true;
             }
             return false;
         }

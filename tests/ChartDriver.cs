@@ -86,6 +86,24 @@ namespace Torrimex.Obdatra.Tests
             Press(first ? "btnButton1" : "btnButton2");
         }
 
+        /// <summary>Types into the n-th text box of the top dialog (top to bottom) and leaves it, as a user does.</summary>
+        public void Type(int box, string text)
+        {
+            System.Collections.Generic.List<TextBox> boxes = new System.Collections.Generic.List<TextBox>();
+            TextBoxes(Dialog, boxes);
+            boxes.Sort((a, b) => a.PointToScreen(Point.Empty).Y.CompareTo(b.PointToScreen(Point.Empty).Y));
+            boxes[box].Text = text;
+            typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(boxes[box], new object[] { EventArgs.Empty });
+        }
+
+        private static void TextBoxes(Control c, System.Collections.Generic.List<TextBox> boxes)
+        {
+            if (c is TextBox && c.Visible)
+                boxes.Add((TextBox)c);
+            foreach (Control child in c.Controls)
+                TextBoxes(child, boxes);
+        }
+
         public void Key(Keys key)
         {
             Program.HandKey(Pane, key);
@@ -135,6 +153,8 @@ namespace Torrimex.Obdatra.Tests
         {
             SharedModuleManager.VoyageHandler.AbortVoyage();
             SharedModuleManager.SelectionHandler.Deselect();
+            if (SharedModuleManager.SelectionHandler.Edited != Guid.Empty)
+                SharedModuleManager.RouteHandler.FinishEditRoute(SharedModuleManager.SelectionHandler.Edited, new Guid[0], new GlobePoint[0], new Guid[0], null);
             foreach (Guid id in SharedModuleManager.RouteHandler.GetCachedRouteIDs(true))
                 SharedModuleManager.RouteHandler.DeleteRoute(id, false);
             foreach (Guid id in SharedModuleManager.UserObjectHandler.GetCachedUserObjectIDs())

@@ -135,9 +135,9 @@ namespace Torrimex.Obdatra.Tests
         public void ByteAndPercentageRoundTrip()
         {
             Assert.Equal(100f, Conversion.BytesToPercentage(255));
-            for (int b = 0; b <= 255; b++)
+            for (int p = 0; p <= 100; p++)
             {
-                Assert.Equal((byte)b, Conversion.PercentageToByte(Conversion.BytesToPercentage((byte)b)));
+                Assert.Equal(p, Conversion.BytesToPercentage(Conversion.PercentageToByte(p)));
             }
         }
 

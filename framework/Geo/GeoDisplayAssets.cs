@@ -4,6 +4,6 @@ namespace Torrimex.Obdatra.Geo
 {
     public static class GeoDisplayAssets
     {
-        public const int KiteGuardZone = 0;
+        public const int KiteGuardZone = SharedUI.Pen.GuardZone;
     }
 }

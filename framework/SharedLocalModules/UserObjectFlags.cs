@@ -18,8 +18,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
         Draggable = 1024,
         MOB = 2048,
         NoWaypoint = 4096,
-        DisplayName = 8192,
-        DisplayTdsSeqNo = 16384,
+        DisplayName = ShowName,
+        DisplayTdsSeqNo = ShowDepth | ShowTemperature,
         NonModifiable = 32768
     }
 }

@@ -35,6 +35,11 @@ namespace Torrimex.Obdatra.SharedUI
             return type == DraggableHandleType.Start ? _Start : _End;
         }
 
+        public static int ColorCount
+        {
+            get { return _IconColors.Length; }
+        }
+
         public System.Drawing.Brush TextBrush { get; private set; }
 
         public Color GetColor(byte colorIndex)

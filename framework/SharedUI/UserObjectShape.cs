@@ -59,6 +59,12 @@ namespace Torrimex.Obdatra.SharedUI
             }
             UserObjectResources resources = UserObjectResources.Instance();
             Point p = g.ToDev(Position);
+            if (uo.WarningZones != null)
+            {
+                g.Pen = resources.GetSharedPen(UOColorEnum.WarningZone);
+                g.Brush = null;
+                uo.WarningZones.Draw(g);
+            }
             g.Graphics.DrawImage(ChartIcons.Instance.Get(uo.ImageID, resources.GetColor(uo.ColorID)), p.X - Half, p.Y - Half);
             if (_Editing || SharedModuleManager.SelectionHandler.SelectedWaypoint == ID)
             {

@@ -563,7 +563,7 @@ namespace Torrimex.Obdatra.Applications.Chart
             {
                 SharedModuleManager.SelectionHandler.Deselect();
             }
-            SetButtonState(_dialogSelectWaypoint.DialogMenu.GetButton("btnOK"), wptSelected);
+            SetButtonState(_dialogSelectRoute.DialogMenu.GetButton("btnOK"), wptSelected);
             
         }
 

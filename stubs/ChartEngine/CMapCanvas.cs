@@ -57,6 +57,14 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
                     Point p = g.ToDev(o.Position);
                     g.Graphics.FillEllipse(brush, p.X - 2, p.Y - 2, 5, 5);
                 }
+                if (TidesCurrents)
+                {
+                    foreach (TidePosition station in SharedModuleManager.TidesHandler.Stations)
+                    {
+                        Point p = g.ToDev(station.Position);
+                        g.Graphics.DrawPolygon(pen, new[] { new Point(p.X, p.Y - 6), new Point(p.X - 5, p.Y + 4), new Point(p.X + 5, p.Y + 4) });
+                    }
+                }
             }
         }
 

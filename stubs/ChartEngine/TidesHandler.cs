@@ -24,6 +24,11 @@ namespace Torrimex.Obdatra.SharedLocalModules
             return ChartData.Near(g, pos, _Stations, s => s.Position).FirstOrDefault();
         }
 
+        internal IEnumerable<TidePosition> Stations
+        {
+            get { return _Stations; }
+        }
+
         public TidePosition Station(Guid id)
         {
             return _Stations.FirstOrDefault(s => s.ID == id);

@@ -58,13 +58,21 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
 
         public string ViewName { get; }
 
+        /// <summary>
+        /// The chart settings group the canvas shows; the active view tells when its show-boat state changes with it.
+        /// </summary>
         public string SettingsID
         {
             get { return _SettingsID; }
             set
             {
+                bool showBoat = ShowBoat;
                 _SettingsID = value;
                 SettingChanged(null);
+                if (showBoat != ShowBoat && ViewName == SharedModuleManager.ChartHandler.ActiveViewName)
+                {
+                    EventMediatorFacade.Publish(new ShowBoatEventArgs(ShowBoat, value));
+                }
             }
         }
 
@@ -156,6 +164,10 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             set
             {
                 _RadarOverlayActive = value;
+                if (value && MarpaTargets)
+                {
+                    SharedModuleManager.RadarTargetHandler.AttachCanvas(this);
+                }
                 Redraw();
             }
         }

@@ -22,6 +22,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         private readonly List<KeyValuePair<ViewDef, InteractionHandler>> _Views = new List<KeyValuePair<ViewDef, InteractionHandler>>();
         private readonly Dictionary<Guid, TrackShape> _Tracks = new Dictionary<Guid, TrackShape>();
         private Guid _CurrentRoute;
+        private Tuple<Guid, Guid, Guid> _Leg;
         private Guid _Editing;
 
         public ChartViewHandler(ChartCanvas canvas)
@@ -218,8 +219,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             if (editing != Guid.Empty)
             {
                 ShowRouteShape(editing);
-                PaneBaseControl pane = _Canvas.PaneBaseForm as PaneBaseControl;
-                IChartController controller = pane == null ? null : pane.Controller as IChartController;
+                IChartController controller = Controller;
                 Route route = SharedModuleManager.RouteHandler.Route(editing);
                 if (controller == null || route == null)
                 {
@@ -441,6 +441,18 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         #region Handler notifications
 
         /// <summary>
+        /// The controller of the pane showing this canvas, told of changes that its dialogs show.
+        /// </summary>
+        private IChartController Controller
+        {
+            get
+            {
+                PaneBaseControl pane = _Canvas.PaneBaseForm as PaneBaseControl;
+                return pane == null ? null : pane.Controller as IChartController;
+            }
+        }
+
+        /// <summary>
         /// Runs the update on the canvas's thread.
         /// </summary>
         private void Run(Action update)
@@ -461,39 +473,92 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             {
                 Run(() => ShowRouteShape(id));
             }
+            TellController(c => c.UpdateRouteDialog(id));
         }
 
         private void RouteDeleted(Guid id)
         {
             Run(() => RemoveRouteShape(id));
+            TellController(c =>
+            {
+                c.RemoveRouteDialog(id);
+                c.UpdateRouteDialog(id);
+            });
         }
 
         private void UserObjectChanged(Guid id)
         {
             Run(() => ShowUserObjectShape(id));
+            TellController(c => c.UpdateUserObjectDialog(id));
         }
 
         private void UserObjectDeleted(Guid id)
         {
             Run(() => RemoveUserObjectShape(id));
+            TellController(c =>
+            {
+                c.RemoveUserObjectDialog(id);
+                c.UpdateUserObjectDialog(id);
+            });
+        }
+
+        /// <summary>
+        /// Tells the pane's controller of a change once the code that made it is done (as the handler's
+        /// cache update reaches it), so that a dialog opened for the new object shows it.
+        /// </summary>
+        private void TellController(Action<IChartController> tell)
+        {
+            Action update = () =>
+            {
+                IChartController controller = Controller;
+                if (controller != null)
+                {
+                    tell(controller);
+                }
+            };
+            if (_Canvas.IsHandleCreated)
+            {
+                _Canvas.BeginInvoke(update);
+            }
+            else
+            {
+                update();
+            }
         }
 
         private void TrackChanged(Guid id)
         {
             Run(() => ShowTrackShape(id));
+            TellController(c => c.UpdateTrackDialog(id));
         }
 
         private void TrackDeleted(Guid id)
         {
             Run(() => RemoveTrackShape(id));
+            TellController(c => c.UpdateTrackDialog(id));
         }
 
         /// <summary>
-        /// When the followed route changes, the old and the new one change layers.
+        /// The controller's voyage buttons follow each change of the route followed or of its points around the active
+        /// one; when the followed route changes, the old and the new one change layers.
         /// </summary>
         private void VoyageChanged(object sender, EventArgs e)
         {
-            Guid current = SharedModuleManager.VoyageHandler.CurrentRouteID;
+            VoyageHandler voyage = SharedModuleManager.VoyageHandler;
+            Tuple<Guid, Guid, Guid> leg = Tuple.Create(voyage.CurrentRouteID, voyage.RoutePointOffset(-1), voyage.RoutePointOffset(1));
+            if (!leg.Equals(_Leg))
+            {
+                _Leg = leg;
+                Run(() =>
+                {
+                    IChartController controller = Controller;
+                    if (controller != null && ((PaneBaseControl)_Canvas.PaneBaseForm).ApplicationMenu != null)
+                    {
+                        controller.UpdateButtonStates();
+                    }
+                });
+            }
+            Guid current = voyage.CurrentRouteID;
             if (current == _CurrentRoute)
             {
                 return;

@@ -29,9 +29,12 @@ namespace Torrimex.Obdatra.Applications.Common
             DisplayTop(pane);
         }
 
+        /// <summary>Enters the view; the view already on top is not entered twice.</summary>
         public void Push(PaneBaseControl pane, string viewID)
         {
-            Push(ViewHandler(pane), viewID);
+            IViewHandler handler = ViewHandler(pane);
+            if (handler.CurrentView == null || handler.CurrentView.Name != viewID)
+                Push(handler, viewID);
             DisplayTop(pane);
         }
 

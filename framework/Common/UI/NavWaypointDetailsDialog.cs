@@ -5,11 +5,12 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using Torrimex.Obdatra.Geo;
+using Torrimex.Obdatra.SharedUI;
 
 namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>
-    /// A waypoint's name, notes, position, icon and (with phantom Loran) TDs, with two lists of facts below.
+    /// A waypoint's name, notes, position, icon and its colour and (with phantom Loran) TDs, with two lists of facts below.
     /// Finished edits are reported; a position or TDs edit that needs confirmation first asks through the
     /// confirmation delegate and is reported once CallActionOnConfirmation... says yes (else it is undone).
     /// </summary>
@@ -21,6 +22,7 @@ namespace Torrimex.Obdatra.Common.UI
         private readonly PairBox _TDs = new PairBox();
         private readonly PictureBox _Icon = new PictureBox();
         private readonly ComboBox _Icons = new ComboBox();
+        private readonly ComboBox _Colors = new ComboBox();
         private readonly Label[] _Titles;
         private readonly Label _Left = new Label();
         private readonly Label _Right = new Label();
@@ -36,6 +38,7 @@ namespace Torrimex.Obdatra.Common.UI
         private TDPair _PendingTDs;
         private bool _TDsVisible;
         private bool _Quiet;
+        private int _Color;
 
         public NavWaypointDetailsDialog(string key) : base(key)
         {
@@ -58,7 +61,16 @@ namespace Torrimex.Obdatra.Common.UI
             _Icons.DrawMode = DrawMode.OwnerDrawFixed;
             _Icons.ItemHeight = 24;
             _Icons.DrawItem += DrawIconItem;
+            _Colors.Dock = DockStyle.Right;
+            _Colors.Width = 70;
+            _Colors.DropDownStyle = ComboBoxStyle.DropDownList;
+            _Colors.DrawMode = DrawMode.OwnerDrawFixed;
+            _Colors.ItemHeight = 24;
+            _Colors.DrawItem += DrawColorItem;
+            for (int i = 1; i < UserObjectResources.ColorCount; i++)
+                _Colors.Items.Add(i);
             icon.Controls.Add(_Icons);
+            icon.Controls.Add(_Colors);
             icon.Controls.Add(_Icon);
             _Titles = new Label[]
             {
@@ -70,10 +82,12 @@ namespace Torrimex.Obdatra.Common.UI
             _Notes.Committed += delegate { Report(Textbox2ContentChanged, _Notes.Text); };
             _Position.Committed += PositionEdited;
             _TDs.Committed += TDsEdited;
-            _Icons.SelectedIndexChanged += delegate
+            _Icons.SelectedIndexChanged += delegate { ReportImage(); };
+            _Colors.SelectedIndexChanged += delegate
             {
-                if (!_Quiet && _Icons.SelectedItem != null && ImageSelected != null)
-                    ImageSelected(this, new ImageSelectedEventArgs((string)_Icons.SelectedItem, SelectedIconColor));
+                if (_Colors.SelectedItem != null)
+                    SelectedIconColor = (int)_Colors.SelectedItem;
+                ReportImage();
             };
         }
 
@@ -147,7 +161,19 @@ namespace Torrimex.Obdatra.Common.UI
             set { _Icon.Image = value; }
         }
 
-        public int SelectedIconColor { get; set; }
+        /// <summary>The icon's colour index (1 up: index 0, the default colour, is not offered).</summary>
+        public int SelectedIconColor
+        {
+            get { return _Color; }
+            set
+            {
+                _Color = value;
+                bool quiet = _Quiet;
+                _Quiet = true;
+                _Colors.SelectedItem = value;
+                _Quiet = quiet;
+            }
+        }
 
         public string SelectedIconTitle
         {
@@ -270,6 +296,21 @@ namespace Torrimex.Obdatra.Common.UI
             TextBox5Content = tds;
             if (TDsChanged != null)
                 TDsChanged(this, new TDsEditEventArgs(tds));
+        }
+
+        private void ReportImage()
+        {
+            if (!_Quiet && _Icons.SelectedItem != null && ImageSelected != null)
+                ImageSelected(this, new ImageSelectedEventArgs((string)_Icons.SelectedItem, SelectedIconColor));
+        }
+
+        private void DrawColorItem(object sender, DrawItemEventArgs e)
+        {
+            e.DrawBackground();
+            if (e.Index < 0)
+                return;
+            using (SolidBrush brush = new SolidBrush(UserObjectResources.Instance().GetColor((byte)(int)_Colors.Items[e.Index])))
+                e.Graphics.FillRectangle(brush, e.Bounds.X + 4, e.Bounds.Y + 4, e.Bounds.Width - 8, e.Bounds.Height - 8);
         }
 
         private void DrawIconItem(object sender, DrawItemEventArgs e)

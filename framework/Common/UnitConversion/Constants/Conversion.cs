@@ -6,10 +6,10 @@ namespace Torrimex.Obdatra.Common.UnitConversion.Constants
     {
         public static string DegreesSymbol { get { return "°"; } }
 
-        /// <summary>A device byte (0..255) as a percentage (0..100).</summary>
+        /// <summary>A device byte (0..255) as a whole percentage (0..100), as the radar reports it.</summary>
         public static float BytesToPercentage(byte value)
         {
-            return value * 100f / 255f;
+            return (float)Math.Round(value * 100f / 255f);
         }
 
         public static byte PercentageToByte(float percentage)

@@ -339,7 +339,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 				if (_ShowRoute)
 				{
 					if (_IsActive) sb.Append("Active: ");
-					sb.Append(_RouteName);
+					if (_RouteName.Length > 0) sb.Append(_RouteName).Append('|');
 				}
 
 				VoyageHandler vh = SharedModuleManager.VoyageHandler;
