@@ -36,6 +36,7 @@ namespace Torrimex.Obdatra.Applications.Chart
             };
             window.Shown += delegate { pane.ActivatePane(); };
             window.Resize += delegate { pane.PaneHasResized(); };
+            SharedModuleManager.UIModeHandler.ModeChanged += pane.AppUIModeChanged;
             window.FormClosing += delegate { ClosePane(pane); };
             Application.Run(window);
         }

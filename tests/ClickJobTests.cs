@@ -211,8 +211,8 @@ namespace Torrimex.Obdatra.Tests
                 Assert.True(route.Point(0).Position.Equals(dest, 5));
                 Assert.Equal(1, Count<RouteShape>(d, "ActiveRoute"));
 
-                GlobePoint mob = d.At(10, 10);
-                d.Controller.MOBConfirmedConfirmation(mob);
+                GlobePoint mob = SharedModuleManager.VoyageHandler.Position;
+                d.Key(System.Windows.Forms.Keys.F9);
                 Assert.Equal("Man Overboard", d.Dialog.DialogTitle);
                 d.Answer(true);
                 UserObject uo = Waypoint("MOB");

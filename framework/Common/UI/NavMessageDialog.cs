@@ -17,7 +17,7 @@ namespace Torrimex.Obdatra.Common.UI
             DialogTitle = title;
             DialogMenu = new SoftKeyMenu();
             AddKey("btnButton1", button1, delegate { Answer(true, button1); });
-            if (button2 != null)
+            if (!string.IsNullOrEmpty(button2))
                 AddKey("btnButton2", button2, delegate { Answer(false, button2); });
         }
 
