@@ -22,23 +22,45 @@ namespace Torrimex.Obdatra.Applications.Chart
             app.Initialise();
             PaneBaseControl pane = OpenPane(app, "Ch.Unshared");
 
-            Form window = new Form();
-            window.Text = "Obdatra Chart";
-            window.ClientSize = new Size(1024, 700);
-            window.KeyPreview = true;
-            pane.Dock = DockStyle.Fill;
-            window.Controls.Add(pane);
-            window.KeyDown += delegate(object sender, KeyEventArgs e) { e.Handled = HandKey(pane, e.KeyCode); };
-            window.KeyUp += delegate(object sender, KeyEventArgs e)
-            {
-                if (e.KeyCode >= Keys.Left && e.KeyCode <= Keys.Down)
-                    pane.PanEventEnd();
-            };
+            MainWindow window = new MainWindow(pane);
             window.Shown += delegate { pane.ActivatePane(); };
             window.Resize += delegate { pane.PaneHasResized(); };
             SharedModuleManager.UIModeHandler.ModeChanged += pane.AppUIModeChanged;
             window.FormClosing += delegate { ClosePane(pane); };
             Application.Run(window);
+        }
+
+        /// <summary>The main window: hosts the pane and hands it the keys before any control sees them.</summary>
+        private sealed class MainWindow : Form
+        {
+            private readonly PaneBaseControl _Pane;
+
+            public MainWindow(PaneBaseControl pane)
+            {
+                _Pane = pane;
+                Text = "Obdatra Chart";
+                ClientSize = new Size(1024, 700);
+                KeyPreview = true;
+                pane.Dock = DockStyle.Fill;
+                Controls.Add(pane);
+            }
+
+            /// <summary>While a dialog is open its controls keep the keys, but for the console's keys.</summary>
+            protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+            {
+                Keys key = keyData & Keys.KeyCode;
+                bool consoleKey = key >= Keys.F9 && key <= Keys.F11;
+                if ((consoleKey || !_Pane.HasOpenDialogs) && HandKey(_Pane, key))
+                    return true;
+                return base.ProcessCmdKey(ref msg, keyData);
+            }
+
+            protected override void OnKeyUp(KeyEventArgs e)
+            {
+                base.OnKeyUp(e);
+                if (e.KeyCode >= Keys.Left && e.KeyCode <= Keys.Down)
+                    _Pane.PanEventEnd();
+            }
         }
 
         /// <summary>Asks the application for a pane of the given chart view and sets up its menus.</summary>
