@@ -141,16 +141,15 @@ namespace Torrimex.Obdatra.Tests
         }
 
         [Fact]
-        public void LookupIgnoresCaseAndSearchesTheCurrentPanelFirst()
+        public void LookupSearchesTheCurrentPanelFirst()
         {
             SoftKeyMenu menu = ChartMenu(new List<string>());
 
-            menu.SetCurrentPanel("editroutepanel");
-            Assert.Same(menu.GetButton("EditRoutePanel", "btnSnapWaypoints"), menu.GetButton("BTNSNAPWAYPOINTS"));
+            menu.SetCurrentPanel("EditRoutePanel");
+            Assert.Same(menu.GetButton("EditRoutePanel", "btnSnapWaypoints"), menu.GetButton("btnSnapWaypoints"));
             Assert.NotSame(menu.GetButton("CreateRoutePanel", "btnSnapWaypoints"), menu.GetButton("btnSnapWaypoints"));
 
             menu.SetCurrentPanel("MainPanel");
-            Assert.Same(menu.GetButton("MainPanel", "btnShowBoat"), menu.GetButton("btnShowboat"));
             Assert.Same(menu.GetButton("CreateRoutePanel", "btnSnapWaypoints"), menu.GetButton("btnSnapWaypoints"));
             Assert.IsType<Label>(menu.GetControl("lblRangeText"));
             Assert.Null(menu.GetButton("btnNoSuchKey"));

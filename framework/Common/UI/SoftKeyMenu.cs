@@ -7,7 +7,7 @@ namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>
     /// The soft-key column: named panels of keys and labels, one shown at a time. A list, slider or up/down
-    /// key shows its sub-panel in place of the current panel until it is done. Names are matched in any case.
+    /// key shows its sub-panel in place of the current panel until it is done.
     /// </summary>
     public class SoftKeyMenu : System.Windows.Forms.UserControl
     {
@@ -155,7 +155,7 @@ namespace Torrimex.Obdatra.Common.UI
 
         private SoftKeyPanel Panel(string name, bool create)
         {
-            SoftKeyPanel panel = _Panels.Find(delegate(SoftKeyPanel p) { return string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase); });
+            SoftKeyPanel panel = _Panels.Find(delegate(SoftKeyPanel p) { return p.Name == name; });
             if (panel == null && create)
             {
                 panel = new SoftKeyPanel(name);
@@ -166,7 +166,7 @@ namespace Torrimex.Obdatra.Common.UI
 
         private static Control Find(SoftKeyPanel panel, string name)
         {
-            return panel.Controls.Find(delegate(Control c) { return string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase); });
+            return panel.Controls.Find(delegate(Control c) { return c.Name == name; });
         }
 
         private void ShowPanel(SoftKeyPanel panel)

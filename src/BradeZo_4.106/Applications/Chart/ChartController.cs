@@ -109,7 +109,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 			_ChartPane.ApplicationMenu.SetCurrentPanel("MainPanel");
 
 			Init("btnChartView", Canvas.SettingsID);
-			Init("btnShowboat", CanvasSetting.ShowBoat);
+			Init("btnShowBoat", CanvasSetting.ShowBoat);
 		}
 
 		/// <summary>
