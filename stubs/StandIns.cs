@@ -1,5 +1,4 @@
 // Starts the device stand-ins (AIS receiver, GPS) the way the installed devices start feeding data.
-using System;
 using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.SharedLocalModules.AIS;
 

@@ -1,4 +1,3 @@
-using System;
 using System.Configuration;
 using System.Globalization;
 using System.Linq;

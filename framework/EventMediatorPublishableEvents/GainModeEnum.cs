@@ -1,5 +1,3 @@
-using System;
-
 namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
     /// <summary>

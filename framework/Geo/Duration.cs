@@ -13,8 +13,6 @@ namespace Torrimex.Obdatra.Geo
 
         public static Duration Seconds(double seconds) { return new Duration(seconds); }
 
-        public double InSeconds { get { return _Seconds; } }
-
         /// <summary>"12m" under an hour, else "1h 05m"; "--" when it never ends (zero speed).</summary>
         public string ToShortString()
         {

@@ -9,8 +9,6 @@ namespace Torrimex.Obdatra.Geo
             _MetersPerSecond = metersPerSecond;
         }
 
-        public static Speed MetersPerSecond(double metersPerSecond) { return new Speed(metersPerSecond); }
-
         public static Speed Knots(double knots) { return new Speed(knots * 1852.0 / 3600.0); }
 
         public double InMetersPerSecond { get { return _MetersPerSecond; } }

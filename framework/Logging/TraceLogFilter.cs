@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics;
 using System.Globalization;
 
@@ -7,16 +6,13 @@ namespace Torrimex.Obdatra.Logging
     /// <summary>Writes to System.Diagnostics.Trace what its switch lets through (switch "Obdatra", default Warning).</summary>
     public class TraceLogFilter
     {
-        private static readonly TraceLogFilter _Default = new TraceLogFilter(new TraceSwitch("Obdatra", "Obdatra trace output", "Warning"));
+        private readonly TraceSwitch _Switch = new TraceSwitch("Obdatra", "Obdatra trace output", "Warning");
 
-        private readonly TraceSwitch _Switch;
-
-        private TraceLogFilter(TraceSwitch traceSwitch)
+        private TraceLogFilter()
         {
-            _Switch = traceSwitch;
         }
 
-        public static TraceLogFilter Default { get { return _Default; } }
+        public static TraceLogFilter Default { get; } = new TraceLogFilter();
 
         public TraceSwitch TraceSwitch { get { return _Switch; } }
 

@@ -1,4 +1,3 @@
-using System;
 using Torrimex.Obdatra.ServerStatusTracking;
 
 namespace Torrimex.Obdatra.OfflineHandling

@@ -1,4 +1,3 @@
-using System;
 using Torrimex.Obdatra.SharedLocalModules.AIS;
 
 namespace Torrimex.Obdatra.SharedLocalModules

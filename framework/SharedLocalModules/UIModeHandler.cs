@@ -10,22 +10,14 @@ namespace Torrimex.Obdatra.SharedLocalModules
     {
         public event Action<UIMode> ModeChanged;
 
-        public UIMode Mode { get; private set; } = UIMode.Pane;
-
         public void SetMenuModeAndNotify()
         {
-            SetModeAndNotify(UIMode.Menu);
+            ModeChanged?.Invoke(UIMode.Menu);
         }
 
         public void SetPaneModeAndNotify()
         {
-            SetModeAndNotify(UIMode.Pane);
-        }
-
-        private void SetModeAndNotify(UIMode mode)
-        {
-            Mode = mode;
-            ModeChanged?.Invoke(mode);
+            ModeChanged?.Invoke(UIMode.Pane);
         }
     }
 }

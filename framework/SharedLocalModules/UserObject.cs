@@ -40,7 +40,6 @@ namespace Torrimex.Obdatra.SharedLocalModules
         public Temperature WaterTemperature { get { return Temperature.Unknown; } }
         public GlobeArea Geometry { get { return null; } }
         public GlobeArea WarningZones { get; internal set; }
-        public ZoneFlags ZoneFlags { get; internal set; }
         internal UserObjectFlags UserFlags { get; set; }
 
         public Distance WarningZonesRadius

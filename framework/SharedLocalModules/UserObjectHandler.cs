@@ -47,7 +47,6 @@ namespace Torrimex.Obdatra.SharedLocalModules
         {
             UserObject uo = new UserObject(pos, name, notes, flags, autoDelete);
             uo.WarningZones = zone;
-            uo.ZoneFlags = zoneFlags;
             _Objects.Add(uo.ID, uo);
             Changed(uo);
             return uo.ID;
@@ -145,7 +144,6 @@ namespace Torrimex.Obdatra.SharedLocalModules
             Update(id, uo =>
             {
                 uo.WarningZones = area;
-                uo.ZoneFlags = flags;
                 uo.AutoDelete &= area == null;
             });
         }

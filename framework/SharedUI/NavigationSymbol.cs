@@ -1,7 +1,5 @@
-using System;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
-using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI
 {

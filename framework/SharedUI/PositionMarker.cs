@@ -1,7 +1,5 @@
-using System;
 using System.Drawing;
 using Torrimex.Obdatra.Geo;
-using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI
 {

@@ -1,4 +1,3 @@
-using System;
 using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI

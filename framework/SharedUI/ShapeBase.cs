@@ -1,6 +1,4 @@
-using System;
 using Torrimex.Obdatra.Geo;
-using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI
 {

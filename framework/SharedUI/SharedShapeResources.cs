@@ -1,4 +1,3 @@
-using System;
 using System.Drawing.Drawing2D;
 
 namespace Torrimex.Obdatra.SharedUI

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.Geo;
-using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI
 {
@@ -21,11 +20,6 @@ namespace Torrimex.Obdatra.SharedUI
         {
             _Track = track;
             Label = track.Name;
-        }
-
-        public TrackLocal Track
-        {
-            get { return _Track; }
         }
 
         public override bool Contains(IGlobeContext g, GlobePoint pos)

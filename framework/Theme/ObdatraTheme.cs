@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Torrimex.Obdatra.UI;
@@ -6,15 +5,13 @@ using Torrimex.Obdatra.UI;
 namespace Torrimex.Obdatra.Theme
 {
     /// <summary>
-    /// A display theme (Bright for day, Normal for dusk, Dim for night): the named colours and fonts of
+    /// A display theme (Bright for day, Dim for night): the named colours and fonts of
     /// panes, dialogs and the status bar, and the sizes and places of the smaller dialogs.
     /// </summary>
     public class ObdatraTheme
     {
         public static readonly ObdatraTheme Bright = new ObdatraTheme("Bright", Color.White, Color.Black,
             Color.SteelBlue, Color.White, Color.Gold, Color.Gainsboro);
-        public static readonly ObdatraTheme Normal = new ObdatraTheme("Normal", Color.FromArgb(56, 60, 72), Color.Gainsboro,
-            Color.SlateGray, Color.White, Color.DarkGoldenrod, Color.FromArgb(40, 44, 52));
         public static readonly ObdatraTheme Dim = new ObdatraTheme("Dim", Color.Black, Color.FromArgb(190, 40, 40),
             Color.FromArgb(70, 0, 0), Color.FromArgb(220, 60, 60), Color.FromArgb(110, 40, 0), Color.FromArgb(24, 0, 0));
 

@@ -1,4 +1,3 @@
-using System;
 using Torrimex.Obdatra.Common.UI;
 
 namespace Torrimex.Obdatra.UI

@@ -1,4 +1,3 @@
-using System;
 using Torrimex.Obdatra.SharedUI;
 
 namespace Torrimex.Obdatra.UICanvas

@@ -1,4 +1,3 @@
-using System;
 using Torrimex.Obdatra.Geo;
 
 namespace Torrimex.Obdatra.UICanvas

@@ -1,5 +1,4 @@
 // Stand-in for the C-Map chart engine (a renderer): what ChartHandler.Implementation hands to CMapCanvas.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torrimex.Obdatra.SharedLocalModules;

@@ -1,5 +1,4 @@
 // Stand-in for the C-Map chart settings of one chart view: plain values the engine draws with.
-using System;
 using System.Reflection;
 using Torrimex.Obdatra.SharedLocalModules;
 

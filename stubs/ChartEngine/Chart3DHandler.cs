@@ -1,6 +1,4 @@
 // Stand-in for the C-Map 3D chart engine, which the chart pane only suspends and resumes with the 2D engine.
-using System;
-
 namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class Chart3DHandler

@@ -32,7 +32,6 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
 
     internal sealed class ChartCell
     {
-        public string Name;
         public double South;
         public double West;
         public double North;
@@ -61,7 +60,7 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
                 switch (r[0])
                 {
                     case "CELL":
-                        data.Cells.Add(new ChartCell { Name = r[1], South = StubData.Number(r[2]), West = StubData.Number(r[3]), North = StubData.Number(r[4]), East = StubData.Number(r[5]) });
+                        data.Cells.Add(new ChartCell { South = StubData.Number(r[2]), West = StubData.Number(r[3]), North = StubData.Number(r[4]), East = StubData.Number(r[5]) });
                         break;
                     case "LAYER":
                         data.Layers.Add(new ChartLayer { ID = int.Parse(r[1]), Description = r[2], Enabled = r[3] == "1" });

@@ -1,5 +1,4 @@
 // Stand-in for the GPS (a device): replays the NMEA file named by the setting GpsReplayFile through the voyage handler.
-using System;
 using System.Configuration;
 
 namespace Torrimex.Obdatra.SharedLocalModules

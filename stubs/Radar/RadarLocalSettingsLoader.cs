@@ -1,5 +1,4 @@
 // Stand-in for the radar's local settings file: the defaults of the radar features in simulate mode.
-using System;
 using System.Collections.Generic;
 
 namespace Torrimex.Obdatra.SharedLocalModules

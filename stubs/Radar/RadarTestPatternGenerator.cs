@@ -1,6 +1,4 @@
 // Stand-in for the radar test pattern generator (switched on from the test-values form).
-using System;
-
 namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class RadarTestPatternGenerator

@@ -1,6 +1,4 @@
 // Stand-in for the server's route edit leases: with a single node every lease is granted and no other node edits.
-using System;
-
 namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class LeaseHandler

@@ -1,6 +1,4 @@
 // Stand-in for the server node configuration: whether this node is the master, from the setting NodeIsMaster (default true).
-using System;
-
 namespace Torrimex.Obdatra.ServerStatusTracking
 {
     public class NodeConfigHelper

@@ -1,5 +1,4 @@
 // Stand-in for the server node status register: this node's online state, from the setting NodeOnline (default true).
-using System;
 using System.Configuration;
 
 namespace Torrimex.Obdatra.ServerStatusTracking

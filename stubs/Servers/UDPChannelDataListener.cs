@@ -1,5 +1,4 @@
 // Stand-in for the UDP channel data listener of the master node: its viewer lists the data channels heard (none on a single node).
-using System;
 using System.Windows.Forms;
 
 namespace Torrimex.Obdatra.UDPChannelDataListener

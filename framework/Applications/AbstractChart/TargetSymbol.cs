@@ -3,7 +3,6 @@ using System.Drawing;
 using Torrimex.Obdatra.Common.UnitConversion;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
-using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.Applications.AbstractChart
 {

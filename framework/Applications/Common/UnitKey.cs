@@ -1,5 +1,3 @@
-using System;
-
 namespace Torrimex.Obdatra.Applications.Common
 {
     public class UnitKey

@@ -1,4 +1,3 @@
-using System;
 using Torrimex.Toolkit.LanguageTranslation;
 
 namespace Torrimex.Obdatra.Common.UI

@@ -1,5 +1,3 @@
-using System;
-
 namespace Torrimex.Obdatra.Common.UI
 {
     public delegate void DateSelectedDelegate(object sender, DateSelectedEventArgs e);

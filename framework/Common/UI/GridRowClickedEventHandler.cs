@@ -1,5 +1,3 @@
-using System;
-
 namespace Torrimex.Obdatra.Common.UI
 {
     public delegate void GridRowClickedEventHandler(object sender, GridRowSelectedEventArgs e);

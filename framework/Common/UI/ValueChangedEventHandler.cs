@@ -1,5 +1,3 @@
-using System;
-
 namespace Torrimex.Obdatra.Common.UI
 {
     public delegate void ValueChangedEventHandler(object sender, ValueChangedEventArgs e);

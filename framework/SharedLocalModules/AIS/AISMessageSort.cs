@@ -1,5 +1,3 @@
-using System;
-
 namespace Torrimex.Obdatra.SharedLocalModules.AIS
 {
     /// <summary>Safety message list order: newest first, or by sender (MMSI) then newest first.</summary>

@@ -1,8 +1,6 @@
-using System;
 using System.Drawing;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedUI;
-using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedLocalModules.AIS
 {

@@ -1,5 +1,3 @@
-using System;
-
 namespace Torrimex.Obdatra.SharedLocalModules.AIS
 {
     public delegate void AISUpdateSafetyMessageDelegate(object sender, AISUpdateSafetyMessageEventArgs e);

@@ -1,5 +1,3 @@
-using System;
-
 namespace Torrimex.Obdatra.UICanvas.InteractionHandlers
 {
     public enum PolylineEditMode

@@ -1,4 +1,3 @@
-using System;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
 
