@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
+using Torrimex.Obdatra.Common.UnitConversion;
 using Torrimex.Obdatra.Geo;
 
 namespace Torrimex.Obdatra.SharedLocalModules
@@ -259,8 +260,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
         public string GetStateString()
         {
             StringBuilder state = new StringBuilder();
-            state.AppendFormat(CultureInfo.InvariantCulture, "Pos {0:0.00000} {1:0.00000} {2}; SOG {3:0.0} COG {4:000} HDG {5:000} {6}{7}",
-                Position.LatDeg, Position.LonDeg, _PositionValid ? "valid" : "invalid", Ground.Speed.InMetersPerSecond * 3600 / 1852,
+            state.AppendFormat(NauticalFormatProvider.Instance, "Pos {0:0.00000} {1:0.00000} {2}; SOG {3:ns.Speed[0.0]} COG {4:000} HDG {5:000} {6}{7}",
+                Position.LatDeg, Position.LonDeg, _PositionValid ? "valid" : "invalid", Ground.Speed.InMetersPerSecond,
                 Ground.Course.InDeg, Heading.InDeg, HeadingSource, Underway ? " underway" : string.Empty);
             RoutePoint point = _Routes.ActiveRoutePoint();
             if (point != null)

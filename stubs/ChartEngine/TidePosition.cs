@@ -43,8 +43,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
             double height = _MeanLevel;
             for (int i = 0; i < Speeds.Length; i++)
             {
-                double degrees = Speeds[i] * hours - _Constants[2 * i + 1];
-                height += _Constants[2 * i] * Math.Cos(degrees * Math.PI / 180);
+                height += _Constants[2 * i] * Math.Cos(Angle.Deg(Speeds[i] * hours - _Constants[2 * i + 1]).InRad);
             }
             return height;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using Torrimex.Obdatra.Geo;
 
 namespace Torrimex.Obdatra.Common.UnitConversion
 {
@@ -87,8 +88,9 @@ namespace Torrimex.Obdatra.Common.UnitConversion
         /// <summary>A bearing in [0, 360) as it rounds in the given format ("360" shows as "000").</summary>
         private static string Bearing(double degrees, string number)
         {
-            degrees -= 360.0 * Math.Floor(degrees / 360.0);
-            string text = degrees.ToString(number, CultureInfo.InvariantCulture);
+            Angle bearing = Angle.Deg(degrees);
+            bearing.To360();
+            string text = bearing.InDeg.ToString(number, CultureInfo.InvariantCulture);
             return double.Parse(text, CultureInfo.InvariantCulture) >= 360.0 ? 0.0.ToString(number, CultureInfo.InvariantCulture) : text;
         }
 
