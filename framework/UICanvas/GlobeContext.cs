@@ -11,7 +11,7 @@ namespace Torrimex.Obdatra.UICanvas
     public class GlobeContext : IGlobeContext
     {
         private const double EarthRadius = 6378137.0;
-        private const double MetersPerPixel = 0.0254 / 96.0;
+        internal const double MetersPerPixel = 0.0254 / 96.0;
         private const double MaxLat = 85.0;
         private const double MaxDev = 1e7;
 

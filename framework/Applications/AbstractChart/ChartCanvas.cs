@@ -21,7 +21,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
     public class ChartCanvas : global::Torrimex.Obdatra.UICanvas.Canvas, global::Torrimex.Obdatra.SharedLocalModules.IMapCanvas, ISharedTargetUISettings
     {
         public const double MaxZoomOut = 100000000;
-        private const double DotsPerMeter = 96 / 0.0254;
+        private const double DotsPerMeter = 1 / GlobeContext.MetersPerPixel;
         private static readonly string[] LayerNames = { "Window", "Debug", "Zone", "Track", "Route", "ActiveRoute", "WayPoint", "EditRoute", "AIS", "Vessel", "Info", "Interaction" };
 
         private string _SettingsID = ChartHandler.Unshared;

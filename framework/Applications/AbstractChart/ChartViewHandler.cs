@@ -295,10 +295,10 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         private void RemoveUserObjectShape(Guid id)
         {
             Layer layer = _Canvas.GetLayer("WayPoint");
+            SearchByUserObjectID search = new SearchByUserObjectID(id);
             foreach (IShape shape in layer.FindAll())
             {
-                UserObjectShape uoShape = shape as UserObjectShape;
-                if (uoShape != null && uoShape.ID == id)
+                if (search.Match(shape))
                 {
                     layer.Remove(shape);
                 }
@@ -331,7 +331,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         }
 
         /// <summary>
-        /// The first waypoint shape at the position (on it exactly or containing it).
+        /// The first waypoint shape containing the position.
         /// </summary>
         public UserObjectShape FirstUserObjectShapeAt(GlobePoint pos)
         {
@@ -339,7 +339,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             foreach (IShape shape in _Canvas.GetLayer("WayPoint").FindAll())
             {
                 UserObjectShape uoShape = shape as UserObjectShape;
-                if (uoShape != null && (uoShape.Position.ExactlyEquals(pos) || uoShape.Contains(g, pos)))
+                if (uoShape != null && uoShape.Contains(g, pos))
                 {
                     return uoShape;
                 }
@@ -358,15 +358,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         /// </summary>
         public IShape WaypointReference(Guid waypointID)
         {
-            foreach (string name in RouteLayers)
-            {
-                IShape shape = _Canvas.GetLayer(name).FindFirst(new WaypointSearch(waypointID));
-                if (shape != null)
-                {
-                    return shape;
-                }
-            }
-            return null;
+            return FindOnRouteLayers(new WaypointSearch(waypointID));
         }
 
         /// <summary>
@@ -406,18 +398,20 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
 
         public bool IsRouteOnChart(Guid routeID)
         {
+            return FindOnRouteLayers(new SearchByRouteID(routeID)) != null;
+        }
+
+        private IShape FindOnRouteLayers(Layer.ISearch search)
+        {
             foreach (string name in RouteLayers)
             {
-                foreach (IShape shape in _Canvas.GetLayer(name).FindAll())
+                IShape shape = _Canvas.GetLayer(name).FindFirst(search);
+                if (shape != null)
                 {
-                    RouteShape route = shape as RouteShape;
-                    if (route != null && route.ID == routeID)
-                    {
-                        return true;
-                    }
+                    return shape;
                 }
             }
-            return false;
+            return null;
         }
 
         private class WaypointSearch : Layer.ISearch

@@ -29,9 +29,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
 
         public bool Contains(IGlobeContext g, GlobePoint pos)
         {
-            Point a = g.ToDev(Position);
-            Point b = g.ToDev(pos);
-            return Math.Abs(a.X - b.X) <= Radius && Math.Abs(a.Y - b.Y) <= Radius;
+            return SharedUI.ShapeGeometry.Near(g.ToDev(Position), g.ToDev(pos), Radius);
         }
 
         public void Draw(IGlobeContext g)
