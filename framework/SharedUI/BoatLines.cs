@@ -33,11 +33,10 @@ namespace Torrimex.Obdatra.SharedUI
             {
                 _Predictor.DrawSymbol(g, pos, voyage.Ground);
             }
-            ShapeGeometry s = new ShapeGeometry(g, pos);
+            ShapeGeometry s = new ShapeGeometry(g, pos, BoatSymbol.BoatHeading(voyage));
             System.Drawing.Pen pen = SharedShapeResources.Instance.VesselPen;
             g.Graphics.DrawEllipse(pen, s.Origin.X - Ring, s.Origin.Y - Ring, 2 * Ring, 2 * Ring);
-            Angle heading = BoatSymbol.BoatHeading(voyage);
-            g.Graphics.DrawLine(pen, s.AtPixels(heading, Ring, 0), s.AtPixels(heading, HeadingLine, 0));
+            g.Graphics.DrawLine(pen, s.AtPixels(Ring, 0), s.AtPixels(HeadingLine, 0));
         }
     }
 }

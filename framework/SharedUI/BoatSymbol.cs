@@ -33,11 +33,11 @@ namespace Torrimex.Obdatra.SharedUI
                 _Predictor.DrawSymbol(g, pos, voyage.Ground);
             }
             Angle heading = BoatHeading(voyage);
-            ShapeGeometry s = new ShapeGeometry(g, pos);
+            ShapeGeometry s = new ShapeGeometry(g, pos, heading);
             Point[] hull =
             {
-                s.AtPixels(heading, 14, 0), s.AtPixels(heading, 3, 6), s.AtPixels(heading, -10, 5),
-                s.AtPixels(heading, -10, -5), s.AtPixels(heading, 3, -6)
+                s.AtPixels(14, 0), s.AtPixels(3, 6), s.AtPixels(-10, 5),
+                s.AtPixels(-10, -5), s.AtPixels(3, -6)
             };
             g.Graphics.FillPolygon(SharedShapeResources.Instance.VesselBrush, hull);
         }

@@ -53,7 +53,6 @@ namespace Torrimex.Obdatra.SharedUI
             Point center = g.ToDev(Canvas.Center);
             Canvas.Center = g.ToGlobe(new Point(center.X - (ev.X - _Last.X), center.Y - (ev.Y - _Last.Y)));
             _Last = ev.Location;
-            Canvas.Redraw();
             return true;
         }
 

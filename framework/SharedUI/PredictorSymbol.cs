@@ -34,15 +34,15 @@ namespace Torrimex.Obdatra.SharedUI
                 return;
             }
             double length = (SharedModuleManager.NavSettingsHandler.LookAheadTime * ground.Speed).InMeters;
-            ShapeGeometry s = new ShapeGeometry(g, pos);
-            g.Graphics.DrawLine(g.GetSharedPen(_LinePen), s.Origin, s.At(ground.Course, length, 0));
+            ShapeGeometry s = new ShapeGeometry(g, pos, ground.Course);
+            g.Graphics.DrawLine(g.GetSharedPen(_LinePen), s.Origin, s.At(length, 0));
             double minute = speed * 60;
             if (MinuteMarks && minute * s.PixelsPerMeter >= 3)
             {
                 System.Drawing.Pen pen = g.GetSharedPen(_MarkPen);
                 for (double d = minute; d <= length; d += minute)
                 {
-                    g.Graphics.DrawLine(pen, s.At(ground.Course, d, -MarkHalfLength), s.At(ground.Course, d, MarkHalfLength));
+                    g.Graphics.DrawLine(pen, s.At(d, -MarkHalfLength), s.At(d, MarkHalfLength));
                 }
             }
         }

@@ -6,7 +6,7 @@ namespace Torrimex.Obdatra.SharedUI
 {
     /// <summary>
     /// Screen geometry of the shapes: hit tolerances, distances in pixels, and screen points around a position
-    /// reached along a course (in metres or pixels) and across it (in pixels, to its right).
+    /// reached along its course (in metres or pixels) and across it (in pixels, to its right).
     /// </summary>
     internal class ShapeGeometry
     {
@@ -15,16 +15,17 @@ namespace Torrimex.Obdatra.SharedUI
 
         private static readonly GlobeCalc _Calc = GlobeCalc.Instance(Curve.Rhumb);
 
-        private readonly IGlobeContext _G;
-        private readonly GlobePoint _Position;
         private readonly double _MetersPer100Pixels;
+        private readonly double _Ux;
+        private readonly double _Uy;
 
-        public ShapeGeometry(IGlobeContext g, GlobePoint pos)
+        public ShapeGeometry(IGlobeContext g, GlobePoint pos, Angle course)
         {
-            _G = g;
-            _Position = pos;
             Origin = g.ToDev(pos);
             _MetersPer100Pixels = _Calc.Length(pos, g.ToGlobe(new Point(Origin.X, Origin.Y + 100))).InMeters;
+            Point ahead = g.ToDev(_Calc.Move(pos, course, Distance.Meters(_MetersPer100Pixels)));
+            _Ux = (ahead.X - Origin.X) / 100.0;
+            _Uy = (ahead.Y - Origin.Y) / 100.0;
         }
 
         public Point Origin { get; }
@@ -34,18 +35,15 @@ namespace Torrimex.Obdatra.SharedUI
             get { return 100 / _MetersPer100Pixels; }
         }
 
-        public Point At(Angle course, double meters, double acrossPixels)
+        public Point At(double meters, double acrossPixels)
         {
-            Point ahead = _G.ToDev(_Calc.Move(_Position, course, Distance.Meters(_MetersPer100Pixels)));
-            double ux = (ahead.X - Origin.X) / 100.0;
-            double uy = (ahead.Y - Origin.Y) / 100.0;
             double along = meters * PixelsPerMeter;
-            return new Point(Origin.X + (int)Math.Round(ux * along - uy * acrossPixels), Origin.Y + (int)Math.Round(uy * along + ux * acrossPixels));
+            return new Point(Origin.X + (int)Math.Round(_Ux * along - _Uy * acrossPixels), Origin.Y + (int)Math.Round(_Uy * along + _Ux * acrossPixels));
         }
 
-        public Point AtPixels(Angle course, double alongPixels, double acrossPixels)
+        public Point AtPixels(double alongPixels, double acrossPixels)
         {
-            return At(course, alongPixels / PixelsPerMeter, acrossPixels);
+            return At(alongPixels / PixelsPerMeter, acrossPixels);
         }
 
         public static bool Near(Point a, Point b, int tolerance)

@@ -36,8 +36,8 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
                 Point h = g.ToDev(earlier);
                 g.Graphics.FillRectangle(resources.AISBrush, h.X - 1, h.Y - 1, 3, 3);
             }
-            ShapeGeometry s = new ShapeGeometry(g, Ship.Position.Value);
-            Point[] triangle = { s.AtPixels(Ship.Course, Radius + 2, 0), s.AtPixels(Ship.Course, -Radius, Radius - 2), s.AtPixels(Ship.Course, -Radius, 2 - Radius) };
+            ShapeGeometry s = new ShapeGeometry(g, Ship.Position.Value, Ship.Course);
+            Point[] triangle = { s.AtPixels(Radius + 2, 0), s.AtPixels(-Radius, Radius - 2), s.AtPixels(-Radius, 2 - Radius) };
             g.Graphics.DrawPolygon(resources.AISPen, triangle);
             if (SharedModuleManager.AISHandler.SelectedAISSourceKey == Ship.ID)
             {

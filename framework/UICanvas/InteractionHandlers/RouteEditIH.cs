@@ -86,8 +86,12 @@ namespace Torrimex.Obdatra.UICanvas.InteractionHandlers
             }
             if (RedrawOnMouseMoveEnabled && _Shape != null)
             {
+                bool shown = _Shape.RubberBandStart != null;
                 UpdateRubberBand();
-                Canvas.Redraw();
+                if (shown || _Shape.RubberBandStart != null)
+                {
+                    Canvas.Redraw();
+                }
             }
             return false;
         }
