@@ -1,5 +1,3 @@
-using Torrimex.Obdatra.Common.UI;
-
 namespace Torrimex.Obdatra.UI
 {
     public enum ThemeSize

@@ -339,7 +339,6 @@ namespace Torrimex.Obdatra.Applications.Common
         protected virtual void SetFocusableControls()
         {
             NavDialog top = TopDialog;
-            _PaneFocusManager.SetPolicy(new FocusPolicy1DVertical());
             _PaneFocusManager.SetFocusableControls(true, top != null ? top.DialogMenu : _ApplicationMenu);
         }
 

@@ -220,10 +220,7 @@ namespace Torrimex.Obdatra.Common.UI
             if (r == null || r == _Header)
                 return;
             bool select = !r.Selected;
-            if (select && !GridMultiSelect)
-                ClearSelection();
-            r.Selected = select;
-            Redraw();
+            SetRowSelected(row, select, false);
             if (GridRowSelected != null)
                 GridRowSelected(this, new GridRowSelectedEventArgs(row, select, r.Code));
         }

@@ -88,7 +88,7 @@ namespace Torrimex.Obdatra.Common.UI
                 foreach (Control control in panel.Controls)
                 {
                     MultiButton button = control as MultiButton;
-                    if (button != null && button.SettingID != null && pattern.IsMatch(button.SettingID) && !found.Contains(button))
+                    if (button != null && button.SettingID != null && pattern.IsMatch(button.SettingID))
                         found.Add(button);
                 }
             }
