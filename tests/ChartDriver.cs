@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Torrimex.Obdatra.Applications.AbstractChart;
@@ -59,9 +62,10 @@ namespace Torrimex.Obdatra.Tests
             return button;
         }
 
-        public void Press(string name)
+        public void Press(params string[] names)
         {
-            Button(name).PerformClick();
+            foreach (string name in names)
+                Button(name).PerformClick();
         }
 
         /// <summary>Picks the child of a key whose value is the given one.</summary>
@@ -89,19 +93,30 @@ namespace Torrimex.Obdatra.Tests
         /// <summary>Types into the n-th text box of the top dialog (top to bottom) and leaves it, as a user does.</summary>
         public void Type(int box, string text)
         {
-            System.Collections.Generic.List<TextBox> boxes = new System.Collections.Generic.List<TextBox>();
-            TextBoxes(Dialog, boxes);
+            List<TextBox> boxes = All(Dialog).OfType<TextBox>().Where(b => b.Visible).ToList();
             boxes.Sort((a, b) => a.PointToScreen(Point.Empty).Y.CompareTo(b.PointToScreen(Point.Empty).Y));
             boxes[box].Text = text;
             typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(boxes[box], new object[] { EventArgs.Empty });
         }
 
-        private static void TextBoxes(Control c, System.Collections.Generic.List<TextBox> boxes)
+        /// <summary>The control and all controls inside it, each before its own.</summary>
+        public static IEnumerable<Control> All(Control c)
         {
-            if (c is TextBox && c.Visible)
-                boxes.Add((TextBox)c);
-            foreach (Control child in c.Controls)
-                TextBoxes(child, boxes);
+            return new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(All));
+        }
+
+        /// <summary>The first control of the type in the top dialog, or null.</summary>
+        public T Find<T>() where T : class
+        {
+            return All(Dialog).OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>The texts of a column of the top dialog's grid, row by row below the header.</summary>
+        public string[] Column(int column)
+        {
+            Application.DoEvents();
+            NavScrollingGridDialog grid = (NavScrollingGridDialog)Dialog;
+            return Enumerable.Range(1, grid.RowCount).Select(r => grid.GridGetCellText(r, column)).ToArray();
         }
 
         public void Key(Keys key)
@@ -146,6 +161,28 @@ namespace Torrimex.Obdatra.Tests
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(Canvas, new object[] { new MouseEventArgs(buttons, buttons == MouseButtons.None ? 0 : 1, p.X, p.Y, 0) });
+        }
+
+        public static UserObject Waypoint(string name)
+        {
+            UserObjectHandler handler = SharedModuleManager.UserObjectHandler;
+            return handler.GetCachedUserObjectIDs().Select(handler.UserObject).SingleOrDefault(uo => uo.Name == name);
+        }
+
+        /// <summary>Hands the GPS sentences to the voyage, one position fix after the other.</summary>
+        public static void Replay(params string[] sentences)
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllLines(path, sentences);
+            NMEAReader reader = new NMEAReader(path);
+            foreach (string sentence in sentences)
+                reader.ReplayNext(SharedModuleManager.VoyageHandler);
+            File.Delete(path);
+        }
+
+        public static void SetField(object o, string name, object value)
+        {
+            o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
         }
 
         /// <summary>Starts every test from no routes, waypoints or tracks, as a new installation would.</summary>

@@ -21,14 +21,6 @@ namespace Torrimex.Obdatra.Tests
             return new GlobePoint(Angle.Deg(lat), Angle.Deg(lon));
         }
 
-        private static T Find<T>(Control c) where T : class
-        {
-            T found = c as T;
-            for (int i = 0; found == null && i < c.Controls.Count; i++)
-                found = Find<T>(c.Controls[i]);
-            return found;
-        }
-
         private static int Count<T>(ChartDriver d, string layer)
         {
             return d.Canvas.GetLayer(layer).FindAll().OfType<T>().Count();
@@ -47,12 +39,6 @@ namespace Torrimex.Obdatra.Tests
             d.Press("btnReturn");
             Assert.Equal("V101 MainPanel", Where(d));
             return opened;
-        }
-
-        private static UserObject Waypoint(string name)
-        {
-            UserObjectHandler handler = SharedModuleManager.UserObjectHandler;
-            return Array.ConvertAll(handler.GetCachedUserObjectIDs(), handler.UserObject).FirstOrDefault(uo => uo.Name == name);
         }
 
         [Fact]
@@ -113,20 +99,20 @@ namespace Torrimex.Obdatra.Tests
                 d.Click(d.At(0, -8));
                 d.Press("btnQueryChart");
                 Assert.Equal("Chart Object Details", d.Dialog.DialogTitle);
-                string text = Find<TextBox>(d.Dialog).Text;
+                string text = d.Find<TextBox>().Text;
                 Assert.StartsWith("Elliott Bay Marina (Marina)", text);
                 Assert.Contains("►Waypoints", text);
                 Assert.Contains("Fuel Dock", text);
                 d.Press("btnPhotos");
                 Assert.Equal("3 Photos", d.Dialog.DialogTitle);
-                Assert.Equal(3, Find<PictureList>(d.Dialog).Controls.Count);
+                Assert.Equal(3, d.Find<PictureList>().Controls.Count);
                 d.Press("btnReturn");
                 d.Press("btnReturn");
                 Assert.Equal("V1D ContextMenuDPanel", Where(d));
 
                 d.Click(d.At(-400, 250));
                 d.Press("btnQueryChart");
-                Assert.Equal("No chart information at this position.", Find<TextBox>(d.Dialog).Text);
+                Assert.Equal("No chart information at this position.", d.Find<TextBox>().Text);
                 Assert.Equal(ButtonState.Disabled, d.Button("btnPhotos").State);
             }
         }
@@ -142,7 +128,7 @@ namespace Torrimex.Obdatra.Tests
                 Assert.Equal("Tide|Details", d.Button("btnQueryChart").Text);
                 d.Press("btnQueryChart");
                 Assert.Equal("Tide: Seattle, Elliott Bay", d.Dialog.DialogTitle);
-                ITideDiagram tide = Find<ITideDiagram>(d.Dialog);
+                ITideDiagram tide = d.Find<ITideDiagram>();
                 d.Press("btnToday");
                 Assert.InRange((tide.CurrentUtc - DateTime.UtcNow).TotalMinutes, -1, 1);
                 tide.CurrentUtc = new DateTime(2026, 6, 16, 3, 0, 0, DateTimeKind.Utc);
@@ -151,10 +137,10 @@ namespace Torrimex.Obdatra.Tests
                 d.Press("btnPrevDay");
                 Assert.Equal(new DateTime(2026, 6, 17, 3, 0, 0), tide.CurrentUtc);
                 d.Press("btnSelectDate");
-                Assert.Equal(new DateTime(2026, 6, 16), Find<MonthCalendar>(d.Dialog).SelectionStart);
+                Assert.Equal(new DateTime(2026, 6, 16), d.Find<MonthCalendar>().SelectionStart);
                 d.Press("btnCancel");
                 d.Press("btnSelectDate");
-                Find<MonthCalendar>(d.Dialog).SetDate(new DateTime(2026, 7, 4));
+                d.Find<MonthCalendar>().SetDate(new DateTime(2026, 7, 4));
                 d.Press("btnOK");
                 Assert.Equal(new DateTime(2026, 7, 5, 3, 0, 0), tide.CurrentUtc);
                 Assert.False(tide.OutputUtc);
@@ -176,7 +162,7 @@ namespace Torrimex.Obdatra.Tests
                 Assert.Equal("V106 CreateWaypointPanel", Where(d));
                 GlobePoint at = d.At(50, 60);
                 d.Click(at);
-                UserObject first = Waypoint("WP1");
+                UserObject first = ChartDriver.Waypoint("WP1");
                 Assert.True(first.Position.Equals(at, 5));
                 Assert.IsType<NavWaypointDetailsDialog>(d.Dialog);
                 Assert.Equal(first.ID, d.Dialog.ID);
@@ -189,7 +175,7 @@ namespace Torrimex.Obdatra.Tests
                 GlobePoint marker = d.View.MarkerPosition;
                 d.Press("btnCreateWaypointHere");
                 Application.DoEvents();
-                UserObject second = Waypoint("WP2");
+                UserObject second = ChartDriver.Waypoint("WP2");
                 Assert.True(second.Position.ExactlyEquals(marker));
                 Assert.Equal(second.ID, d.Dialog.ID);
             }
@@ -215,7 +201,7 @@ namespace Torrimex.Obdatra.Tests
                 d.Key(System.Windows.Forms.Keys.F9);
                 Assert.Equal("Man Overboard", d.Dialog.DialogTitle);
                 d.Answer(true);
-                UserObject uo = Waypoint("MOB");
+                UserObject uo = ChartDriver.Waypoint("MOB");
                 Assert.True(uo.Position.ExactlyEquals(mob));
                 Assert.True(uo.OneOf(UserObjectFlags.MOB));
                 Assert.Equal("MOB", uo.ImageID);

@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Torrimex.Obdatra.Applications.AbstractChart;
 using Torrimex.Obdatra.Applications.Chart;
@@ -23,37 +21,23 @@ namespace Torrimex.Obdatra.Tests
 		{
 			foreach (string id in new[] { "Ch.Unshared", "Ch.Shared1" })
 				new Applications.Chart.CMap.CMapSettings().CopyTo(Charts.Settings(id));
-			Field(SharedModuleManager.VoyageHandler, "_HasHeadingSensor", false);
+			ChartDriver.SetField(SharedModuleManager.VoyageHandler, "_HasHeadingSensor", false);
 			Fix();
-		}
-
-		private static void Field(object o, string name, bool value)
-		{
-			o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
 		}
 
 		private static void Online(bool online)
 		{
-			Field(ServerStatusTracking.NodeStatusRegister.Instance, "<Online>k__BackingField", online);
+			ChartDriver.SetField(ServerStatusTracking.NodeStatusRegister.Instance, "<Online>k__BackingField", online);
 		}
 
 		private static void Fix()
 		{
-			string path = Path.GetTempFileName();
-			File.WriteAllText(path, "$GPRMC,170000.00,A,4737.0800,N,12223.5800,W,6.0,315.0,150626,16.0,E,A*13");
-			new NMEAReader(path).ReplayNext(SharedModuleManager.VoyageHandler);
-			File.Delete(path);
+			ChartDriver.Replay("$GPRMC,170000.00,A,4737.0800,N,12223.5800,W,6.0,315.0,150626,16.0,E,A*13");
 		}
 
 		private static string Shapes(PaneBaseControl pane, params string[] layers)
 		{
 			return string.Join(" ", layers.SelectMany(l => pane.GetCanvas().GetLayer(l).FindAll().Cast<object>()).Select(o => o.GetType().Name));
-		}
-
-		private static void Press(ChartDriver d, params string[] keys)
-		{
-			foreach (string key in keys)
-				d.Press(key);
 		}
 
 		private static string Text(ChartDriver d, string button, PaneBaseControl pane = null)
@@ -151,7 +135,7 @@ namespace Torrimex.Obdatra.Tests
 				d.Choose("btnChartView", "Ch.Shared1");
 				Assert.Equal("Ch.Shared1 Shared 1 Off", d.Canvas.SettingsID + " " + Text(d, "btnChartView") + " " + Text(d, "btnShowBoat"));
 				string untouched = Text(d, "btnGuardZone", other);
-				Press(d, "btnChartSettings", "btnGuardZone");
+				d.Press("btnChartSettings", "btnGuardZone");
 				Assert.Equal("On", Text(d, "btnGuardZone", shared));
 				Assert.Equal(untouched, Text(d, "btnGuardZone", other));
 				Program.ClosePane(shared);
@@ -165,7 +149,7 @@ namespace Torrimex.Obdatra.Tests
 			using (ChartDriver d = new ChartDriver())
 			{
 				IChartSettings s = d.Canvas.Settings;
-				Press(d, "btnChartSettings", "btnVesselOffset");
+				d.Press("btnChartSettings", "btnVesselOffset");
 				Assert.InRange(Boat(d).Height, d.Canvas.Height / 4 - 1, d.Canvas.Height / 4 + 1);
 				d.Choose("btnChartOrientation", "CourseUp");
 				Assert.Equal(315, d.Canvas.Azimuth.InDeg, 3);
@@ -175,9 +159,9 @@ namespace Torrimex.Obdatra.Tests
 				SharedModuleManager.RadarHandler.Status = RadarStatusEnum.StandBy;
 				Assert.Equal("No heading", d.Dialog.DialogTitle);
 				d.Answer(true);
-				Press(d, "btnGuardZone", "btnShowPredictor", "btnBoatSymbol", "btnGoToChartDetail");
+				d.Press("btnGuardZone", "btnShowPredictor", "btnBoatSymbol", "btnGoToChartDetail");
 				d.Choose("btnChartDetail", "High");
-				Press(d, "btnShadeSafeDepths", "btnSafeSoundings", "btnLightSectors", "btnReturn", "btnOtherSettings",
+				d.Press("btnShadeSafeDepths", "btnSafeSoundings", "btnLightSectors", "btnReturn", "btnOtherSettings",
 					"btnChartText", "btnChartBoundary", "btnLatLongGrid");
 				Assert.True(s.GuardZone && !s.PredictorLine && s.TwoShades && s.SafeContour && s.SafeSoundings && !s.LightSectorsOn
 					&& !s.LightsInfo && !s.ChartText && s.ShowMapBoundaries && s.LatLonGrid && s.Detail == ChartDetail.High);
@@ -192,7 +176,7 @@ namespace Torrimex.Obdatra.Tests
 			using (ChartDriver d = new ChartDriver())
 			{
 				IChartSettings s = d.Canvas.Settings;
-				Press(d, "btnOverlays", "btnPhotoOverlay", "btnTidalFlowCurrents", "btnPortsMarinas", "btnRoads", "btnOtherOverlays");
+				d.Press("btnOverlays", "btnPhotoOverlay", "btnTidalFlowCurrents", "btnPortsMarinas", "btnRoads", "btnOtherOverlays");
 				Assert.True(s.PhotoOverlay && !s.TidesCurrents && !s.PortsMarinas && s.RoadsPOI);
 				Common.UI.NavScrollingGridDialog grid = (Common.UI.NavScrollingGridDialog)d.Dialog;
 				ChartHandler.VADInfo[] vads = Charts.GetSupplementaryDatabases();

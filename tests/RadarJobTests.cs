@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Torrimex.Obdatra.Applications.AbstractChart;
 using Torrimex.Obdatra.Common.UI;
 using Torrimex.Obdatra.Common.UnitConversion.Constants;
@@ -36,7 +35,7 @@ namespace Torrimex.Obdatra.Tests
             for (int i = 0; on && i < 2; i++)
                 gps.ReplayNext(voyage);
             foreach (string field in on ? new string[0] : new[] { "_PositionValid", "_HasGround", "_HasHeadingSensor" })
-                typeof(VoyageHandler).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(voyage, false);
+                ChartDriver.SetField(voyage, field, false);
         }
 
         public void Dispose()
@@ -185,12 +184,6 @@ namespace Torrimex.Obdatra.Tests
             }
         }
 
-        private static string[] Rows(ChartDriver d, int column)
-        {
-            NavScrollingGridDialog grid = (NavScrollingGridDialog)d.Dialog;
-            return Enumerable.Range(1, grid.RowCount).Select(r => grid.GridGetCellText(r, column)).ToArray();
-        }
-
         private static void Centred(ChartDriver d, string mmsi)
         {
             Assert.Null(d.Dialog);
@@ -220,18 +213,18 @@ namespace Torrimex.Obdatra.Tests
                 d.Press("btnAISList");
                 Assert.Equal(4, ((NavScrollingGridDialog)d.Dialog).GridCurrentSelectedRowIndex);
                 d.Choose("btnSortBy", "MMSI");
-                Assert.Equal("338245100", Rows(d, 1)[0]);
+                Assert.Equal("338245100", d.Column(1)[0]);
                 ais.Update(new AISRemoteShipInfo("999000111", "LATE", d.At(40, 40), ship.Course, ship.Speed));
-                Assert.Equal("LATE", Rows(d, 0).Last());
+                Assert.Equal("LATE", d.Column(0).Last());
                 ((NavScrollingGridDialog)d.Dialog).GridClickRow(1);
                 d.Press("btnFindOnChart");
                 Centred(d, "338245100");
 
                 d.Press("btnAISMessagesList");
                 d.Choose("btnSortBy", "Source");
-                Assert.Equal(new[] { "3669990", "366772990", "477123400" }, Rows(d, 1));
+                Assert.Equal(new[] { "3669990", "366772990", "477123400" }, d.Column(1));
                 ais.AddMessage(new AISSafetyMessage(366709770, DateTime.UtcNow, "LATE"));
-                Assert.Equal("366709770", Rows(d, 1)[1]);
+                Assert.Equal("366709770", d.Column(1)[1]);
                 ((NavScrollingGridDialog)d.Dialog).GridClickRow(2);
                 d.Press("btnDetails");
                 Assert.Equal("_dialogAISMsgDetails", d.Dialog.Key);
@@ -240,7 +233,7 @@ namespace Torrimex.Obdatra.Tests
                 Centred(d, "366709770");
                 d.Press("btnAISMessagesList");
                 d.Press("btnClear");
-                Assert.Empty(Rows(d, 0));
+                Assert.Empty(d.Column(0));
             }
         }
     }

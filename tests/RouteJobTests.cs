@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Torrimex.Obdatra.Common.UI;
 using Torrimex.Obdatra.Geo;
@@ -43,10 +44,7 @@ namespace Torrimex.Obdatra.Tests
 
         private static string Column(ChartDriver d, int column)
         {
-            string s = "";
-            for (int r = 1; r <= Grid(d).RowCount; r++)
-                s += Grid(d).GridGetCellText(r, column) + ";";
-            return s;
+            return string.Concat(d.Column(column).Select(text => text + ";"));
         }
 
         private static Route Only()

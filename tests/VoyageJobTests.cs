@@ -19,13 +19,8 @@ namespace Torrimex.Obdatra.Tests
 
         private static void Sail(GlobePoint from, double dLat, int fixes)
         {
-            string path = Path.GetTempFileName();
-            File.WriteAllLines(path, Enumerable.Range(0, fixes).Select(i =>
-                NMEAReader.RMC(DateTime.UtcNow.AddSeconds(i), new GlobePoint(Angle.Deg(from.LatDeg + i * dLat), from.Lon))));
-            NMEAReader reader = new NMEAReader(path);
-            while (fixes-- > 0)
-                reader.ReplayNext(Voyage);
-            File.Delete(path);
+            ChartDriver.Replay(Enumerable.Range(0, fixes).Select(i =>
+                NMEAReader.RMC(DateTime.UtcNow.AddSeconds(i), new GlobePoint(Angle.Deg(from.LatDeg + i * dLat), from.Lon))).ToArray());
         }
 
         private static void Pick(ChartDriver d, int column, string text)

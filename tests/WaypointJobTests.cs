@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Torrimex.Obdatra.Common.UI;
@@ -15,26 +14,10 @@ namespace Torrimex.Obdatra.Tests
         private static UserObjectHandler Waypoints { get { return SharedModuleManager.UserObjectHandler; } }
         private static RouteHandler Routes { get { return SharedModuleManager.RouteHandler; } }
 
-        private static UserObject Named(string name)
-        {
-            return Waypoints.GetCachedUserObjectIDs().Select(Waypoints.UserObject).SingleOrDefault(o => o.Name == name);
-        }
-
         private static string Message(ChartDriver d)
         {
             Application.DoEvents();
-            return string.Join(" ", All(Assert.IsType<NavMessageDialog>(d.Dialog)).Select(c => c.Text));
-        }
-
-        private static IEnumerable<Control> All(Control c)
-        {
-            return new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(All));
-        }
-
-        private static string[] Names(NavScrollingGridDialog grid)
-        {
-            Application.DoEvents();
-            return Enumerable.Range(1, grid.RowCount).Select(r => grid.GridGetCellText(r, 2)).ToArray();
+            return string.Join(" ", ChartDriver.All(Assert.IsType<NavMessageDialog>(d.Dialog)).Select(c => c.Text));
         }
 
         private static Guid Route(ChartDriver d, Guid waypoint)
@@ -58,7 +41,7 @@ namespace Torrimex.Obdatra.Tests
                 Application.DoEvents();
                 NavWaypointDetailsDialog details = Assert.IsType<NavWaypointDetailsDialog>(d.Dialog);
                 Assert.Equal("WP1", details.TextBox1Content);
-                UserObject uo = Named("WP1");
+                UserObject uo = ChartDriver.Waypoint("WP1");
 
                 d.Type(0, "harbour");
                 Assert.Contains("A waypoint named harbour already exists", Message(d));
@@ -70,8 +53,8 @@ namespace Torrimex.Obdatra.Tests
                 d.Type(3, "4 15 W");
                 Application.DoEvents();
                 Assert.Equal(new object[] { "Rock", "shallow", 50.5, -4.25 }, new object[] { uo.Name, uo.Notes, uo.Position.LatDeg, uo.Position.LonDeg });
-                All(details).OfType<ComboBox>().First().SelectedItem = "Fish";
-                ComboBox colours = All(details).OfType<ComboBox>().Last();
+                ChartDriver.All(details).OfType<ComboBox>().First().SelectedItem = "Fish";
+                ComboBox colours = ChartDriver.All(details).OfType<ComboBox>().Last();
                 Assert.Equal(Enumerable.Range(1, UserObjectResources.ColorCount - 1), colours.Items.Cast<int>());
                 colours.SelectedItem = 3;
                 Assert.Equal("Fish", uo.ImageID);
@@ -185,7 +168,7 @@ namespace Torrimex.Obdatra.Tests
                 d.Press("btnWaypointsRoutesTracks");
                 d.Press("btnWaypointLibrary");
                 NavScrollingGridDialog grid = Assert.IsType<NavScrollingGridDialog>(d.Dialog);
-                Assert.Equal(new[] { "anchorage", "Buoy", "Rock" }, Names(grid));
+                Assert.Equal(new[] { "anchorage", "Buoy", "Rock" }, d.Column(2));
                 Assert.Equal(new[] { "Yes", "0.80 nm", "297°", "5m" }, new[] { 0, 4, 5, 6 }.Select(c => grid.GridGetCellText(1, c)));
 
                 grid.GridClickRow(2);
@@ -193,7 +176,7 @@ namespace Torrimex.Obdatra.Tests
                 d.Press("btnDeleteWaypoint");
                 Assert.Contains("Delete waypoint Buoy?\nIt is used by routes once.", Message(d));
                 d.Answer(true);
-                Assert.Equal(new[] { "anchorage", "Rock" }, Names(grid));
+                Assert.Equal(new[] { "anchorage", "Rock" }, d.Column(2));
 
                 grid.GridClickRow(1);
                 d.Press("btnDisplayWaypoint");
@@ -201,9 +184,9 @@ namespace Torrimex.Obdatra.Tests
                 Assert.Equal("No", grid.GridGetCellText(1, 0));
                 d.Press("btnAddWaypoint");
                 d.Press("btnReturn");
-                Assert.Equal(new[] { "anchorage", "Rock", "WP1" }, Names(grid));
+                Assert.Equal(new[] { "anchorage", "Rock", "WP1" }, d.Column(2));
                 Assert.Equal("WP1", grid.GridGetCellText(grid.GridCurrentSelectedRowIndex, 2));
-                Assert.NotNull(Named("WP1"));
+                Assert.NotNull(ChartDriver.Waypoint("WP1"));
 
                 grid.GridClickRow(1);
                 d.Press("btnFindOnChart");
