@@ -31,7 +31,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         }
 
         /// <summary>The main window: hosts the pane and hands it the keys before any control sees them.</summary>
-        private sealed class MainWindow : Form
+        public sealed class MainWindow : Form
         {
             private readonly PaneBaseControl _Pane;
 

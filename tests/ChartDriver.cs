@@ -22,7 +22,7 @@ namespace Torrimex.Obdatra.Tests
     /// </summary>
     internal sealed class ChartDriver : IDisposable
     {
-        private readonly Form _Window = new Form();
+        private readonly Form _Window;
 
         public ChartDriver() : this("Ch.Unshared")
         {
@@ -34,9 +34,7 @@ namespace Torrimex.Obdatra.Tests
             App = new ChartApp();
             App.Initialise();
             Pane = (ChartPaneForm)Program.OpenPane(App, view);
-            _Window.ClientSize = new Size(1024, 700);
-            Pane.Dock = DockStyle.Fill;
-            _Window.Controls.Add(Pane);
+            _Window = new Program.MainWindow(Pane);
             _Window.Show();
             Pane.ActivatePane();
         }
@@ -65,7 +63,14 @@ namespace Torrimex.Obdatra.Tests
         public void Press(params string[] names)
         {
             foreach (string name in names)
-                Button(name).PerformClick();
+                Press(Button(name));
+        }
+
+        /// <summary>A press with the mouse: the key takes the focus, then does its work.</summary>
+        public static void Press(MultiButton key)
+        {
+            key.Focus();
+            key.PerformClick();
         }
 
         /// <summary>Picks the child of a key whose value is the given one.</summary>
@@ -122,6 +127,18 @@ namespace Torrimex.Obdatra.Tests
         public void Key(Keys key)
         {
             Program.HandKey(Pane, key);
+        }
+
+        /// <summary>A key pressed on the console: the control holding the keyboard focus gets it first, then its window.</summary>
+        public void Send(Keys key)
+        {
+            Application.DoEvents();
+            IntPtr focus = (IntPtr)System.Type.GetType("System.Windows.Forms.XplatUI, System.Windows.Forms")
+                .GetMethod("GetFocus", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            Message message = Message.Create(focus, 0x100, (IntPtr)key, IntPtr.Zero);
+            Control control = Control.FromHandle(focus);
+            if (control != null)
+                control.PreProcessMessage(ref message);
         }
 
         public Point ToScreen(GlobePoint pos)

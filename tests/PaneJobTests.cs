@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Torrimex.Obdatra.Applications.AbstractChart;
 using Torrimex.Obdatra.Applications.Chart;
 using Torrimex.Obdatra.Applications.Common;
+using Torrimex.Obdatra.Common.UI;
 using Torrimex.Obdatra.EventMediatorPublishableEvents;
 using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.SharedUI;
@@ -109,10 +110,17 @@ namespace Torrimex.Obdatra.Tests
 			using (ChartDriver d = new ChartDriver())
 			{
 				double scale = d.Canvas.MapScale;
-				d.Key(Keys.Add);
+				d.Press("btnChartView");
+				ChartDriver.Press((MultiButton)d.Menu.CurrentPanel.Controls.Last());
+				d.Send(Keys.Add);
 				Assert.Equal(scale * 2, d.Canvas.MapScale);
-				d.Key(Keys.Subtract);
+				d.Send(Keys.F9);
+				d.Answer(true);
+				d.Send(Keys.Subtract);
 				Assert.Equal(scale, d.Canvas.MapScale);
+				d.Send(Keys.F9);
+				Assert.IsType<NavMessageDialog>(d.Dialog);
+				d.Answer(false);
 				d.Drag(d.ToScreen(d.At(-100, -50)), d.ToScreen(d.At(100, 50)));
 				Assert.InRange(d.Canvas.MapScale, scale / 9, scale / 4);
 				double lon = d.Canvas.Center.LonDeg, lat = d.Canvas.Center.LatDeg;

@@ -266,12 +266,20 @@ namespace Torrimex.Obdatra.Applications.Common
                 dialog.Dispose();
         }
 
-        /// <summary>The top dialog's keys take the presses and the focus, else the application's.</summary>
+        /// <summary>The top dialog's keys take the presses and the focus, else the application's; a pane that lost the focus gets it back on their last focused key.</summary>
         private void FocusKeys()
         {
             pnlMenus.Enabled = _Stack.Count == 0;
-            if (_ApplicationMenu != null)
-                SetFocusableControls();
+            if (_ApplicationMenu == null)
+                return;
+            SetFocusableControls();
+            SoftKeyMenu menu = TopDialog != null ? TopDialog.DialogMenu : _ApplicationMenu;
+            if (!ContainsFocus && menu != null)
+            {
+                menu.InitFocus();
+                if (menu.CurrentPanel != null)
+                    _PaneFocusManager.SetFocus(menu.CurrentPanel.LastFocus);
+            }
         }
 
         #endregion

@@ -137,6 +137,8 @@ namespace Torrimex.Obdatra.Common.UI
         {
             if (_Subpanel == null)
                 return;
+            if (ContainsFocus)
+                _Subpanel.Controls[0].Focus();
             for (int i = 1; i < _Subpanel.Controls.Count; i++)
                 Controls.Remove(_Subpanel.Controls[i]);
             _Subpanel = null;
