@@ -158,6 +158,12 @@ namespace Torrimex.Obdatra.Tests
             Mouse("OnMouseUp", p, MouseButtons.Left);
         }
 
+        /// <summary>The mouse moves over the chart with no button pressed.</summary>
+        public void Hover(Point p)
+        {
+            Mouse("OnMouseMove", p, MouseButtons.None);
+        }
+
         public void Drag(Point from, Point to)
         {
             Mouse("OnMouseMove", from, MouseButtons.None);

@@ -175,6 +175,8 @@ namespace Torrimex.Obdatra.Tests
 					&& !s.LightsInfo && !s.ChartText && s.ShowMapBoundaries && s.LatLonGrid && s.Detail == ChartDetail.High);
 				Assert.Equal(1, ((BoatShapeSelector)d.Canvas.GetLayer("Vessel").FindAll()[1]).Index.Value);
 				Assert.Equal("V110 On", d.ViewId + " " + Text(d, "btnLatLongGrid"));
+				foreach (MultiButton key in d.Menu.CurrentPanel.Controls.OfType<MultiButton>().Where(k => k.SettingID != null))
+					Assert.Equal((bool)s.GetType().GetProperty(key.SettingID).GetValue(s) ? "On" : "Off", key.AdditionalButtonText);
 			}
 		}
 

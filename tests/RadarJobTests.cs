@@ -109,6 +109,8 @@ namespace Torrimex.Obdatra.Tests
                 Assert.Equal("Auto Harbor", Text(d, "btnSeaClutterMode"));
                 Radar.SetGain(4, Conversion.PercentageToByte(70));
                 Assert.Equal("70%", Text(d, "btnGain"));
+                Radar.STCRainValue = Conversion.PercentageToByte(40);
+                Assert.Equal("40%", Text(d, "btnFTCLevel"));
                 d.Press("btnInstallation");
                 d.Press("btnRestoreFactoryDefaults");
                 Assert.Equal("0°", Text(d, "btnBearingAlignment"));
@@ -149,6 +151,13 @@ namespace Torrimex.Obdatra.Tests
         [Fact]
         public void Job24MarpaTargets()
         {
+            using (ChartDriver d = Start(true))
+            {
+                d.Press("btnGoToAcquireTargetPanel");
+                Assert.Equal("V127", d.ViewId);
+                d.Press("btnReturn", "btnGoToMonitorTargetsPanel");
+                Assert.Equal("V125", d.ViewId);
+            }
             using (ChartDriver d = RadarSettings())
             {
                 Assert.Equal("On", Text(d, "btnDisplayMARPATargets"));

@@ -174,10 +174,13 @@ namespace Torrimex.Obdatra.Tests
                 Assert.Equal("Range: " + string.Format(NauticalFormatProvider.Instance, NauticalFormatProvider.DistFmt(m), m)
                     + " Time at cruising speed 10.0 kn: " + time.ToShortString() + " Bearing to: 000° Bearing from: 180°",
                     Labels(d, "lblRangeText", "lblTimeAtCruisingSpeedText", "lblBearingToText", "lblBearingFromText"));
+                Control timeLabel = d.Menu.GetControl("lblTimeAtCruisingSpeedText");
+                Assert.True(timeLabel.Height >= TextRenderer.MeasureText(timeLabel.Text, timeLabel.Font, new System.Drawing.Size(timeLabel.Width, 0), TextFormatFlags.WordBreak).Height);
 
                 d.Choose("btnRangeBearing", "Point to Point");
                 d.Click(d.At(-100, 100));
                 d.Click(d.At(100, 100));
+                d.Hover(d.ToScreen(d.At(100, 100)));
                 Assert.Equal("Bearing to: 090° Bearing from: 270°", Labels(d, "lblBearingToText", "lblBearingFromText"));
                 d.Press("btnReturn");
                 Assert.Empty(d.Canvas.GetLayer("Interaction").FindAll());

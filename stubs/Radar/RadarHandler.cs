@@ -155,7 +155,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
                 if (value != _STCRainValue)
                 {
                     _STCRainValue = value;
-                    EventMediatorFacade.Publish(new LocalSTCRainEventArgs(Percent(value)));
+                    EventMediatorFacade.Publish(new LocalFTCEventArgs(Percent(value)));
                 }
             }
         }

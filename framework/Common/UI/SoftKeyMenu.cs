@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
@@ -7,7 +8,7 @@ namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>
     /// The soft-key column: named panels of keys and labels, one shown at a time. A list, slider or up/down
-    /// key shows its sub-panel in place of the current panel until it is done.
+    /// key shows its sub-panel in place of the current panel until it is done. A label is as tall as its text.
     /// </summary>
     public class SoftKeyMenu : System.Windows.Forms.UserControl
     {
@@ -147,6 +148,8 @@ namespace Torrimex.Obdatra.Common.UI
         private void Add(Control control)
         {
             control.Visible = false;
+            if (control is Label)
+                control.TextChanged += delegate { LayoutKeys(); };
             control.GotFocus += delegate
             {
                 if (CurrentPanel != null)
@@ -189,8 +192,15 @@ namespace Torrimex.Obdatra.Common.UI
             if (_Shown == null || _Shown.Controls.Count == 0)
                 return;
             int height = Math.Min(KeyHeight, ClientSize.Height / _Shown.Controls.Count);
-            for (int i = 0; i < _Shown.Controls.Count; i++)
-                _Shown.Controls[i].SetBounds(0, i * height, ClientSize.Width, height);
+            int top = 0;
+            foreach (Control control in _Shown.Controls)
+            {
+                int controlHeight = height;
+                if (control is Label)
+                    controlHeight = Math.Max(height, TextRenderer.MeasureText(control.Text, control.Font, new Size(ClientSize.Width, 0), TextFormatFlags.WordBreak).Height);
+                control.SetBounds(0, top, ClientSize.Width, controlHeight);
+                top += controlHeight;
+            }
         }
 
         protected override void OnResize(EventArgs e)

@@ -14,13 +14,15 @@ namespace Torrimex.Obdatra.SharedUI.RangeBearing
     /// Point to point: a click sets the start, the next the end (the line follows the cursor in between); with
     /// ShowHistory further clicks add legs and the range reported is their sum, without it they start anew.
     /// </summary>
-    public class RangeBearingIH : global::Torrimex.Obdatra.UICanvas.InteractionHandler, global::Torrimex.Obdatra.UICanvas.IShape
+    public class RangeBearingIH : InteractionHandler, IShape
     {
         private const int PointRadius = 3;
 
         private readonly List<GlobePoint> _Points = new List<GlobePoint>();
         private GlobePoint? _Cursor;
         private bool _Pivot;
+        private bool _ShowHistory;
+        private bool _Enabled;
 
         /// <summary>
         /// True: from the boat; false: point to point. Changing it starts a new measurement.
@@ -35,9 +37,17 @@ namespace Torrimex.Obdatra.SharedUI.RangeBearing
             }
         }
 
-        public bool ShowHistory { get; set; }
+        public bool ShowHistory
+        {
+            get { return _ShowHistory; }
+            set { _ShowHistory = value; }
+        }
 
-        public bool Enabled { get; set; }
+        public bool Enabled
+        {
+            get { return _Enabled; }
+            set { _Enabled = value; }
+        }
 
         public override bool MouseDown(object sender, MouseEventArgs ev, ref bool sticky)
         {
@@ -51,7 +61,8 @@ namespace Torrimex.Obdatra.SharedUI.RangeBearing
             {
                 return false;
             }
-            _Cursor = Canvas.GetContext().ToGlobe(ev.Location);
+            bool onLastPoint = _Points.Count > 0 && ShapeGeometry.Near(Canvas.GetContext().ToDev(_Points[_Points.Count - 1]), ev.Location, PointRadius);
+            _Cursor = onLastPoint ? (GlobePoint?)null : Canvas.GetContext().ToGlobe(ev.Location);
             Report();
             Canvas.Redraw();
             return true;
@@ -127,7 +138,7 @@ namespace Torrimex.Obdatra.SharedUI.RangeBearing
         public bool Contains(IGlobeContext g, GlobePoint pos)
         {
             Point p = g.ToDev(pos);
-            return Enabled && _Points.Exists(q => ShapeGeometry.Near(g.ToDev(q), p, ShapeGeometry.PointTolerance));
+            return Enabled && _Points.Exists(delegate(GlobePoint q) { return ShapeGeometry.Near(g.ToDev(q), p, ShapeGeometry.PointTolerance); });
         }
 
         public void Draw(IGlobeContext g)
@@ -150,7 +161,11 @@ namespace Torrimex.Obdatra.SharedUI.RangeBearing
             }
         }
 
-        public string Label { get; set; }
+        public string Label
+        {
+            get { return null; }
+            set { }
+        }
 
         /// <summary>
         /// Moves the last point set.
