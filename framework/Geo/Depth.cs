@@ -11,6 +11,8 @@ namespace Torrimex.Obdatra.Geo
             _Meters = meters;
         }
 
+        public static Depth Meters(double meters) { return new Depth(meters); }
+
         public double InMeters { get { return _Meters; } }
 
         public bool IsUnknown() { return double.IsNaN(_Meters); }

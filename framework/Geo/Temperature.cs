@@ -11,6 +11,8 @@ namespace Torrimex.Obdatra.Geo
             _Celsius = celsius;
         }
 
+        public static Temperature Celsius(double celsius) { return new Temperature(celsius); }
+
         public double InCelsius { get { return _Celsius; } }
 
         public bool IsUnknown() { return double.IsNaN(_Celsius); }

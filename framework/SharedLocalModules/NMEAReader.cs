@@ -7,7 +7,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
 {
     /// <summary>
     /// Reads an NMEA 0183 file sentence by sentence: RMC gives the position fix, speed and course over ground,
-    /// HDT the heading. Sentences without a matching checksum or with bad fields are skipped.
+    /// HDT the heading, DPT the depth (below the surface when the transducer's offset is positive), MTW the water
+    /// temperature. Sentences without a matching checksum or with bad fields are skipped.
     /// </summary>
     public class NMEAReader
     {
@@ -37,6 +38,15 @@ namespace Torrimex.Obdatra.SharedLocalModules
                 if (f[0].EndsWith("HDT") && f.Length >= 3 && f[2] == "T" && Number(f[1], out value))
                 {
                     voyage.SetHeading(Angle.Deg(value));
+                }
+                else if (f[0].EndsWith("DPT") && f.Length >= 3 && Number(f[1], out value))
+                {
+                    double offset;
+                    voyage.Depth = Depth.Meters(value + (Number(f[2], out offset) && offset > 0 ? offset : 0));
+                }
+                else if (f[0].EndsWith("MTW") && f.Length >= 3 && f[2] == "C" && Number(f[1], out value))
+                {
+                    voyage.WaterTemperature = Temperature.Celsius(value);
                 }
                 else if (f[0].EndsWith("RMC") && f.Length >= 10)
                 {

@@ -26,6 +26,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
         private Angle _SensorHeading;
         private Guid _OriginID;
         private GlobePoint _Origin;
+        private Depth _Depth = Depth.Unknown;
+        private Temperature _WaterTemperature = Temperature.Unknown;
 
         public VoyageHandler(RouteHandler routes)
         {
@@ -51,6 +53,24 @@ namespace Torrimex.Obdatra.SharedLocalModules
         public Guid CurrentRoutePointID { get; private set; }
         public Guid CurrentTrackID { get; internal set; }
         public string NMEAFile { get; set; }
+
+        /// <summary>
+        /// The depth sounder's depth below the surface, Unknown until it reports.
+        /// </summary>
+        public Depth Depth
+        {
+            get { return _Depth; }
+            internal set { _Depth = value; }
+        }
+
+        /// <summary>
+        /// The water thermometer's temperature, Unknown until it reports.
+        /// </summary>
+        public Temperature WaterTemperature
+        {
+            get { return _WaterTemperature; }
+            internal set { _WaterTemperature = value; }
+        }
 
         /// <summary>
         /// The heading sensor's heading, else the course over ground.
