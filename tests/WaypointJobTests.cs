@@ -83,6 +83,32 @@ namespace Torrimex.Obdatra.Tests
         }
 
         [Fact]
+        public void Job8WaypointAtTheVesselKeepsItsDepthAndTemperature()
+        {
+            using (ChartDriver d = new ChartDriver())
+            {
+                ChartDriver.Replay("$SDDPT,12.3,0.5,100*7F", "$YXMTW,14.6,C*11", NMEAReader.RMC(DateTime.UtcNow, d.Canvas.Center));
+                d.Key(Keys.F9);
+                d.Answer(true);
+                Assert.True(Waypoints.UserObject(Waypoints.Create(d.At(100, 50), "Rock")).Depth.IsUnknown());
+                d.Press("btnWaypointsRoutesTracks");
+                d.Press("btnWaypointLibrary");
+                ((NavScrollingGridDialog)d.Dialog).GridClickRow(1);
+                d.Press("btnWaypointDetails");
+                string text = string.Empty;
+                foreach (Control c in ChartDriver.All(d.Dialog))
+                {
+                    text += c.Text + "\n";
+                }
+                Assert.Contains("12.8 m\n", text);
+                Assert.Contains("15 °C", text);
+                Assert.Equal(ButtonState.Normal, d.Button("btnDisplayDepthTempOnChart").State);
+                d.Press("btnDisplayDepthTempOnChart");
+                Assert.True(ChartDriver.Waypoint("MOB").OneOf(UserObjectFlags.ShowDepth | UserObjectFlags.ShowTemperature));
+            }
+        }
+
+        [Fact]
         public void Job9ContextA()
         {
             using (ChartDriver d = new ChartDriver())

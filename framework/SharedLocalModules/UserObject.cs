@@ -6,10 +6,14 @@ namespace Torrimex.Obdatra.SharedLocalModules
 {
     /// <summary>
     /// A user waypoint. An auto-delete one (made for a route point) stops being so once the user names it,
-    /// writes notes or gives it a warning zone.
+    /// writes notes or gives it a warning zone. One made at the vessel (a MOB always is) keeps the vessel's depth and
+    /// water temperature of the moment it was made.
     /// </summary>
     public class UserObject : IPosition
     {
+        private readonly Depth _Depth;
+        private readonly Temperature _WaterTemperature;
+
         internal UserObject(GlobePoint position, string name, string notes, UserObjectFlags flags, bool autoDelete)
         {
             ID = Guid.NewGuid();
@@ -22,6 +26,10 @@ namespace Torrimex.Obdatra.SharedLocalModules
             ColorID = 1;
             GRI = -1;
             TimeCreated = DateTime.UtcNow;
+            VoyageHandler voyage = SharedModuleManager.VoyageHandler;
+            bool atVessel = (flags & UserObjectFlags.MOB) != 0 || position.ExactlyEquals(voyage.Position);
+            _Depth = atVessel ? voyage.Depth : Depth.Unknown;
+            _WaterTemperature = atVessel ? voyage.WaterTemperature : Temperature.Unknown;
         }
 
         public Guid ID { get; }
@@ -36,8 +44,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
         public short GRI { get; internal set; }
         public TDPair TDPair { get; internal set; }
         public DateTime TimeCreated { get; }
-        public Depth Depth { get { return Depth.Unknown; } }
-        public Temperature WaterTemperature { get { return Temperature.Unknown; } }
+        public Depth Depth { get { return _Depth; } }
+        public Temperature WaterTemperature { get { return _WaterTemperature; } }
         public GlobeArea Geometry { get { return null; } }
         public GlobeArea WarningZones { get; internal set; }
         internal UserObjectFlags UserFlags { get; set; }
