@@ -1,12 +1,13 @@
 using System;
 using System.Drawing;
+using Torrimex.Obdatra.Common.UnitConversion;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
 
 namespace Torrimex.Obdatra.SharedUI
 {
     /// <summary>
-    /// A waypoint: its icon in its colour, with its name when its flags ask.
+    /// A waypoint: its icon in its colour, with its name and, below it, its depth and temperature when its flags ask.
     /// Between BeginEdit and EndEdit it is dragged locally; the caller saves the new position.
     /// </summary>
     public class UserObjectShape : ShapeBase, global::Torrimex.Obdatra.Geo.IPosition
@@ -72,6 +73,20 @@ namespace Torrimex.Obdatra.SharedUI
             if (uo.OneOf(UserObjectFlags.ShowName))
             {
                 g.Graphics.DrawString(uo.Name, Palette.GetFont(Font.Label), resources.TextBrush, p.X + Half + 2, p.Y - Half);
+            }
+            string readings = string.Empty;
+            if (uo.OneOf(UserObjectFlags.ShowDepth) && !uo.Depth.IsUnknown())
+            {
+                readings = string.Format(NauticalFormatProvider.Instance, "{0:ns.Depth.+u[0.0]}  ", uo.Depth.InMeters);
+            }
+            if (uo.OneOf(UserObjectFlags.ShowTemperature) && !uo.WaterTemperature.IsUnknown())
+            {
+                readings += string.Format(NauticalFormatProvider.Instance, "{0:ns.Temperature.+u[0]}", uo.WaterTemperature.InCelsius);
+            }
+            if (readings.Length > 0)
+            {
+                System.Drawing.Font font = Palette.GetFont(Font.Label);
+                g.Graphics.DrawString(readings, font, resources.TextBrush, p.X + Half + 2, p.Y - Half + font.Height);
             }
         }
 
