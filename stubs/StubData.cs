@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using Torrimex.Obdatra.Geo;
 
@@ -17,7 +16,7 @@ namespace Torrimex.Obdatra.Stubs
         public static List<string[]> Records(string fileName)
         {
             Assembly assembly = typeof(StubData).Assembly;
-            string name = assembly.GetManifestResourceNames().First(n => n.EndsWith(fileName, StringComparison.Ordinal));
+            string name = Array.Find(assembly.GetManifestResourceNames(), delegate(string n) { return n.EndsWith(fileName, StringComparison.Ordinal); });
             List<string[]> records = new List<string[]>();
             using (StreamReader reader = new StreamReader(assembly.GetManifestResourceStream(name)))
             {

@@ -7,6 +7,11 @@ namespace Torrimex.Obdatra.SharedLocalModules
     /// </summary>
     public class AnchorHandler
     {
-        public Guid AnchorID { get; set; }
+        private Guid _AnchorID;
+        public Guid AnchorID
+        {
+            get { return _AnchorID; }
+            set { _AnchorID = value; }
+        }
     }
 }

@@ -40,12 +40,23 @@ namespace Torrimex.Obdatra.SharedLocalModules
             get { return _Engine; }
         }
 
-        public string ActiveViewName { get; set; }
-        public ChartPalette ChartPalette { get; set; }
+        private string _ActiveViewName;
+        public string ActiveViewName
+        {
+            get { return _ActiveViewName; }
+            set { _ActiveViewName = value; }
+        }
+
+        private ChartPalette _ChartPalette;
+        public ChartPalette ChartPalette
+        {
+            get { return _ChartPalette; }
+            set { _ChartPalette = value; }
+        }
 
         public IMapCanvas ActiveCanvas()
         {
-            return _Canvases.Find(c => c.ViewName == ActiveViewName);
+            return _Canvases.Find(delegate(IMapCanvas c) { return c.ViewName == ActiveViewName; });
         }
 
         public void Attach(IMapCanvas canvas, string settingsID)
@@ -68,14 +79,14 @@ namespace Torrimex.Obdatra.SharedLocalModules
         public IChartSettings Settings(string settingsID)
         {
             IChartSettings settings;
-            _Settings.TryGetValue(settingsID ?? string.Empty, out settings);
+            _Settings.TryGetValue(settingsID != null ? settingsID : string.Empty, out settings);
             return settings;
         }
 
         public IChartSettingsDispatcher Dispatcher(string settingsID)
         {
             IChartSettingsDispatcher dispatcher;
-            _Dispatchers.TryGetValue(settingsID ?? string.Empty, out dispatcher);
+            _Dispatchers.TryGetValue(settingsID != null ? settingsID : string.Empty, out dispatcher);
             return dispatcher;
         }
 
@@ -122,14 +133,28 @@ namespace Torrimex.Obdatra.SharedLocalModules
         {
             public VADInfo(int id, string description, bool enabled)
             {
-                ID = id;
-                Description = description;
-                Enabled = enabled;
+                _ID = id;
+                _Description = description;
+                _Enabled = enabled;
             }
 
-            public int ID { get; }
-            public bool Enabled { get; }
-            public string Description { get; }
+            private readonly int _ID;
+            public int ID
+            {
+                get { return _ID; }
+            }
+
+            private readonly bool _Enabled;
+            public bool Enabled
+            {
+                get { return _Enabled; }
+            }
+
+            private readonly string _Description;
+            public string Description
+            {
+                get { return _Description; }
+            }
         }
 
         /// <summary>
@@ -150,7 +175,12 @@ namespace Torrimex.Obdatra.SharedLocalModules
                 Enabled = true;
             }
 
-            public bool Enabled { get; set; }
+            private bool _Enabled;
+            public bool Enabled
+            {
+                get { return _Enabled; }
+                set { _Enabled = value; }
+            }
 
             private void Changed(object value, [CallerMemberName] string memberName = null)
             {

@@ -6,11 +6,20 @@ namespace Torrimex.Obdatra.SharedLocalModules
     {
         public ChartObjectInfo(string longInfo, Bitmap[] pictures)
         {
-            LongInfo = longInfo;
-            Pictures = pictures;
+            _LongInfo = longInfo;
+            _Pictures = pictures;
         }
 
-        public string LongInfo { get; }
-        public Bitmap[] Pictures { get; }
+        private readonly string _LongInfo;
+        public string LongInfo
+        {
+            get { return _LongInfo; }
+        }
+
+        private readonly Bitmap[] _Pictures;
+        public Bitmap[] Pictures
+        {
+            get { return _Pictures; }
+        }
     }
 }

@@ -8,10 +8,25 @@ namespace Torrimex.Obdatra.SharedLocalModules
     /// </summary>
     public class NavSettingsHandler
     {
-        public Speed CruisingSpeed { get; set; } = Speed.Knots(10);
+        private Speed _CruisingSpeed = Speed.Knots(10);
+        public Speed CruisingSpeed
+        {
+            get { return _CruisingSpeed; }
+            set { _CruisingSpeed = value; }
+        }
 
-        public Angle GuardZoneHalfAngle { get; set; } = Angle.Deg(15);
+        private Angle _GuardZoneHalfAngle = Angle.Deg(15);
+        public Angle GuardZoneHalfAngle
+        {
+            get { return _GuardZoneHalfAngle; }
+            set { _GuardZoneHalfAngle = value; }
+        }
 
-        public Duration LookAheadTime { get; set; } = Duration.Seconds(6 * 60);
+        private Duration _LookAheadTime = Duration.Seconds(6 * 60);
+        public Duration LookAheadTime
+        {
+            get { return _LookAheadTime; }
+            set { _LookAheadTime = value; }
+        }
     }
 }

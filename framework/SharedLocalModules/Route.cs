@@ -13,20 +13,48 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         internal Route(RouteHandler handler, string name, RouteType routeType)
         {
-            Handler = handler;
-            ID = Guid.NewGuid();
+            _Handler = handler;
+            _ID = Guid.NewGuid();
             Name = name;
-            RouteType = routeType;
+            _RouteType = routeType;
             Display = true;
         }
 
-        internal RouteHandler Handler { get; }
-        public Guid ID { get; }
-        public string Name { get; internal set; }
-        public RouteType RouteType { get; }
+        private readonly RouteHandler _Handler;
+        internal RouteHandler Handler
+        {
+            get { return _Handler; }
+        }
+
+        private readonly Guid _ID;
+        public Guid ID
+        {
+            get { return _ID; }
+        }
+
+        private string _Name;
+        public string Name
+        {
+            get { return _Name; }
+            internal set { _Name = value; }
+        }
+
+        private readonly RouteType _RouteType;
+        public RouteType RouteType
+        {
+            get { return _RouteType; }
+        }
+
         public int Count { get { return Points.Count; } }
         public Curve Curve { get { return Curve.Rhumb; } }
-        public bool Display { get; internal set; }
+
+        private bool _Display;
+        public bool Display
+        {
+            get { return _Display; }
+            internal set { _Display = value; }
+        }
+
         public bool IsTemporary { get { return RouteType == RouteType.Temporary; } }
 
         public RoutePoint Point(int index)
@@ -36,12 +64,12 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public RoutePoint Point(Guid routePointID)
         {
-            return Points.Find(p => p.ID == routePointID);
+            return Points.Find(delegate(RoutePoint p) { return p.ID == routePointID; });
         }
 
         public int Index(Guid routePointID)
         {
-            return Points.FindIndex(p => p.ID == routePointID);
+            return Points.FindIndex(delegate(RoutePoint p) { return p.ID == routePointID; });
         }
 
         public Distance TotalDistance()

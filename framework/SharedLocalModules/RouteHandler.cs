@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Torrimex.Obdatra.EventMediator;
 using Torrimex.Obdatra.EventMediatorPublishableEvents;
 using Torrimex.Obdatra.Geo;
@@ -19,8 +18,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public RouteHandler(UserObjectHandler userObjects, SelectionHandler selection)
         {
-            UserObjects = userObjects;
-            Selection = selection;
+            _UserObjects = userObjects;
+            _Selection = selection;
             selection.Routes = this;
             userObjects.UserObjectChanged += delegate { NormalizeRouteLib(); };
             userObjects.UserObjectDeleted += delegate { NormalizeRouteLib(); };
@@ -29,9 +28,24 @@ namespace Torrimex.Obdatra.SharedLocalModules
         public event Action<Guid> RouteChanged;
         public event Action<Guid> RouteDeleted;
 
-        internal UserObjectHandler UserObjects { get; }
-        internal SelectionHandler Selection { get; }
-        internal VoyageHandler Voyage { get; set; }
+        private readonly UserObjectHandler _UserObjects;
+        internal UserObjectHandler UserObjects
+        {
+            get { return _UserObjects; }
+        }
+
+        private readonly SelectionHandler _Selection;
+        internal SelectionHandler Selection
+        {
+            get { return _Selection; }
+        }
+
+        private VoyageHandler _Voyage;
+        internal VoyageHandler Voyage
+        {
+            get { return _Voyage; }
+            set { _Voyage = value; }
+        }
 
         public GlobePoint SelectedRoutePointPosition
         {
@@ -44,7 +58,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public Route Route(Guid routeID)
         {
-            return _Routes.Find(r => r.ID == routeID);
+            return _Routes.Find(delegate(Route r) { return r.ID == routeID; });
         }
 
         public RoutePoint ActiveRoutePoint()
@@ -88,7 +102,11 @@ namespace Torrimex.Obdatra.SharedLocalModules
             List<RoutePoint> points = new List<RoutePoint>();
             for (int i = 0; i < positions.Length; i++)
             {
-                RoutePoint point = route.Point(routePointIDs[i]) ?? new RoutePoint(route, positions[i], Guid.Empty);
+                RoutePoint point = route.Point(routePointIDs[i]);
+                if (point == null)
+                {
+                    point = new RoutePoint(route, positions[i], Guid.Empty);
+                }
                 point.Position = positions[i];
                 point.WaypointID = waypointIDs[i];
                 points.Add(point);
@@ -107,7 +125,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
             {
                 return RenamingResult.NotFound;
             }
-            if (_Routes.Exists(r => r != route && !r.IsTemporary && SameName(r.Name, name)))
+            if (_Routes.Exists(delegate(Route r) { return r != route && !r.IsTemporary && SameName(r.Name, name); }))
             {
                 return RenamingResult.ErrorDuplicateName;
             }
@@ -132,7 +150,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
                 unique = name + " " + n;
             }
             Route copy = Add(unique, RouteType.Standard);
-            copy.Points.AddRange(source.Points.Select(p => new RoutePoint(copy, p.Position, p.WaypointID)));
+            copy.Points.AddRange(source.Points.ConvertAll(delegate(RoutePoint p) { return new RoutePoint(copy, p.Position, p.WaypointID); }));
             Changed(copy);
             return copy.ID;
         }
@@ -151,7 +169,18 @@ namespace Torrimex.Obdatra.SharedLocalModules
             {
                 return new Guid[0];
             }
-            return _Routes.SelectMany(r => r.Points).Where(p => p.WaypointID == waypointID).Select(p => p.ID).ToArray();
+            List<Guid> ids = new List<Guid>();
+            foreach (Route route in _Routes)
+            {
+                foreach (RoutePoint point in route.Points)
+                {
+                    if (point.WaypointID == waypointID)
+                    {
+                        ids.Add(point.ID);
+                    }
+                }
+            }
+            return ids.ToArray();
         }
 
         /// <summary>
@@ -190,7 +219,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
         public void DeleteRoutePoint(Guid routeID, Guid routePointID)
         {
             Route route = Route(routeID);
-            if (route == null || route.Points.RemoveAll(p => p.ID == routePointID) == 0)
+            if (route == null || route.Points.RemoveAll(delegate(RoutePoint p) { return p.ID == routePointID; }) == 0)
             {
                 return;
             }
@@ -283,12 +312,12 @@ namespace Torrimex.Obdatra.SharedLocalModules
         /// <param name="includeTemporary">whether go-to routes are included</param>
         public Guid[] GetCachedRouteIDs(bool includeTemporary)
         {
-            return _Routes.Where(r => includeTemporary || !r.IsTemporary).Select(r => r.ID).ToArray();
+            return _Routes.FindAll(delegate(Route r) { return includeTemporary || !r.IsTemporary; }).ConvertAll(delegate(Route r) { return r.ID; }).ToArray();
         }
 
         public Guid[] GetDisplayedRouteIDs()
         {
-            return _Routes.Where(r => r.Display).Select(r => r.ID).ToArray();
+            return _Routes.FindAll(delegate(Route r) { return r.Display; }).ConvertAll(delegate(Route r) { return r.ID; }).ToArray();
         }
 
         public void Show(Guid routeID, string settingsID)
@@ -303,7 +332,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public void ShowRoutesSharingWaypoint(Guid waypointID, string settingsID)
         {
-            foreach (Route route in _Routes.Where(r => r.Points.Exists(p => p.WaypointID == waypointID)).ToArray())
+            foreach (Route route in _Routes.FindAll(delegate(Route r) { return r.Points.Exists(delegate(RoutePoint p) { return p.WaypointID == waypointID; }); }))
             {
                 SetDisplay(route, true);
             }
@@ -317,7 +346,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
             foreach (Route route in _Routes.ToArray())
             {
                 bool changed = false;
-                foreach (RoutePoint point in route.Points.Where(p => p.WaypointID != Guid.Empty))
+                foreach (RoutePoint point in route.Points.FindAll(delegate(RoutePoint p) { return p.WaypointID != Guid.Empty; }))
                 {
                     UserObject uo = UserObjects.UserObject(point.WaypointID);
                     if (uo == null)
@@ -357,7 +386,15 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         internal RoutePoint FindPoint(Guid routePointID)
         {
-            return _Routes.SelectMany(r => r.Points).FirstOrDefault(p => p.ID == routePointID);
+            foreach (Route route in _Routes)
+            {
+                RoutePoint point = route.Point(routePointID);
+                if (point != null)
+                {
+                    return point;
+                }
+            }
+            return null;
         }
 
         internal Route CreateTemporaryRoute(GlobePoint pos)
@@ -386,7 +423,15 @@ namespace Torrimex.Obdatra.SharedLocalModules
             }
             if (deleteWaypoints)
             {
-                foreach (Guid id in route.Points.Select(p => p.WaypointID).Distinct().ToArray())
+                List<Guid> ids = new List<Guid>();
+                foreach (RoutePoint point in route.Points)
+                {
+                    if (!ids.Contains(point.WaypointID))
+                    {
+                        ids.Add(point.WaypointID);
+                    }
+                }
+                foreach (Guid id in ids)
                 {
                     UserObject uo = UserObjects.UserObject(id);
                     if (uo != null && uo.AutoDelete && CountWaypointReferences(id) == 0)
@@ -399,7 +444,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         private bool NameInUse(string name)
         {
-            return _Routes.Exists(r => SameName(r.Name, name)) || UserObjects.NameInUse(name);
+            return _Routes.Exists(delegate(Route r) { return SameName(r.Name, name); }) || UserObjects.NameInUse(name);
         }
 
         private Route Add(string name, RouteType routeType)

@@ -10,18 +10,44 @@ namespace Torrimex.Obdatra.SharedLocalModules
     {
         internal RoutePoint(Route route, GlobePoint position, Guid waypointID)
         {
-            ID = Guid.NewGuid();
-            Route = route;
+            _ID = Guid.NewGuid();
+            _Route = route;
             Position = position;
             WaypointID = waypointID;
-            TimeCreated = DateTime.UtcNow;
+            _TimeCreated = DateTime.UtcNow;
         }
 
-        public Guid ID { get; }
-        public GlobePoint Position { get; internal set; }
-        public Route Route { get; }
-        public Guid WaypointID { get; internal set; }
-        public DateTime TimeCreated { get; }
+        private readonly Guid _ID;
+        public Guid ID
+        {
+            get { return _ID; }
+        }
+
+        private GlobePoint _Position;
+        public GlobePoint Position
+        {
+            get { return _Position; }
+            internal set { _Position = value; }
+        }
+
+        private readonly Route _Route;
+        public Route Route
+        {
+            get { return _Route; }
+        }
+
+        private Guid _WaypointID;
+        public Guid WaypointID
+        {
+            get { return _WaypointID; }
+            internal set { _WaypointID = value; }
+        }
+
+        private readonly DateTime _TimeCreated;
+        public DateTime TimeCreated
+        {
+            get { return _TimeCreated; }
+        }
 
         public IPosition Waypoint()
         {

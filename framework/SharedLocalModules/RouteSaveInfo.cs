@@ -9,11 +9,20 @@ namespace Torrimex.Obdatra.SharedLocalModules
     {
         public RouteSaveInfo(Guid id, RouteType routeType)
         {
-            ID = id;
-            RouteType = routeType;
+            _ID = id;
+            _RouteType = routeType;
         }
 
-        public Guid ID { get; }
-        public RouteType RouteType { get; }
+        private readonly Guid _ID;
+        public Guid ID
+        {
+            get { return _ID; }
+        }
+
+        private readonly RouteType _RouteType;
+        public RouteType RouteType
+        {
+            get { return _RouteType; }
+        }
     }
 }

@@ -22,7 +22,12 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public event EventHandler SelectionChanged;
 
-        internal RouteHandler Routes { get; set; }
+        private RouteHandler _Routes;
+        internal RouteHandler Routes
+        {
+            get { return _Routes; }
+            set { _Routes = value; }
+        }
 
         /// <summary>
         /// The selected waypoint, else route point, else the marker position (a GlobePoint); null when nothing is.
@@ -31,7 +36,11 @@ namespace Torrimex.Obdatra.SharedLocalModules
         {
             get
             {
-                IPosition selected = (IPosition)Routes.UserObjects.UserObject(SelectedWaypoint) ?? Routes.FindPoint(SelectedRoutePoint);
+                IPosition selected = Routes.UserObjects.UserObject(SelectedWaypoint);
+                if (selected == null)
+                {
+                    selected = Routes.FindPoint(SelectedRoutePoint);
+                }
                 if (selected == null && !MarkerPosition.IsZero)
                 {
                     selected = MarkerPosition;

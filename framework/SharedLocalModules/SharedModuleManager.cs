@@ -51,7 +51,11 @@ namespace Torrimex.Obdatra.SharedLocalModules
         {
             lock (_Lock)
             {
-                return handler ?? (handler = new T());
+                if (handler == null)
+                {
+                    handler = new T();
+                }
+                return handler;
             }
         }
 

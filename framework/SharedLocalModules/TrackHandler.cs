@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using Torrimex.Obdatra.RoutesTracks;
 
 namespace Torrimex.Obdatra.SharedLocalModules
@@ -29,7 +28,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public TrackLocal Track(Guid id)
         {
-            return _Tracks.Find(t => t.ID == id);
+            return _Tracks.Find(delegate(TrackLocal t) { return t.ID == id; });
         }
 
         /// <summary>
@@ -39,7 +38,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
         {
             string name = DateTime.Now.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
             string unique = name;
-            for (int n = 2; _Tracks.Exists(t => RouteHandler.SameName(t.Name, unique)); n++)
+            for (int n = 2; _Tracks.Exists(delegate(TrackLocal t) { return RouteHandler.SameName(t.Name, unique); }); n++)
             {
                 unique = name + " (" + n + ")";
             }
@@ -52,7 +51,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public void DeleteTrack(Guid id)
         {
-            if (_Tracks.RemoveAll(t => t.ID == id) == 0)
+            if (_Tracks.RemoveAll(delegate(TrackLocal t) { return t.ID == id; }) == 0)
             {
                 return;
             }
@@ -75,8 +74,12 @@ namespace Torrimex.Obdatra.SharedLocalModules
             if (track != null)
             {
                 string name = string.Concat(track.Name.Split(Path.GetInvalidFileNameChars())) + ".nmea";
-                File.WriteAllLines(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), name),
-                    track.Points.Select((p, i) => NMEAReader.RMC(track.Times[i], p)));
+                string[] lines = new string[track.Points.Count];
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    lines[i] = NMEAReader.RMC(track.Times[i], track.Points[i]);
+                }
+                File.WriteAllLines(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), name), lines);
             }
         }
 
@@ -87,7 +90,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
             {
                 return RenamingResult.NotFound;
             }
-            if (_Tracks.Exists(t => t != track && RouteHandler.SameName(t.Name, name)))
+            if (_Tracks.Exists(delegate(TrackLocal t) { return t != track && RouteHandler.SameName(t.Name, name); }))
             {
                 return RenamingResult.DuplicatedName;
             }
@@ -98,22 +101,22 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public void Display(Guid id, bool display)
         {
-            Update(id, t => t.Display = display);
+            Update(id, delegate(TrackLocal t) { t.Display = display; });
         }
 
         public void ShowDirection(Guid id, bool show)
         {
-            Update(id, t => t.ShowDirection = show);
+            Update(id, delegate(TrackLocal t) { t.ShowDirection = show; });
         }
 
         public Guid[] GetCachedTrackIDs()
         {
-            return _Tracks.Select(t => t.ID).ToArray();
+            return _Tracks.ConvertAll(delegate(TrackLocal t) { return t.ID; }).ToArray();
         }
 
         public Guid[] GetDisplayedTrackIDs()
         {
-            return _Tracks.Where(t => t.Display).Select(t => t.ID).ToArray();
+            return _Tracks.FindAll(delegate(TrackLocal t) { return t.Display; }).ConvertAll(delegate(TrackLocal t) { return t.ID; }).ToArray();
         }
 
         public void RefreshCache()

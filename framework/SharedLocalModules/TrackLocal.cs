@@ -9,24 +9,59 @@ namespace Torrimex.Obdatra.SharedLocalModules
     /// </summary>
     public class TrackLocal
     {
-        private readonly List<GlobePoint> _Points = new List<GlobePoint>();
+        private readonly List<GlobePoint> _PointList = new List<GlobePoint>();
         private readonly List<DateTime> _Times = new List<DateTime>();
 
         internal TrackLocal(string name)
         {
-            ID = Guid.NewGuid();
+            _ID = Guid.NewGuid();
             Name = name;
             Display = true;
-            Points = _Points.AsReadOnly();
+            _Points = _PointList.AsReadOnly();
         }
 
-        public Guid ID { get; }
-        public string Name { get; internal set; }
-        public bool Display { get; internal set; }
-        public bool ShowDirection { get; internal set; }
-        public int TotalCount { get { return _Points.Count; } }
-        public Distance TotalDistance { get; private set; }
-        public IList<GlobePoint> Points { get; }
+        private readonly Guid _ID;
+        public Guid ID
+        {
+            get { return _ID; }
+        }
+
+        private string _Name;
+        public string Name
+        {
+            get { return _Name; }
+            internal set { _Name = value; }
+        }
+
+        private bool _Display;
+        public bool Display
+        {
+            get { return _Display; }
+            internal set { _Display = value; }
+        }
+
+        private bool _ShowDirection;
+        public bool ShowDirection
+        {
+            get { return _ShowDirection; }
+            internal set { _ShowDirection = value; }
+        }
+
+        public int TotalCount { get { return _PointList.Count; } }
+
+        private Distance _TotalDistance;
+        public Distance TotalDistance
+        {
+            get { return _TotalDistance; }
+            private set { _TotalDistance = value; }
+        }
+
+        private readonly IList<GlobePoint> _Points;
+        public IList<GlobePoint> Points
+        {
+            get { return _Points; }
+        }
+
         internal IList<DateTime> Times { get { return _Times; } }
 
         /// <summary>
@@ -34,16 +69,16 @@ namespace Torrimex.Obdatra.SharedLocalModules
         /// </summary>
         internal bool Add(GlobePoint pos, DateTime utc, double minStepMeters)
         {
-            if (_Points.Count > 0)
+            if (_PointList.Count > 0)
             {
-                Distance step = GlobeCalc.Instance(Curve.Rhumb).Length(_Points[_Points.Count - 1], pos);
+                Distance step = GlobeCalc.Instance(Curve.Rhumb).Length(_PointList[_PointList.Count - 1], pos);
                 if (step.InMeters < minStepMeters)
                 {
                     return false;
                 }
                 TotalDistance = TotalDistance + step;
             }
-            _Points.Add(pos);
+            _PointList.Add(pos);
             _Times.Add(utc);
             return true;
         }

@@ -12,12 +12,18 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public void SetMenuModeAndNotify()
         {
-            ModeChanged?.Invoke(UIMode.Menu);
+            if (ModeChanged != null)
+            {
+                ModeChanged(UIMode.Menu);
+            }
         }
 
         public void SetPaneModeAndNotify()
         {
-            ModeChanged?.Invoke(UIMode.Pane);
+            if (ModeChanged != null)
+            {
+                ModeChanged(UIMode.Pane);
+            }
         }
     }
 }

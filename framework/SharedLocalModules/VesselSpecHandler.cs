@@ -5,10 +5,25 @@ namespace Torrimex.Obdatra.SharedLocalModules
     /// </summary>
     public class VesselSpecHandler
     {
-        public double Length { get; set; } = 12;
+        private double _Length = 12;
+        public double Length
+        {
+            get { return _Length; }
+            set { _Length = value; }
+        }
 
-        public double Beam { get; set; } = 4;
+        private double _Beam = 4;
+        public double Beam
+        {
+            get { return _Beam; }
+            set { _Beam = value; }
+        }
 
-        public double Draught { get; set; } = 1.5;
+        private double _Draught = 1.5;
+        public double Draught
+        {
+            get { return _Draught; }
+            set { _Draught = value; }
+        }
     }
 }

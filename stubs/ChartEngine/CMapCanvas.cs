@@ -2,14 +2,13 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using Torrimex.Obdatra.Applications.AbstractChart;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
 
 namespace Torrimex.Obdatra.Applications.Chart.CMap
 {
-    public class CMapCanvas : global::Torrimex.Obdatra.Applications.AbstractChart.ChartCanvas
+    public class CMapCanvas : Torrimex.Obdatra.Applications.AbstractChart.ChartCanvas
     {
         // Sea and ink colours of the Day, Dusk and Night palettes.
         private static readonly Color[] SeaColours = { Color.FromArgb(200, 228, 248), Color.FromArgb(70, 96, 128), Color.FromArgb(8, 16, 36) };
@@ -73,12 +72,12 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
         /// </summary>
         public override ChartObjectInfo QuickInfo(GlobePoint pos, bool nearestOnly)
         {
-            IEnumerable<ChartObject> found = ObjectsAt(pos);
+            List<ChartObject> found = ObjectsAt(pos);
             if (nearestOnly)
             {
-                found = found.Take(1);
+                found = found.GetRange(0, Math.Min(1, found.Count));
             }
-            return new ChartObjectInfo(string.Join(Environment.NewLine, found.Select(o => o.Name)), new Bitmap[0]);
+            return new ChartObjectInfo(string.Join(Environment.NewLine, found.ConvertAll(delegate(ChartObject o) { return o.Name; })), new Bitmap[0]);
         }
 
         /// <summary>
@@ -87,7 +86,7 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
         public override ChartObjectInfo FullInfo(GlobePoint pos)
         {
             List<ChartObject> found = ObjectsAt(pos);
-            string text = string.Join(Environment.NewLine + Environment.NewLine, found.Select(o => o.LongInfo));
+            string text = string.Join(Environment.NewLine + Environment.NewLine, found.ConvertAll(delegate(ChartObject o) { return o.LongInfo; }));
             List<Bitmap> pictures = new List<Bitmap>();
             foreach (ChartObject o in found)
             {
@@ -101,12 +100,12 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
 
         private List<ChartObject> ObjectsAt(GlobePoint pos)
         {
-            return ChartData.Near(GetContext(), pos, ShownObjects(), o => o.Position);
+            return ChartData.Near(GetContext(), pos, ShownObjects(), delegate(ChartObject o) { return o.Position; });
         }
 
         private IEnumerable<ChartObject> ShownObjects()
         {
-            return _Engine.Objects.Where(o => IsLayerShown(o.Layer));
+            return _Engine.Objects.FindAll(delegate(ChartObject o) { return IsLayerShown(o.Layer); });
         }
 
         private bool IsLayerShown(int vadID)
@@ -140,7 +139,7 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
                 east = Math.Max(east, p.LonDeg);
             }
             double span = Math.Max(north - south, east - west);
-            double step = GridSteps.FirstOrDefault(s => span / s <= MaxGridLines);
+            double step = Array.Find(GridSteps, delegate(double s) { return span / s <= MaxGridLines; });
             if (step == 0)
             {
                 step = GridSteps[GridSteps.Length - 1];

@@ -1,6 +1,5 @@
 // Stand-in for the C-Map chart engine (a renderer): what ChartHandler.Implementation hands to CMapCanvas.
 using System.Collections.Generic;
-using System.Linq;
 using Torrimex.Obdatra.SharedLocalModules;
 
 namespace Torrimex.Obdatra.Applications.Chart.CMap
@@ -44,17 +43,17 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
 
         public ChartHandler.VADInfo[] GetSupplementaryDatabases()
         {
-            return _Data.Layers.Select(l => new ChartHandler.VADInfo(l.ID, l.Description, l.Enabled)).ToArray();
+            return _Data.Layers.ConvertAll(delegate(ChartLayer l) { return new ChartHandler.VADInfo(l.ID, l.Description, l.Enabled); }).ToArray();
         }
 
         public void SetLayerEnabled(int vadID, bool enabled)
         {
-            _Data.Layers.First(l => l.ID == vadID).Enabled = enabled;
+            _Data.Layers.Find(delegate(ChartLayer l) { return l.ID == vadID; }).Enabled = enabled;
         }
 
         internal bool IsLayerEnabled(int vadID)
         {
-            return _Data.Layers.Any(l => l.ID == vadID && l.Enabled);
+            return _Data.Layers.Exists(delegate(ChartLayer l) { return l.ID == vadID && l.Enabled; });
         }
     }
 }

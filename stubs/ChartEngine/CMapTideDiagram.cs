@@ -1,7 +1,6 @@
 // Stand-in for the C-Map tide diagram: a station's tide curve for one day, in UTC or station local time.
 using System;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 using Torrimex.Obdatra.Applications.AbstractChart;
 using Torrimex.Obdatra.SharedLocalModules;
@@ -23,7 +22,12 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
             BackColor = Color.White;
         }
 
-        public DateTime CurrentUtc { get; set; }
+        private DateTime _CurrentUtc;
+        public DateTime CurrentUtc
+        {
+            get { return _CurrentUtc; }
+            set { _CurrentUtc = value; }
+        }
 
         public Guid StationID
         {
@@ -85,13 +89,24 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
             TimeSpan offset = OutputOffset;
             DateTime shown = CurrentUtc + offset;
             DateTime dayStartUtc = shown.Date - offset;
-            double[] heights = Enumerable.Range(0, Samples + 1).Select(i => _Station.Height(dayStartUtc.AddDays((double)i / Samples))).ToArray();
-            double low = Math.Floor(heights.Min());
-            double high = Math.Ceiling(heights.Max());
+            double[] heights = new double[Samples + 1];
+            double min = double.MaxValue;
+            double max = double.MinValue;
+            for (int i = 0; i < heights.Length; i++)
+            {
+                heights[i] = _Station.Height(dayStartUtc.AddDays((double)i / Samples));
+                min = Math.Min(min, heights[i]);
+                max = Math.Max(max, heights[i]);
+            }
+            double low = Math.Floor(min);
+            double high = Math.Ceiling(max);
             Rectangle plot = new Rectangle(Margin, Margin / 2, Math.Max(1, Width - Margin * 3 / 2), Math.Max(1, Height - Margin * 3 / 2));
-            Func<double, double, PointF> at = (hours, height) => new PointF(
-                plot.Left + (float)(hours / 24 * plot.Width),
-                plot.Bottom - (float)((height - low) / (high - low) * plot.Height));
+            Func<double, double, PointF> at = delegate(double hours, double height)
+            {
+                return new PointF(
+                    plot.Left + (float)(hours / 24 * plot.Width),
+                    plot.Bottom - (float)((height - low) / (high - low) * plot.Height));
+            };
 
             g.DrawRectangle(Pens.Gray, plot);
             for (int hour = 0; hour <= 24; hour += 3)
@@ -106,7 +121,12 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
                 g.DrawLine(Pens.LightGray, plot.Left, p.Y, plot.Right, p.Y);
                 g.DrawString(level.ToString("0") + " m", Font, Brushes.Black, 2, p.Y - 7);
             }
-            g.DrawLines(Pens.Blue, heights.Select((h, i) => at(24.0 * i / Samples, h)).ToArray());
+            PointF[] curve = new PointF[heights.Length];
+            for (int i = 0; i < curve.Length; i++)
+            {
+                curve[i] = at(24.0 * i / Samples, heights[i]);
+            }
+            g.DrawLines(Pens.Blue, curve);
 
             double now = (shown - shown.Date).TotalHours;
             PointF mark = at(now, _Station.Height(CurrentUtc));

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using Torrimex.Obdatra.Common;
 using Torrimex.Obdatra.Common.UnitConversion;
 using Torrimex.Obdatra.Geo;
@@ -69,7 +68,11 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
                         data.Objects.Add(new ChartObject { Kind = r[1], Name = r[2], Position = StubData.Position(r[3], r[4]), Layer = int.Parse(r[5]), Photos = int.Parse(r[6]), Details = r[7] });
                         break;
                     case "TIDE":
-                        double[] constants = r.Skip(6).Select(StubData.Number).ToArray();
+                        double[] constants = new double[r.Length - 6];
+                        for (int i = 0; i < constants.Length; i++)
+                        {
+                            constants[i] = StubData.Number(r[i + 6]);
+                        }
                         data.Stations.Add(new TidePosition(r[1], StubData.Position(r[2], r[3]), TimeSpan.FromHours(StubData.Number(r[4])), StubData.Number(r[5]), constants));
                         break;
                 }
@@ -83,12 +86,23 @@ namespace Torrimex.Obdatra.Applications.Chart.CMap
         public static List<T> Near<T>(IGlobeContext g, GlobePoint at, IEnumerable<T> items, Func<T, GlobePoint> position)
         {
             Point centre = g.ToDev(at);
-            return items
-                .Select(item => new { Item = item, Pixels = Pixels(centre, g.ToDev(position(item))) })
-                .Where(x => x.Pixels <= AppSettingsHelper.ChartQueryArea)
-                .OrderBy(x => x.Pixels)
-                .Select(x => x.Item)
-                .ToList();
+            List<T> near = new List<T>();
+            List<double> distances = new List<double>();
+            foreach (T item in items)
+            {
+                double pixels = Pixels(centre, g.ToDev(position(item)));
+                if (pixels <= AppSettingsHelper.ChartQueryArea)
+                {
+                    int i = distances.Count;
+                    while (i > 0 && distances[i - 1] > pixels)
+                    {
+                        i--;
+                    }
+                    near.Insert(i, item);
+                    distances.Insert(i, pixels);
+                }
+            }
+            return near;
         }
 
         private static double Pixels(Point a, Point b)

@@ -20,19 +20,38 @@ namespace Torrimex.Obdatra.SharedLocalModules
         {
             using (MD5 md5 = MD5.Create())
             {
-                ID = new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(name)));
+                _ID = new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(name)));
             }
-            Name = name;
-            Position = position;
-            UtcOffset = utcOffset;
+            _Name = name;
+            _Position = position;
+            _UtcOffset = utcOffset;
             _MeanLevel = meanLevel;
             _Constants = constants;
         }
 
-        public Guid ID { get; }
-        public string Name { get; }
-        public GlobePoint Position { get; }
-        public TimeSpan UtcOffset { get; }
+        private readonly Guid _ID;
+        public Guid ID
+        {
+            get { return _ID; }
+        }
+
+        private readonly string _Name;
+        public string Name
+        {
+            get { return _Name; }
+        }
+
+        private readonly GlobePoint _Position;
+        public GlobePoint Position
+        {
+            get { return _Position; }
+        }
+
+        private readonly TimeSpan _UtcOffset;
+        public TimeSpan UtcOffset
+        {
+            get { return _UtcOffset; }
+        }
 
         /// <summary>
         /// Height of tide (metres above chart datum) at the given UTC time.

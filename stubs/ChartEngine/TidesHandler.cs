@@ -1,7 +1,6 @@
 // Stand-in for the C-Map tide database: the tide stations of the chart data file.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Torrimex.Obdatra.Applications.Chart.CMap;
 using Torrimex.Obdatra.Geo;
 
@@ -21,7 +20,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
         /// </summary>
         public TidePosition Find(IGlobeContext g, GlobePoint pos)
         {
-            return ChartData.Near(g, pos, _Stations, s => s.Position).FirstOrDefault();
+            List<TidePosition> near = ChartData.Near(g, pos, _Stations, delegate(TidePosition s) { return s.Position; });
+            return near.Count > 0 ? near[0] : null;
         }
 
         internal IEnumerable<TidePosition> Stations
@@ -31,7 +31,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public TidePosition Station(Guid id)
         {
-            return _Stations.FirstOrDefault(s => s.ID == id);
+            return _Stations.Find(delegate(TidePosition s) { return s.ID == id; });
         }
 
         public void Suspend()

@@ -3,6 +3,11 @@ namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class RadarSpokeHandler
     {
-        public bool ProcessSpokes { get; set; }
+        private bool _ProcessSpokes;
+        public bool ProcessSpokes
+        {
+            get { return _ProcessSpokes; }
+            set { _ProcessSpokes = value; }
+        }
     }
 }

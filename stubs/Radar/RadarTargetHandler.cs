@@ -1,7 +1,6 @@
 // Stand-in for the MARPA target tracker of the radar: acquired targets shown on the radar layer of each attached canvas.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Torrimex.Obdatra.Applications.AbstractChart;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.UICanvas;
@@ -30,7 +29,16 @@ namespace Torrimex.Obdatra.SharedLocalModules
             foreach (Canvas canvas in _Canvases)
             {
                 Layer layer = RadarLayer(canvas);
-                foreach (TargetSymbol symbol in layer.FindAll().OfType<TargetSymbol>().Where(t => t.ID == id).ToList())
+                List<TargetSymbol> symbols = new List<TargetSymbol>();
+                foreach (object shape in layer.FindAll())
+                {
+                    TargetSymbol target = shape as TargetSymbol;
+                    if (target != null && target.ID == id)
+                    {
+                        symbols.Add(target);
+                    }
+                }
+                foreach (TargetSymbol symbol in symbols)
                 {
                     layer.Remove(symbol);
                 }
@@ -40,7 +48,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public void DeleteAllTargets()
         {
-            foreach (Guid id in _Targets.Keys.ToList())
+            foreach (Guid id in new List<Guid>(_Targets.Keys))
             {
                 DeleteTarget(id);
             }

@@ -3,6 +3,11 @@ namespace Torrimex.Obdatra.SharedLocalModules
 {
     public class RadarTestPatternGenerator
     {
-        public bool Enabled { get; set; }
+        private bool _Enabled;
+        public bool Enabled
+        {
+            get { return _Enabled; }
+            set { _Enabled = value; }
+        }
     }
 }

@@ -3,8 +3,16 @@ namespace Torrimex.Obdatra.ServerStatusTracking
 {
     public class NodeConfigHelper
     {
-        public static NodeConfigHelper Instance { get; } = new NodeConfigHelper();
+        private static readonly NodeConfigHelper _Instance = new NodeConfigHelper();
+        public static NodeConfigHelper Instance
+        {
+            get { return _Instance; }
+        }
 
-        public bool IsMaster { get; } = NodeStatusRegister.Setting("NodeIsMaster");
+        private readonly bool _IsMaster = NodeStatusRegister.Setting("NodeIsMaster");
+        public bool IsMaster
+        {
+            get { return _IsMaster; }
+        }
     }
 }

@@ -5,7 +5,11 @@ namespace Torrimex.Obdatra.ServerStatusTracking
 {
     public class NodeStatusRegister
     {
-        public static NodeStatusRegister Instance { get; } = new NodeStatusRegister();
+        private static readonly NodeStatusRegister _Instance = new NodeStatusRegister();
+        public static NodeStatusRegister Instance
+        {
+            get { return _Instance; }
+        }
 
         public bool Online { get; } = Setting("NodeOnline");
 

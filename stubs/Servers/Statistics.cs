@@ -8,7 +8,11 @@ namespace Torrimex.Toolkit.Stats
     {
         private readonly DateTime _Started = DateTime.UtcNow;
 
-        public static Statistics Instance { get; } = new Statistics();
+        private static readonly Statistics _Instance = new Statistics();
+        public static Statistics Instance
+        {
+            get { return _Instance; }
+        }
 
         public TimeSpan Uptime
         {

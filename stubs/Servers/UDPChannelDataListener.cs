@@ -7,7 +7,11 @@ namespace Torrimex.Obdatra.UDPChannelDataListener
     {
         private Form _Viewer;
 
-        public static UDPChannelDataListener Instance { get; } = new UDPChannelDataListener();
+        private static readonly UDPChannelDataListener _Instance = new UDPChannelDataListener();
+        public static UDPChannelDataListener Instance
+        {
+            get { return _Instance; }
+        }
 
         public bool ShowChannelViewer
         {

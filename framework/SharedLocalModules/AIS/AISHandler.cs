@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
-using System.Linq;
 using Torrimex.Obdatra.Common.UnitConversion;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.UICanvas;
@@ -26,8 +25,13 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
         public event AISUpdateDelegate AISUpdateEvent;
         public event AISUpdateSafetyMessageDelegate AISUpdateSafetyMessageEvent;
 
+        private bool _Enabled;
         /// <summary>True once the AIS receiver has delivered data.</summary>
-        public bool Enabled { get; private set; }
+        public bool Enabled
+        {
+            get { return _Enabled; }
+            private set { _Enabled = value; }
+        }
 
         public int AISObjectsCount
         {
@@ -39,13 +43,41 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
             get { return _Messages.Count; }
         }
 
-        public string SelectedAISSourceKey { get; set; }
-        public string SelectedAISMsgKey { get; set; }
-        public AISDataSort ShipListSortBy { get; set; }
-        public AISMessageSort SafetyMessagesListSortBy { get; set; }
+        private string _SelectedAISSourceKey;
+        public string SelectedAISSourceKey
+        {
+            get { return _SelectedAISSourceKey; }
+            set { _SelectedAISSourceKey = value; }
+        }
 
+        private string _SelectedAISMsgKey;
+        public string SelectedAISMsgKey
+        {
+            get { return _SelectedAISMsgKey; }
+            set { _SelectedAISMsgKey = value; }
+        }
+
+        private AISDataSort _ShipListSortBy;
+        public AISDataSort ShipListSortBy
+        {
+            get { return _ShipListSortBy; }
+            set { _ShipListSortBy = value; }
+        }
+
+        private AISMessageSort _SafetyMessagesListSortBy;
+        public AISMessageSort SafetyMessagesListSortBy
+        {
+            get { return _SafetyMessagesListSortBy; }
+            set { _SafetyMessagesListSortBy = value; }
+        }
+
+        private bool _TrackingHistoryOn;
         /// <summary>While on, ships keep their earlier positions.</summary>
-        public bool TrackingHistoryOn { get; set; }
+        public bool TrackingHistoryOn
+        {
+            get { return _TrackingHistoryOn; }
+            set { _TrackingHistoryOn = value; }
+        }
 
         /// <summary>A ship report from the receiver: a new ship, or new data for a known one.</summary>
         public void Update(AISRemoteShipInfo report)
@@ -71,7 +103,8 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
             Enabled = true;
             message.Key = (++_MessageCounter).ToString(CultureInfo.InvariantCulture);
             _Messages.Add(message);
-            AISUpdateSafetyMessageEvent?.Invoke(this, new AISUpdateSafetyMessageEventArgs());
+            if (AISUpdateSafetyMessageEvent != null)
+                AISUpdateSafetyMessageEvent(this, new AISUpdateSafetyMessageEventArgs());
         }
 
         public AISRemoteShipInfo Find(string key)
@@ -86,8 +119,10 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
             Point at = g.ToDev(pos);
             AISRemoteShipInfo nearest = null;
             double best = HitRadius;
-            foreach (AISRemoteShipInfo ship in _Ships.Values.Where(s => s.Position != null))
+            foreach (AISRemoteShipInfo ship in _Ships.Values)
             {
+                if (ship.Position == null)
+                    continue;
                 Point p = g.ToDev(ship.Position.Value);
                 double d = Math.Sqrt((double)(p.X - at.X) * (p.X - at.X) + (double)(p.Y - at.Y) * (p.Y - at.Y));
                 if (d <= best)
@@ -101,7 +136,7 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
 
         public AISSafetyMessage GetMessage(string key)
         {
-            return _Messages.FirstOrDefault(m => m.Key == key);
+            return _Messages.Find(delegate(AISSafetyMessage m) { return m.Key == key; });
         }
 
         /// <summary>
@@ -112,23 +147,33 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
             VoyageHandler voyage = SharedModuleManager.VoyageHandler;
             GlobePoint? own = voyage.HasReliablePosition() ? voyage.Position : (GlobePoint?)null;
             IGlobeCalc calc = GlobeCalc.Instance(Curve.GreatCircle);
-            Func<AISRemoteShipInfo, double> range = s =>
-                own != null && s.Position != null ? calc.Length(own.Value, s.Position.Value).InMeters : double.MaxValue;
+            Func<AISRemoteShipInfo, double> range = delegate(AISRemoteShipInfo s)
+            {
+                return own != null && s.Position != null ? calc.Length(own.Value, s.Position.Value).InMeters : double.MaxValue;
+            };
 
-            IEnumerable<AISRemoteShipInfo> ships = _Ships.Values;
+            List<AISRemoteShipInfo> ships = new List<AISRemoteShipInfo>(_Ships.Values);
             switch (ShipListSortBy)
             {
                 case AISDataSort.MMSI:
-                    ships = ships.OrderBy(s => s.ID, StringComparer.Ordinal);
+                    StableSort(ships, delegate(AISRemoteShipInfo a, AISRemoteShipInfo b) { return StringComparer.Ordinal.Compare(a.ID, b.ID); });
                     break;
                 case AISDataSort.Range:
-                    ships = ships.OrderBy(range).ThenBy(s => s.Name, StringComparer.CurrentCultureIgnoreCase);
+                    StableSort(ships, delegate(AISRemoteShipInfo a, AISRemoteShipInfo b)
+                    {
+                        int c = range(a).CompareTo(range(b));
+                        return c != 0 ? c : StringComparer.CurrentCultureIgnoreCase.Compare(a.Name, b.Name);
+                    });
                     break;
                 default:
-                    ships = ships.OrderBy(s => s.Name, StringComparer.CurrentCultureIgnoreCase).ThenBy(s => s.ID, StringComparer.Ordinal);
+                    StableSort(ships, delegate(AISRemoteShipInfo a, AISRemoteShipInfo b)
+                    {
+                        int c = StringComparer.CurrentCultureIgnoreCase.Compare(a.Name, b.Name);
+                        return c != 0 ? c : StringComparer.Ordinal.Compare(a.ID, b.ID);
+                    });
                     break;
             }
-            return ships.Select(s => new[] { s.ID, s.Name, s.ID, RangeText(range(s)) }).ToArray();
+            return ships.ConvertAll(delegate(AISRemoteShipInfo s) { return new string[] { s.ID, s.Name, s.ID, RangeText(range(s)) }; }).ToArray();
         }
 
         /// <summary>
@@ -136,17 +181,24 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
         /// </summary>
         public string[][] GetSortedAISMessagesStrings()
         {
-            IEnumerable<AISSafetyMessage> messages = _Messages;
+            List<AISSafetyMessage> messages = new List<AISSafetyMessage>(_Messages);
             if (SafetyMessagesListSortBy == AISMessageSort.Source)
-                messages = messages.OrderBy(m => m.ID).ThenByDescending(m => m.UtcTime);
+                StableSort(messages, delegate(AISSafetyMessage a, AISSafetyMessage b)
+                {
+                    int c = a.ID.CompareTo(b.ID);
+                    return c != 0 ? c : b.UtcTime.CompareTo(a.UtcTime);
+                });
             else
-                messages = messages.OrderByDescending(m => m.UtcTime);
-            return messages.Select(m => new[]
+                StableSort(messages, delegate(AISSafetyMessage a, AISSafetyMessage b) { return b.UtcTime.CompareTo(a.UtcTime); });
+            return messages.ConvertAll(delegate(AISSafetyMessage m)
             {
-                m.Key,
-                m.UtcTime.ToString("HH:mm", CultureInfo.InvariantCulture),
-                m.ID.ToString(CultureInfo.InvariantCulture),
-                m.Text
+                return new string[]
+                {
+                    m.Key,
+                    m.UtcTime.ToString("HH:mm", CultureInfo.InvariantCulture),
+                    m.ID.ToString(CultureInfo.InvariantCulture),
+                    m.Text
+                };
             }).ToArray();
         }
 
@@ -163,7 +215,8 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
         {
             _Messages.Clear();
             SelectedAISMsgKey = null;
-            AISUpdateSafetyMessageEvent?.Invoke(this, new AISUpdateSafetyMessageEventArgs());
+            if (AISUpdateSafetyMessageEvent != null)
+                AISUpdateSafetyMessageEvent(this, new AISUpdateSafetyMessageEventArgs());
         }
 
         public void AttachCanvas(IMapCanvas canvas)
@@ -182,6 +235,16 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
                 c.GetLayer("AIS").Remove(typeof(AISShape));
         }
 
+        private static void StableSort<T>(List<T> list, Comparison<T> order)
+        {
+            List<T> original = new List<T>(list);
+            list.Sort(delegate(T a, T b)
+            {
+                int c = order(a, b);
+                return c != 0 ? c : original.IndexOf(a).CompareTo(original.IndexOf(b));
+            });
+        }
+
         private static string RangeText(double meters)
         {
             return meters == double.MaxValue ? "-" : string.Format(NauticalFormatProvider.Instance, NauticalFormatProvider.DistFmt(meters), meters);
@@ -191,7 +254,8 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
         {
             foreach (Canvas canvas in _Canvases)
                 canvas.Redraw();
-            AISUpdateEvent?.Invoke(this, new AISUpdateDataEventArgs());
+            if (AISUpdateEvent != null)
+                AISUpdateEvent(this, new AISUpdateDataEventArgs());
         }
     }
 }

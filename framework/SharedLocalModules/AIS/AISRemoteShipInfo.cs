@@ -13,18 +13,46 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
 
         public AISRemoteShipInfo(string id, string name, GlobePoint? position, Angle course, Speed speed)
         {
-            ID = id;
+            _ID = id;
             Name = name;
             Position = position;
             Course = course;
             Speed = speed;
         }
 
-        public string ID { get; }
-        public string Name { get; private set; }
-        public GlobePoint? Position { get; private set; }
-        public Angle Course { get; private set; }
-        public Speed Speed { get; private set; }
+        private readonly string _ID;
+        public string ID
+        {
+            get { return _ID; }
+        }
+
+        private string _Name;
+        public string Name
+        {
+            get { return _Name; }
+            private set { _Name = value; }
+        }
+
+        private GlobePoint? _Position;
+        public GlobePoint? Position
+        {
+            get { return _Position; }
+            private set { _Position = value; }
+        }
+
+        private Angle _Course;
+        public Angle Course
+        {
+            get { return _Course; }
+            private set { _Course = value; }
+        }
+
+        private Speed _Speed;
+        public Speed Speed
+        {
+            get { return _Speed; }
+            private set { _Speed = value; }
+        }
 
         public IList<GlobePoint> History
         {

@@ -10,14 +10,34 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
     {
         public AISSafetyMessage(int id, DateTime utcTime, string text)
         {
-            ID = id;
-            UtcTime = utcTime;
-            Text = text;
+            _ID = id;
+            _UtcTime = utcTime;
+            _Text = text;
         }
 
-        public int ID { get; }
-        public string Key { get; internal set; }
-        public DateTime UtcTime { get; }
-        public string Text { get; }
+        private readonly int _ID;
+        public int ID
+        {
+            get { return _ID; }
+        }
+
+        private string _Key;
+        public string Key
+        {
+            get { return _Key; }
+            internal set { _Key = value; }
+        }
+
+        private readonly DateTime _UtcTime;
+        public DateTime UtcTime
+        {
+            get { return _UtcTime; }
+        }
+
+        private readonly string _Text;
+        public string Text
+        {
+            get { return _Text; }
+        }
     }
 }

@@ -14,10 +14,14 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
 
         public AISShape(AISRemoteShipInfo ship)
         {
-            Ship = ship;
+            _Ship = ship;
         }
 
-        public AISRemoteShipInfo Ship { get; }
+        private readonly AISRemoteShipInfo _Ship;
+        public AISRemoteShipInfo Ship
+        {
+            get { return _Ship; }
+        }
 
         public override bool Contains(IGlobeContext g, GlobePoint pos)
         {
