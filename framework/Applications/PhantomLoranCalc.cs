@@ -88,7 +88,7 @@ namespace Torrimex.Obdatra.Applications
 
         private static Station Find(Chain chain, char letter)
         {
-            Station station = Array.Find(chain.Secondaries, s => s.Letter == char.ToUpperInvariant(letter));
+            Station station = Array.Find(chain.Secondaries, delegate(Station s) { return s.Letter == char.ToUpperInvariant(letter); });
             if (station == null)
             {
                 throw new ArgumentException("No secondary " + letter + " in GRI " + chain.Gri);

@@ -1,6 +1,5 @@
 using System.Configuration;
 using System.Globalization;
-using System.Linq;
 
 namespace Torrimex.Obdatra.Common
 {
@@ -45,12 +44,20 @@ namespace Torrimex.Obdatra.Common
 
         public static string Setting(string key, string defaultValue)
         {
-            return ConfigurationManager.AppSettings[key] ?? defaultValue;
+            string value = ConfigurationManager.AppSettings[key];
+            return value != null ? value : defaultValue;
         }
 
         private static bool InList(string key, string defaultValue, string item)
         {
-            return Setting(key, defaultValue).Split(',').Any(s => s.Trim() == item);
+            foreach (string s in Setting(key, defaultValue).Split(','))
+            {
+                if (s.Trim() == item)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }

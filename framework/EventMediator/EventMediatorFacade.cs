@@ -59,7 +59,7 @@ namespace Torrimex.Obdatra.EventMediator
         {
             lock (_Handlers)
             {
-                _Handlers.RemoveAll(h => ReferenceEquals(h.Subscriber, subscriber));
+                _Handlers.RemoveAll(delegate(Handler h) { return ReferenceEquals(h.Subscriber, subscriber); });
             }
         }
 
@@ -74,7 +74,7 @@ namespace Torrimex.Obdatra.EventMediator
             Handler[] handlers;
             lock (_Handlers)
             {
-                handlers = _Handlers.FindAll(h => h.EventArgsType.IsInstanceOfType(e)).ToArray();
+                handlers = _Handlers.FindAll(delegate(Handler h) { return h.EventArgsType.IsInstanceOfType(e); }).ToArray();
             }
             foreach (Handler handler in handlers)
             {
@@ -95,7 +95,7 @@ namespace Torrimex.Obdatra.EventMediator
         {
             var control = handler.Subscriber as Control;
             if (handler.InvokeOnUIThread && control != null && control.InvokeRequired)
-                control.Invoke(new Action(() => handler.Method.Invoke(handler.Subscriber, values)));
+                control.Invoke(new Action(delegate { handler.Method.Invoke(handler.Subscriber, values); }));
             else
                 handler.Method.Invoke(handler.Subscriber, values);
         }

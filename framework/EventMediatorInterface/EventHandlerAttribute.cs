@@ -16,12 +16,20 @@ namespace Torrimex.Obdatra.EventMediatorInterface
 
         public EventHandlerAttribute(Type eventArgsType, bool invokeOnUIThread)
         {
-            EventArgsType = eventArgsType;
-            InvokeOnUIThread = invokeOnUIThread;
+            _EventArgsType = eventArgsType;
+            _InvokeOnUIThread = invokeOnUIThread;
         }
 
-        public Type EventArgsType { get; }
+        private readonly Type _EventArgsType;
+        public Type EventArgsType
+        {
+            get { return _EventArgsType; }
+        }
 
-        public bool InvokeOnUIThread { get; }
+        private readonly bool _InvokeOnUIThread;
+        public bool InvokeOnUIThread
+        {
+            get { return _InvokeOnUIThread; }
+        }
     }
 }

@@ -10,9 +10,13 @@ namespace Torrimex.Obdatra.EventMediatorPublishableEvents
     {
         protected MediatorEventArgs(params object[] values)
         {
-            Values = values;
+            _Values = values;
         }
 
-        public object[] Values { get; }
+        private readonly object[] _Values;
+        public object[] Values
+        {
+            get { return _Values; }
+        }
     }
 }

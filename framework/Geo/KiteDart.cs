@@ -17,7 +17,12 @@ namespace Torrimex.Obdatra.Geo
             _Length = length;
         }
 
-        public Angle HalfWidth { get; set; }
+        private Angle _HalfWidth;
+        public Angle HalfWidth
+        {
+            get { return _HalfWidth; }
+            set { _HalfWidth = value; }
+        }
 
         protected override GlobePoint[] Outline()
         {

@@ -37,10 +37,10 @@ namespace Torrimex.Obdatra.Geo
         /// </summary>
         public Position ToPosition(short gri, GlobePoint reference)
         {
-            string tds = _Tds ?? GlobalProperties.Instance.NavigationTDs;
+            string tds = _Tds != null ? _Tds : GlobalProperties.Instance.NavigationTDs;
             const double Step = 1e-4;
             double lat = reference.LatDeg, lon = reference.LonDeg;
-            Func<double, double, double[]> at = (la, lo) =>
+            Func<double, double, double[]> at = delegate(double la, double lo)
             {
                 double a, b;
                 PhantomLoranCalc.TDs(gri, Angle.Deg(la), Angle.Deg(lo), out a, out b, tds, true);

@@ -12,7 +12,11 @@ namespace Torrimex.Obdatra.Logging
         {
         }
 
-        public static TraceLogFilter Default { get; } = new TraceLogFilter();
+        private static readonly TraceLogFilter _Default = new TraceLogFilter();
+        public static TraceLogFilter Default
+        {
+            get { return _Default; }
+        }
 
         public TraceSwitch TraceSwitch { get { return _Switch; } }
 

@@ -12,11 +12,15 @@ namespace Torrimex.Obdatra.SharedUI
 
         public BoatShapeSelector(ShapeIndex index, params IShape[] shapes)
         {
-            Index = index;
+            _Index = index;
             _Shapes = shapes;
         }
 
-        public ShapeIndex Index { get; private set; }
+        private readonly ShapeIndex _Index;
+        public ShapeIndex Index
+        {
+            get { return _Index; }
+        }
 
         private IShape Current
         {

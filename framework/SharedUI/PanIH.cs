@@ -11,7 +11,7 @@ namespace Torrimex.Obdatra.SharedUI
     /// pans a step towards that edge; either way the chart stops following the vessel. Presses elsewhere are left to
     /// the next handlers.
     /// </summary>
-    public class PanIH : global::Torrimex.Obdatra.UICanvas.InteractionHandler
+    public class PanIH : InteractionHandler
     {
         private const int DragThreshold = 4;
 

@@ -24,7 +24,12 @@ namespace Torrimex.Obdatra.SharedUI
             _MarkPen = markPen;
         }
 
-        public bool MinuteMarks { get; set; }
+        private bool _MinuteMarks;
+        public bool MinuteMarks
+        {
+            get { return _MinuteMarks; }
+            set { _MinuteMarks = value; }
+        }
 
         public virtual void DrawSymbol(IGlobeContext g, GlobePoint pos, Vector ground)
         {

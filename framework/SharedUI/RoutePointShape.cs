@@ -9,34 +9,57 @@ namespace Torrimex.Obdatra.SharedUI
     /// A point of a RouteShape. A point made on the chart has no RoutePointID (Guid.Empty) until the route is saved;
     /// WaypointID links it to a waypoint.
     /// </summary>
-    public class RoutePointShape : ShapeBase, global::Torrimex.Obdatra.Geo.IPosition
+    public class RoutePointShape : ShapeBase, IPosition
     {
         private const int Radius = 4;
 
         public RoutePointShape(RouteShape route, GlobePoint pos)
         {
-            RouteShape = route;
+            _RouteShape = route;
             Position = pos;
         }
 
         internal RoutePointShape(RouteShape route, RoutePoint point) : this(route, point.Position)
         {
-            RoutePointID = point.ID;
+            _RoutePointID = point.ID;
             WaypointID = point.WaypointID;
         }
 
-        public RouteShape RouteShape { get; }
+        private readonly RouteShape _RouteShape;
+        public RouteShape RouteShape
+        {
+            get { return _RouteShape; }
+        }
 
-        public Guid RoutePointID { get; }
+        private readonly Guid _RoutePointID;
+        public Guid RoutePointID
+        {
+            get { return _RoutePointID; }
+        }
 
-        public Guid WaypointID { get; set; }
+        private Guid _WaypointID;
+        public Guid WaypointID
+        {
+            get { return _WaypointID; }
+            set { _WaypointID = value; }
+        }
 
+        private bool _Selected;
         /// <summary>
         /// Selected while the route is edited on the chart.
         /// </summary>
-        internal bool Selected { get; set; }
+        internal bool Selected
+        {
+            get { return _Selected; }
+            set { _Selected = value; }
+        }
 
-        public GlobePoint Position { get; private set; }
+        private GlobePoint _Position;
+        public GlobePoint Position
+        {
+            get { return _Position; }
+            private set { _Position = value; }
+        }
 
         /// <summary>
         /// True while the route shape is edited locally (its position may differ from the cached route point).

@@ -24,13 +24,54 @@ namespace Torrimex.Obdatra.SharedUI
             return type == DraggableHandleType.Start ? _Start : _End;
         }
 
-        public System.Drawing.Pen RoutePen { get; private set; }
-        public System.Drawing.Pen ActivePen { get; private set; }
-        public System.Drawing.Pen EditPen { get; private set; }
-        public System.Drawing.Pen SelectedPen { get; private set; }
-        public System.Drawing.Pen RubberBandPen { get; private set; }
-        public System.Drawing.Brush PointBrush { get; private set; }
-        public System.Drawing.Brush HandleBrush { get; private set; }
+        private System.Drawing.Pen _RoutePen;
+        public System.Drawing.Pen RoutePen
+        {
+            get { return _RoutePen; }
+            private set { _RoutePen = value; }
+        }
+
+        private System.Drawing.Pen _ActivePen;
+        public System.Drawing.Pen ActivePen
+        {
+            get { return _ActivePen; }
+            private set { _ActivePen = value; }
+        }
+
+        private System.Drawing.Pen _EditPen;
+        public System.Drawing.Pen EditPen
+        {
+            get { return _EditPen; }
+            private set { _EditPen = value; }
+        }
+
+        private System.Drawing.Pen _SelectedPen;
+        public System.Drawing.Pen SelectedPen
+        {
+            get { return _SelectedPen; }
+            private set { _SelectedPen = value; }
+        }
+
+        private System.Drawing.Pen _RubberBandPen;
+        public System.Drawing.Pen RubberBandPen
+        {
+            get { return _RubberBandPen; }
+            private set { _RubberBandPen = value; }
+        }
+
+        private System.Drawing.Brush _PointBrush;
+        public System.Drawing.Brush PointBrush
+        {
+            get { return _PointBrush; }
+            private set { _PointBrush = value; }
+        }
+
+        private System.Drawing.Brush _HandleBrush;
+        public System.Drawing.Brush HandleBrush
+        {
+            get { return _HandleBrush; }
+            private set { _HandleBrush = value; }
+        }
 
         public void SetPalette()
         {

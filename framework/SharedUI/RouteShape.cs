@@ -18,7 +18,7 @@ namespace Torrimex.Obdatra.SharedUI
 
         public RouteShape(Route route)
         {
-            ID = route.ID;
+            _ID = route.ID;
             Label = route.Name;
             for (int i = 0; i < route.Count; i++)
             {
@@ -26,7 +26,11 @@ namespace Torrimex.Obdatra.SharedUI
             }
         }
 
-        public Guid ID { get; }
+        private readonly Guid _ID;
+        public Guid ID
+        {
+            get { return _ID; }
+        }
 
         public int Count
         {
@@ -38,19 +42,39 @@ namespace Torrimex.Obdatra.SharedUI
             get { return _Points[index]; }
         }
 
+        private bool _Changed;
         /// <summary>
         /// True once the points were changed (moved, added or removed) or SetChanged was called.
         /// </summary>
-        public bool Changed { get; private set; }
+        public bool Changed
+        {
+            get { return _Changed; }
+            private set { _Changed = value; }
+        }
 
-        internal bool Editing { get; private set; }
+        private bool _Editing;
+        internal bool Editing
+        {
+            get { return _Editing; }
+            private set { _Editing = value; }
+        }
 
+        private RoutePointShape _RubberBandStart;
         /// <summary>
         /// The route's rubber band: a leg drawn from this point to RubberBandEnd while a point is being placed (null: none).
         /// </summary>
-        internal RoutePointShape RubberBandStart { get; set; }
+        internal RoutePointShape RubberBandStart
+        {
+            get { return _RubberBandStart; }
+            set { _RubberBandStart = value; }
+        }
 
-        internal GlobePoint RubberBandEnd { get; set; }
+        private GlobePoint _RubberBandEnd;
+        internal GlobePoint RubberBandEnd
+        {
+            get { return _RubberBandEnd; }
+            set { _RubberBandEnd = value; }
+        }
 
         /// <summary>
         /// The cached route (null when the route handler does not hold it).

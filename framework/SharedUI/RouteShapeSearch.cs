@@ -2,7 +2,7 @@ using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI
 {
-    public class RouteShapeSearch : global::Torrimex.Obdatra.UICanvas.Layer.ISearch
+    public class RouteShapeSearch : Layer.ISearch
     {
         public bool Match(IShape shape)
         {

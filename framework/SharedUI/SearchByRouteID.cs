@@ -3,7 +3,7 @@ using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI
 {
-    public class SearchByRouteID : global::Torrimex.Obdatra.UICanvas.Layer.ISearch
+    public class SearchByRouteID : Layer.ISearch
     {
         private readonly Guid _ID;
 

@@ -3,7 +3,7 @@ using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.SharedUI
 {
-    public class SearchByRoutePointID : global::Torrimex.Obdatra.UICanvas.Layer.ISearch
+    public class SearchByRoutePointID : Layer.ISearch
     {
         private readonly Guid _ID;
 

@@ -21,14 +21,18 @@ namespace Torrimex.Obdatra.SharedUI
 
         public ShapeGeometry(IGlobeContext g, GlobePoint pos, Angle course)
         {
-            Origin = g.ToDev(pos);
+            _Origin = g.ToDev(pos);
             _MetersPer100Pixels = _Calc.Length(pos, g.ToGlobe(new Point(Origin.X, Origin.Y + 100))).InMeters;
             Point ahead = g.ToDev(_Calc.Move(pos, course, Distance.Meters(_MetersPer100Pixels)));
             _Ux = (ahead.X - Origin.X) / 100.0;
             _Uy = (ahead.Y - Origin.Y) / 100.0;
         }
 
-        public Point Origin { get; }
+        private readonly Point _Origin;
+        public Point Origin
+        {
+            get { return _Origin; }
+        }
 
         public double PixelsPerMeter
         {

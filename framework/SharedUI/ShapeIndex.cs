@@ -10,6 +10,11 @@ namespace Torrimex.Obdatra.SharedUI
             Value = index;
         }
 
-        public int Value { get; set; }
+        private int _Value;
+        public int Value
+        {
+            get { return _Value; }
+            set { _Value = value; }
+        }
     }
 }

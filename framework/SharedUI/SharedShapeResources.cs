@@ -19,12 +19,47 @@ namespace Torrimex.Obdatra.SharedUI
             get { return _Instance; }
         }
 
-        public System.Drawing.Pen VesselPen { get; private set; }
-        public System.Drawing.Brush VesselBrush { get; private set; }
-        public System.Drawing.Pen AISPen { get; private set; }
-        public System.Drawing.Brush AISBrush { get; private set; }
-        public System.Drawing.Pen NavigationPen { get; private set; }
-        public System.Drawing.Brush PanZoneBrush { get; private set; }
+        private System.Drawing.Pen _VesselPen;
+        public System.Drawing.Pen VesselPen
+        {
+            get { return _VesselPen; }
+            private set { _VesselPen = value; }
+        }
+
+        private System.Drawing.Brush _VesselBrush;
+        public System.Drawing.Brush VesselBrush
+        {
+            get { return _VesselBrush; }
+            private set { _VesselBrush = value; }
+        }
+
+        private System.Drawing.Pen _AISPen;
+        public System.Drawing.Pen AISPen
+        {
+            get { return _AISPen; }
+            private set { _AISPen = value; }
+        }
+
+        private System.Drawing.Brush _AISBrush;
+        public System.Drawing.Brush AISBrush
+        {
+            get { return _AISBrush; }
+            private set { _AISBrush = value; }
+        }
+
+        private System.Drawing.Pen _NavigationPen;
+        public System.Drawing.Pen NavigationPen
+        {
+            get { return _NavigationPen; }
+            private set { _NavigationPen = value; }
+        }
+
+        private System.Drawing.Brush _PanZoneBrush;
+        public System.Drawing.Brush PanZoneBrush
+        {
+            get { return _PanZoneBrush; }
+            private set { _PanZoneBrush = value; }
+        }
 
         public void SetPalette()
         {

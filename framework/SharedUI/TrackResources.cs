@@ -17,8 +17,19 @@ namespace Torrimex.Obdatra.SharedUI
             get { return _Instance; }
         }
 
-        public System.Drawing.Pen TrackPen { get; private set; }
-        public System.Drawing.Brush ArrowBrush { get; private set; }
+        private System.Drawing.Pen _TrackPen;
+        public System.Drawing.Pen TrackPen
+        {
+            get { return _TrackPen; }
+            private set { _TrackPen = value; }
+        }
+
+        private System.Drawing.Brush _ArrowBrush;
+        public System.Drawing.Brush ArrowBrush
+        {
+            get { return _ArrowBrush; }
+            private set { _ArrowBrush = value; }
+        }
 
         public void SetPalette()
         {

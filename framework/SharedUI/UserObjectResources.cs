@@ -39,7 +39,12 @@ namespace Torrimex.Obdatra.SharedUI
             get { return _IconColors.Length; }
         }
 
-        public System.Drawing.Brush TextBrush { get; private set; }
+        private System.Drawing.Brush _TextBrush;
+        public System.Drawing.Brush TextBrush
+        {
+            get { return _TextBrush; }
+            private set { _TextBrush = value; }
+        }
 
         public Color GetColor(byte colorIndex)
         {

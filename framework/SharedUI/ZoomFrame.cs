@@ -33,10 +33,15 @@ namespace Torrimex.Obdatra.SharedUI
             _Brush = brush == Brush.None ? null : brushSet[brush];
         }
 
+        private int _Minimum;
         /// <summary>
         /// Smallest width in pixels of a frame that zooms.
         /// </summary>
-        public int Minimum { get; set; }
+        public int Minimum
+        {
+            get { return _Minimum; }
+            set { _Minimum = value; }
+        }
 
         public void Start(Point p)
         {

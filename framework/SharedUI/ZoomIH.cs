@@ -12,7 +12,7 @@ namespace Torrimex.Obdatra.SharedUI
     /// chart's centre (within the chart's zoom limits). A press and release without a valid frame is left to the next
     /// handlers (a click).
     /// </summary>
-    public class ZoomIH : global::Torrimex.Obdatra.UICanvas.InteractionHandler
+    public class ZoomIH : InteractionHandler
     {
         private const string LayerName = "Interaction";
 

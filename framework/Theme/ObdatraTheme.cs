@@ -20,7 +20,7 @@ namespace Torrimex.Obdatra.Theme
 
         private ObdatraTheme(string name, Color back, Color fore, Color accent, Color accentFore, Color selection, Color bar)
         {
-            Name = name;
+            _Name = name;
             _Colors["PaneBackColor"] = back;
             _Colors["PaneBorderColor"] = back;
             _Colors["PaneActiveBorderColor"] = accent;
@@ -38,7 +38,11 @@ namespace Torrimex.Obdatra.Theme
             _Fonts["StatusBarFont"] = new System.Drawing.Font(FontFamily.GenericSansSerif, 10f, FontStyle.Bold);
         }
 
-        public string Name { get; private set; }
+        private readonly string _Name;
+        public string Name
+        {
+            get { return _Name; }
+        }
 
         public Color GetColor(string key)
         {

@@ -68,7 +68,8 @@ namespace Torrimex.Obdatra.UI
             foreach (XmlElement panel in definition.SelectNodes("Panel"))
             {
                 string panelName = panel.GetAttribute("name");
-                first = first ?? panelName;
+                if (first == null)
+                    first = panelName;
                 foreach (XmlElement key in panel.SelectNodes("*"))
                 {
                     if (key.Name == "Label")

@@ -28,15 +28,43 @@ namespace Torrimex.Obdatra.UICanvas
             UsePalette();
         }
 
-        public Control PaneBaseForm { get; set; }
-        public IViewHandler ViewHandler { get; set; }
-        public System.Drawing.Pen[] PenSet { get; private set; }
-        public System.Drawing.Brush[] BrushSet { get; private set; }
+        private Control _PaneBaseForm;
+        public Control PaneBaseForm
+        {
+            get { return _PaneBaseForm; }
+            set { _PaneBaseForm = value; }
+        }
 
+        private IViewHandler _ViewHandler;
+        public IViewHandler ViewHandler
+        {
+            get { return _ViewHandler; }
+            set { _ViewHandler = value; }
+        }
+
+        private System.Drawing.Pen[] _PenSet;
+        public System.Drawing.Pen[] PenSet
+        {
+            get { return _PenSet; }
+            private set { _PenSet = value; }
+        }
+
+        private System.Drawing.Brush[] _BrushSet;
+        public System.Drawing.Brush[] BrushSet
+        {
+            get { return _BrushSet; }
+            private set { _BrushSet = value; }
+        }
+
+        private Point _MousePoint;
         /// <summary>
         /// Last mouse position in the canvas (device).
         /// </summary>
-        internal Point MousePoint { get; private set; }
+        internal Point MousePoint
+        {
+            get { return _MousePoint; }
+            private set { _MousePoint = value; }
+        }
 
         public GlobePoint Center
         {
@@ -61,7 +89,7 @@ namespace Torrimex.Obdatra.UICanvas
 
         public Layer GetLayer(string name)
         {
-            return _Layers.Find(l => l.Name == name);
+            return _Layers.Find(delegate(Layer l) { return l.Name == name; });
         }
 
         public void Add(Layer layer)

@@ -92,7 +92,7 @@ namespace Torrimex.Obdatra.UICanvas
             }
         }
 
-        public class SearchShape : global::Torrimex.Obdatra.UICanvas.Layer.ISearch
+        public class SearchShape : Layer.ISearch
         {
             private readonly IShape _Shape;
 

@@ -5,7 +5,7 @@ namespace Torrimex.Obdatra.UICanvas
     /// <summary>
     /// Debug shape counting the canvas paints (its Label).
     /// </summary>
-    public class CounterSymbol : global::Torrimex.Obdatra.UICanvas.IShape
+    public class CounterSymbol : IShape
     {
         private int _Count;
 

@@ -4,7 +4,11 @@ namespace Torrimex.Obdatra.UICanvas
 {
     public class CursorManager
     {
-        public static CursorManager Instance { get; } = new CursorManager();
+        private static readonly CursorManager _Instance = new CursorManager();
+        public static CursorManager Instance
+        {
+            get { return _Instance; }
+        }
 
         public Cursor EditCursor { get { return Cursors.Cross; } }
         public Cursor MoveCursor { get { return Cursors.SizeAll; } }

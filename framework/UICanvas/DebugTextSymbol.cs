@@ -5,7 +5,7 @@ namespace Torrimex.Obdatra.UICanvas
     /// <summary>
     /// Debug shape writing its Label at the top left of the canvas.
     /// </summary>
-    public class DebugTextSymbol : global::Torrimex.Obdatra.UICanvas.IShape
+    public class DebugTextSymbol : IShape
     {
         public bool Contains(IGlobeContext g, GlobePoint pos) { return false; }
 
@@ -17,7 +17,12 @@ namespace Torrimex.Obdatra.UICanvas
             }
         }
 
-        public string Label { get; set; }
+        private string _Label;
+        public string Label
+        {
+            get { return _Label; }
+            set { _Label = value; }
+        }
         public void Move(GlobePoint pos) { }
         public void OnRemove() { }
     }

@@ -5,7 +5,7 @@ namespace Torrimex.Obdatra.UICanvas
     /// <summary>
     /// Debug shape telling the canvas's centre, scale and azimuth (its Label).
     /// </summary>
-    public class GeoSymbol : global::Torrimex.Obdatra.UICanvas.IShape
+    public class GeoSymbol : IShape
     {
         private readonly Canvas _Canvas;
 

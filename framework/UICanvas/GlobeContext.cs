@@ -22,10 +22,26 @@ namespace Torrimex.Obdatra.UICanvas
             _Canvas = canvas;
         }
 
-        public Graphics Graphics { get; private set; }
+        private Graphics _Graphics;
+        public Graphics Graphics
+        {
+            get { return _Graphics; }
+            private set { _Graphics = value; }
+        }
         public System.Drawing.Font Font { get { return _Canvas.Font; } }
-        public System.Drawing.Pen Pen { get; set; }
-        public System.Drawing.Brush Brush { get; set; }
+        private System.Drawing.Pen _Pen;
+        public System.Drawing.Pen Pen
+        {
+            get { return _Pen; }
+            set { _Pen = value; }
+        }
+
+        private System.Drawing.Brush _Brush;
+        public System.Drawing.Brush Brush
+        {
+            get { return _Brush; }
+            set { _Brush = value; }
+        }
 
         internal void Begin(Graphics graphics)
         {

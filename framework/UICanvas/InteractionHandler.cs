@@ -17,12 +17,22 @@ namespace Torrimex.Obdatra.UICanvas
         {
         }
 
-        public Canvas Canvas { get; private set; }
+        private Canvas _Canvas;
+        public Canvas Canvas
+        {
+            get { return _Canvas; }
+            private set { _Canvas = value; }
+        }
 
+        private InteractionHandler _Parent;
         /// <summary>
         /// The cascade holding this handler, if any.
         /// </summary>
-        internal InteractionHandler Parent { get; set; }
+        internal InteractionHandler Parent
+        {
+            get { return _Parent; }
+            set { _Parent = value; }
+        }
 
         /// <summary>
         /// Gives the handler its canvas (when its view is pushed).

@@ -15,16 +15,38 @@ namespace Torrimex.Obdatra.UICanvas
 
         public Layer(string name)
         {
-            Name = name;
+            _Name = name;
             Enabled = true;
             Findable = true;
             Visible = true;
         }
 
-        public string Name { get; }
-        public bool Enabled { get; set; }
-        public bool Findable { get; set; }
-        public bool Visible { get; set; }
+        private readonly string _Name;
+        public string Name
+        {
+            get { return _Name; }
+        }
+
+        private bool _Enabled;
+        public bool Enabled
+        {
+            get { return _Enabled; }
+            set { _Enabled = value; }
+        }
+
+        private bool _Findable;
+        public bool Findable
+        {
+            get { return _Findable; }
+            set { _Findable = value; }
+        }
+
+        private bool _Visible;
+        public bool Visible
+        {
+            get { return _Visible; }
+            set { _Visible = value; }
+        }
 
         public void Add(IShape shape)
         {
@@ -41,7 +63,7 @@ namespace Torrimex.Obdatra.UICanvas
 
         public void Remove(Type shapeType)
         {
-            foreach (IShape shape in _Shapes.FindAll(s => shapeType.IsInstanceOfType(s)))
+            foreach (IShape shape in _Shapes.FindAll(delegate(IShape s) { return shapeType.IsInstanceOfType(s); }))
             {
                 Remove(shape);
             }
@@ -101,7 +123,7 @@ namespace Torrimex.Obdatra.UICanvas
             bool Match(IShape shape);
         }
 
-        public class TypeSearch : global::Torrimex.Obdatra.UICanvas.Layer.ISearch
+        public class TypeSearch : Layer.ISearch
         {
             private readonly Type _Type;
 

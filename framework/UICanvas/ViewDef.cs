@@ -14,15 +14,35 @@ namespace Torrimex.Obdatra.UICanvas
 
         public ViewDef(string viewID, string panelName, InteractionHandlerCreator creator)
         {
-            Name = viewID;
-            PanelName = panelName;
-            Creator = creator;
+            _Name = viewID;
+            _PanelName = panelName;
+            _Creator = creator;
         }
 
-        public string Name { get; }
-        public string PanelName { get; }
-        public InteractionHandlerCreator Creator { get; }
-        public GlobePoint Position { get; private set; }
+        private readonly string _Name;
+        public string Name
+        {
+            get { return _Name; }
+        }
+
+        private readonly string _PanelName;
+        public string PanelName
+        {
+            get { return _PanelName; }
+        }
+
+        private readonly InteractionHandlerCreator _Creator;
+        public InteractionHandlerCreator Creator
+        {
+            get { return _Creator; }
+        }
+
+        private GlobePoint _Position;
+        public GlobePoint Position
+        {
+            get { return _Position; }
+            private set { _Position = value; }
+        }
 
         /// <summary>
         /// This view entered at a position.

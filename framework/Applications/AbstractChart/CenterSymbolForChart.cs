@@ -7,7 +7,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
     /// <summary>
     /// Small cross at the chart's centre while the chart does not follow the vessel.
     /// </summary>
-    public class CenterSymbolForChart : global::Torrimex.Obdatra.UICanvas.IShape
+    public class CenterSymbolForChart : IShape
     {
         private const int Size = 4;
         private readonly ChartCanvas _Canvas;
@@ -30,7 +30,12 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             }
         }
 
-        public string Label { get; set; }
+        private string _Label;
+        public string Label
+        {
+            get { return _Label; }
+            set { _Label = value; }
+        }
         public void Move(GlobePoint pos) { }
         public void OnRemove() { }
     }

@@ -18,7 +18,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
     /// A chart view: the canvas with the standard layers, its settings (those of SettingsID), the view
     /// the user drives (zoom, pan, following the vessel) and the information it feeds to the info bar.
     /// </summary>
-    public class ChartCanvas : global::Torrimex.Obdatra.UICanvas.Canvas, global::Torrimex.Obdatra.SharedLocalModules.IMapCanvas, ISharedTargetUISettings
+    public class ChartCanvas : Canvas, IMapCanvas, ISharedTargetUISettings
     {
         public const double MaxZoomOut = 100000000;
         private const double DotsPerMeter = 1 / GlobeContext.MetersPerPixel;
@@ -34,9 +34,9 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
 
         protected ChartCanvas(string viewName)
         {
-            ViewName = viewName;
-            PPI = new PPIOverlay();
-            Viewport = new ChartViewport(this);
+            _ViewName = viewName;
+            _PPI = new PPIOverlay();
+            _Viewport = new ChartViewport(this);
             foreach (string name in LayerNames)
             {
                 Add(new Layer(name));
@@ -56,7 +56,11 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             get { return 500; }
         }
 
-        public string ViewName { get; }
+        private readonly string _ViewName;
+        public string ViewName
+        {
+            get { return _ViewName; }
+        }
 
         /// <summary>
         /// The chart settings group the canvas shows; the active view tells when its show-boat state changes with it.
@@ -86,9 +90,24 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             get { return ViewHandler as ChartViewHandler; }
         }
 
-        public PPIOverlay PPI { get; }
-        public ChartViewport Viewport { get; }
-        public IRangeBearingInfo RangeBearingInfo { get; private set; }
+        private readonly PPIOverlay _PPI;
+        public PPIOverlay PPI
+        {
+            get { return _PPI; }
+        }
+
+        private readonly ChartViewport _Viewport;
+        public ChartViewport Viewport
+        {
+            get { return _Viewport; }
+        }
+
+        private IRangeBearingInfo _RangeBearingInfo;
+        public IRangeBearingInfo RangeBearingInfo
+        {
+            get { return _RangeBearingInfo; }
+            private set { _RangeBearingInfo = value; }
+        }
 
         public virtual ITideDiagram TideDiagram
         {

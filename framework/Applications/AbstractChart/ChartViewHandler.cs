@@ -14,7 +14,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
     /// routes on "Route", the followed one on "ActiveRoute", the one this view edits on "EditRoute" (each
     /// with its point shapes), waypoints on "WayPoint", tracks on "Track".
     /// </summary>
-    public class ChartViewHandler : global::Torrimex.Obdatra.UICanvas.IViewHandler, System.IDisposable
+    public class ChartViewHandler : IViewHandler, System.IDisposable
     {
         private static readonly string[] RouteLayers = { "ActiveRoute", "Route", "EditRoute" };
 
@@ -45,7 +45,12 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             get { return _Canvas; }
         }
 
-        public AbstractUIMediator UIMediator { get; set; }
+        private AbstractUIMediator _UIMediator;
+        public AbstractUIMediator UIMediator
+        {
+            get { return _UIMediator; }
+            set { _UIMediator = value; }
+        }
 
         #region View stack
 
@@ -92,7 +97,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         {
             get
             {
-                int i = _Views.FindLastIndex(v => v.Value != null);
+                int i = _Views.FindLastIndex(delegate(KeyValuePair<ViewDef, InteractionHandler> v) { return v.Value != null; });
                 return i < 0 ? null : _Views[i].Value;
             }
         }
@@ -107,7 +112,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         /// </summary>
         public int Find(string viewID)
         {
-            return _Views.FindIndex(v => v.Key.Name == viewID);
+            return _Views.FindIndex(delegate(KeyValuePair<ViewDef, InteractionHandler> v) { return v.Key.Name == viewID; });
         }
 
         /// <summary>
@@ -156,7 +161,11 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         {
             SelectionHandler selection = SharedModuleManager.SelectionHandler;
             RouteHandler routes = SharedModuleManager.RouteHandler;
-            Route route = routes.Route(selection.SelectedRoute) ?? routes.Route(SharedModuleManager.VoyageHandler.CurrentRouteID);
+            Route route = routes.Route(selection.SelectedRoute);
+            if (route == null)
+            {
+                route = routes.Route(SharedModuleManager.VoyageHandler.CurrentRouteID);
+            }
             if (route == null || route.Count == 0)
             {
                 return;
@@ -465,15 +474,15 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         {
             if (id != _Editing)
             {
-                Run(() => ShowRouteShape(id));
+                Run(delegate { ShowRouteShape(id); });
             }
-            TellController(c => c.UpdateRouteDialog(id));
+            TellController(delegate(IChartController c) { c.UpdateRouteDialog(id); });
         }
 
         private void RouteDeleted(Guid id)
         {
-            Run(() => RemoveRouteShape(id));
-            TellController(c =>
+            Run(delegate { RemoveRouteShape(id); });
+            TellController(delegate(IChartController c)
             {
                 c.RemoveRouteDialog(id);
                 c.UpdateRouteDialog(id);
@@ -482,14 +491,14 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
 
         private void UserObjectChanged(Guid id)
         {
-            Run(() => ShowUserObjectShape(id));
-            TellController(c => c.UpdateUserObjectDialog(id));
+            Run(delegate { ShowUserObjectShape(id); });
+            TellController(delegate(IChartController c) { c.UpdateUserObjectDialog(id); });
         }
 
         private void UserObjectDeleted(Guid id)
         {
-            Run(() => RemoveUserObjectShape(id));
-            TellController(c =>
+            Run(delegate { RemoveUserObjectShape(id); });
+            TellController(delegate(IChartController c)
             {
                 c.RemoveUserObjectDialog(id);
                 c.UpdateUserObjectDialog(id);
@@ -502,7 +511,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
         /// </summary>
         private void TellController(Action<IChartController> tell)
         {
-            Action update = () =>
+            Action update = delegate
             {
                 IChartController controller = Controller;
                 if (controller != null)
@@ -522,14 +531,14 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
 
         private void TrackChanged(Guid id)
         {
-            Run(() => ShowTrackShape(id));
-            TellController(c => c.UpdateTrackDialog(id));
+            Run(delegate { ShowTrackShape(id); });
+            TellController(delegate(IChartController c) { c.UpdateTrackDialog(id); });
         }
 
         private void TrackDeleted(Guid id)
         {
-            Run(() => RemoveTrackShape(id));
-            TellController(c => c.UpdateTrackDialog(id));
+            Run(delegate { RemoveTrackShape(id); });
+            TellController(delegate(IChartController c) { c.UpdateTrackDialog(id); });
         }
 
         /// <summary>
@@ -543,7 +552,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             if (!leg.Equals(_Leg))
             {
                 _Leg = leg;
-                Run(() =>
+                Run(delegate
                 {
                     IChartController controller = Controller;
                     if (controller != null && ((PaneBaseControl)_Canvas.PaneBaseForm).ApplicationMenu != null)
@@ -559,7 +568,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             }
             Guid previous = _CurrentRoute;
             _CurrentRoute = current;
-            Run(() =>
+            Run(delegate
             {
                 ShowRouteShape(previous);
                 ShowRouteShape(current);

@@ -1,13 +1,14 @@
 using System.Drawing;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
+using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.Applications.AbstractChart
 {
     /// <summary>
     /// Box beside a chart position with the chart objects found there (text in palette id textColor, frame in frameColor).
     /// </summary>
-    public class ObjectInfoShape : global::Torrimex.Obdatra.UICanvas.IShape
+    public class ObjectInfoShape : IShape
     {
         private const int Offset = 8;
         private readonly GlobePoint _Position;
@@ -38,7 +39,12 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             g.Graphics.DrawString(Label, g.Font, g.GetSharedBrush(_TextColor), box.X + 2, box.Y + 2);
         }
 
-        public string Label { get; set; }
+        private string _Label;
+        public string Label
+        {
+            get { return _Label; }
+            set { _Label = value; }
+        }
         public void Move(GlobePoint pos) { }
         public void OnRemove() { }
     }

@@ -14,9 +14,26 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
 
         private readonly PeakBuffers _Peaks = new PeakBuffers();
 
-        public Angle CanvasAzimuth { get; set; }
-        public byte Alpha { get; set; }
-        public ChartPalette Palette { get; set; }
+        private Angle _CanvasAzimuth;
+        public Angle CanvasAzimuth
+        {
+            get { return _CanvasAzimuth; }
+            set { _CanvasAzimuth = value; }
+        }
+
+        private byte _Alpha;
+        public byte Alpha
+        {
+            get { return _Alpha; }
+            set { _Alpha = value; }
+        }
+
+        private ChartPalette _Palette;
+        public ChartPalette Palette
+        {
+            get { return _Palette; }
+            set { _Palette = value; }
+        }
 
         public object PeakBufferController
         {
@@ -30,7 +47,11 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
 
         public class PeakBuffers
         {
-            public byte[] Peaks { get; } = new byte[Spokes];
+            private readonly byte[] _Peaks = new byte[Spokes];
+            public byte[] Peaks
+            {
+                get { return _Peaks; }
+            }
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Drawing;
 using Torrimex.Obdatra.Common.UnitConversion;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
+using Torrimex.Obdatra.UICanvas;
 
 namespace Torrimex.Obdatra.Applications.AbstractChart
 {
@@ -10,22 +11,56 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
     /// A radar (MARPA) target: a ring at its position, filled while selected; with details its label and
     /// range, with CPA its closest point of approach to the vessel on its present course.
     /// </summary>
-    public class TargetSymbol : global::Torrimex.Obdatra.UICanvas.IShape
+    public class TargetSymbol : IShape
     {
         private const int Radius = 7;
 
         public TargetSymbol(Guid id, GlobePoint pos)
         {
-            ID = id;
+            _ID = id;
             Position = pos;
         }
 
-        public GlobePoint Position { get; private set; }
-        public Guid ID { get; }
-        public bool Selected { get; set; }
-        public bool ShowCPA { get; set; }
-        public bool ShowDetails { get; set; }
-        public string Label { get; set; }
+        private GlobePoint _Position;
+        public GlobePoint Position
+        {
+            get { return _Position; }
+            private set { _Position = value; }
+        }
+
+        private readonly Guid _ID;
+        public Guid ID
+        {
+            get { return _ID; }
+        }
+
+        private bool _Selected;
+        public bool Selected
+        {
+            get { return _Selected; }
+            set { _Selected = value; }
+        }
+
+        private bool _ShowCPA;
+        public bool ShowCPA
+        {
+            get { return _ShowCPA; }
+            set { _ShowCPA = value; }
+        }
+
+        private bool _ShowDetails;
+        public bool ShowDetails
+        {
+            get { return _ShowDetails; }
+            set { _ShowDetails = value; }
+        }
+
+        private string _Label;
+        public string Label
+        {
+            get { return _Label; }
+            set { _Label = value; }
+        }
 
         public bool Contains(IGlobeContext g, GlobePoint pos)
         {

@@ -4,10 +4,14 @@ namespace Torrimex.Obdatra.Applications.Common
     {
         public ChangePaneContentsEventArgs(string view)
         {
-            View = view;
+            _View = view;
         }
 
+        private readonly string _View;
         /// <summary>The view asked for (for a chart pane: its chart settings id, e.g. "Ch.Unshared").</summary>
-        public string View { get; private set; }
+        public string View
+        {
+            get { return _View; }
+        }
     }
 }

@@ -3,7 +3,7 @@ using Torrimex.Toolkit.LanguageTranslation;
 namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>The AIS safety messages list.</summary>
-    public class AISSafeMessagesScrollingGridDialog : global::Torrimex.Obdatra.Common.UI.NavScrollingGridDialog
+    public class AISSafeMessagesScrollingGridDialog : NavScrollingGridDialog
     {
         public AISSafeMessagesScrollingGridDialog() : base("_dialogAISMessagesList")
         {

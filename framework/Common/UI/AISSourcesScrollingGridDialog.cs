@@ -3,7 +3,7 @@ using Torrimex.Toolkit.LanguageTranslation;
 namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>The AIS ship list.</summary>
-    public class AISSourcesScrollingGridDialog : global::Torrimex.Obdatra.Common.UI.NavScrollingGridDialog
+    public class AISSourcesScrollingGridDialog : NavScrollingGridDialog
     {
         public AISSourcesScrollingGridDialog() : base("_dialogAISList")
         {

@@ -14,7 +14,7 @@ namespace Torrimex.Obdatra.Common.UI
         public string Content
         {
             get { return Text; }
-            set { Text = _Committed = value ?? string.Empty; }
+            set { Text = _Committed = value != null ? value : string.Empty; }
         }
 
         public void Commit()

@@ -6,9 +6,13 @@ namespace Torrimex.Obdatra.Common.UI
     {
         public DateSelectedEventArgs(DateTime newDate)
         {
-            NewDate = newDate;
+            _NewDate = newDate;
         }
 
-        public DateTime NewDate { get; private set; }
+        private readonly DateTime _NewDate;
+        public DateTime NewDate
+        {
+            get { return _NewDate; }
+        }
     }
 }

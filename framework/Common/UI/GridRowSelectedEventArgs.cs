@@ -4,14 +4,28 @@ namespace Torrimex.Obdatra.Common.UI
     {
         public GridRowSelectedEventArgs(int selectedRowIndex, bool selected, string selectedRowCode)
         {
-            SelectedRowIndex = selectedRowIndex;
-            Selected = selected;
-            SelectedRowCode = selectedRowCode;
+            _SelectedRowIndex = selectedRowIndex;
+            _Selected = selected;
+            _SelectedRowCode = selectedRowCode;
         }
 
+        private readonly int _SelectedRowIndex;
         /// <summary>The grid row clicked (the header row, if any, is row 0).</summary>
-        public int SelectedRowIndex { get; private set; }
-        public bool Selected { get; private set; }
-        public string SelectedRowCode { get; private set; }
+        public int SelectedRowIndex
+        {
+            get { return _SelectedRowIndex; }
+        }
+
+        private readonly bool _Selected;
+        public bool Selected
+        {
+            get { return _Selected; }
+        }
+
+        private readonly string _SelectedRowCode;
+        public string SelectedRowCode
+        {
+            get { return _SelectedRowCode; }
+        }
     }
 }

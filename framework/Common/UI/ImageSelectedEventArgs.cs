@@ -4,11 +4,20 @@ namespace Torrimex.Obdatra.Common.UI
     {
         public ImageSelectedEventArgs(string selectedImageKey, int selectedColor)
         {
-            SelectedImageKey = selectedImageKey;
-            SelectedColor = selectedColor;
+            _SelectedImageKey = selectedImageKey;
+            _SelectedColor = selectedColor;
         }
 
-        public string SelectedImageKey { get; private set; }
-        public int SelectedColor { get; private set; }
+        private readonly string _SelectedImageKey;
+        public string SelectedImageKey
+        {
+            get { return _SelectedImageKey; }
+        }
+
+        private readonly int _SelectedColor;
+        public int SelectedColor
+        {
+            get { return _SelectedColor; }
+        }
     }
 }

@@ -13,11 +13,40 @@ namespace Torrimex.Obdatra.Common.UI
             LineAlignment = StringAlignment.Center;
         }
 
-        public Color BorderColor { get; set; }
-        public StringAlignment LineAlignment { get; set; }
-        public StringAlignment StringAlignment { get; set; }
-        public StringFormatFlags StringFormatFlags { get; set; }
-        public StringTrimming StringTrimming { get; set; }
+        private Color _BorderColor;
+        public Color BorderColor
+        {
+            get { return _BorderColor; }
+            set { _BorderColor = value; }
+        }
+
+        private StringAlignment _LineAlignment;
+        public StringAlignment LineAlignment
+        {
+            get { return _LineAlignment; }
+            set { _LineAlignment = value; }
+        }
+
+        private StringAlignment _StringAlignment;
+        public StringAlignment StringAlignment
+        {
+            get { return _StringAlignment; }
+            set { _StringAlignment = value; }
+        }
+
+        private StringFormatFlags _StringFormatFlags;
+        public StringFormatFlags StringFormatFlags
+        {
+            get { return _StringFormatFlags; }
+            set { _StringFormatFlags = value; }
+        }
+
+        private StringTrimming _StringTrimming;
+        public StringTrimming StringTrimming
+        {
+            get { return _StringTrimming; }
+            set { _StringTrimming = value; }
+        }
 
         protected override void OnLayout(LayoutEventArgs levent)
         {

@@ -4,10 +4,14 @@ namespace Torrimex.Obdatra.Common.UI
     {
         public MultiChangedEventArgs(MultiButton eventTemplate)
         {
-            EventTemplate = eventTemplate;
+            _EventTemplate = eventTemplate;
         }
 
+        private readonly MultiButton _EventTemplate;
         /// <summary>The new value: the chosen child, or the key itself (plain, slider and up/down keys).</summary>
-        public MultiButton EventTemplate { get; private set; }
+        public MultiButton EventTemplate
+        {
+            get { return _EventTemplate; }
+        }
     }
 }

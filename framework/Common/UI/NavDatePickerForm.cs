@@ -5,7 +5,7 @@ using Torrimex.Toolkit.LanguageTranslation;
 namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>Picks a day: Ok reports it (at the time of day of the date given), Cancel closes.</summary>
-    public class NavDatePickerForm : global::Torrimex.Obdatra.Common.UI.NavEditDialog
+    public class NavDatePickerForm : NavEditDialog
     {
         private readonly MonthCalendar _Calendar = new MonthCalendar();
         private readonly TimeSpan _TimeOfDay;

@@ -21,11 +21,11 @@ namespace Torrimex.Obdatra.Common.UI
 
         public NavDialog(string key)
         {
-            Key = key;
+            _Key = key;
             TopLevel = false;
             FormBorderStyle = FormBorderStyle.None;
             ShowInTaskbar = false;
-            Body = new Panel();
+            _Body = new Panel();
             Body.Dock = DockStyle.Fill;
             _Title.Dock = DockStyle.Top;
             _Title.Height = 28;
@@ -38,14 +38,32 @@ namespace Torrimex.Obdatra.Common.UI
             CurrentTheme = ObdatraTheme.Bright;
         }
 
-        public string Key { get; private set; }
+        private readonly string _Key;
+        public string Key
+        {
+            get { return _Key; }
+        }
 
-        public Guid ID { get; set; }
+        private Guid _ID;
+        public Guid ID
+        {
+            get { return _ID; }
+            set { _ID = value; }
+        }
 
+        private bool _FillsPane;
         /// <summary>The pane sizes and places this dialog (it was given no place of its own).</summary>
-        internal bool FillsPane { get; set; }
+        internal bool FillsPane
+        {
+            get { return _FillsPane; }
+            set { _FillsPane = value; }
+        }
 
-        protected Panel Body { get; private set; }
+        private readonly Panel _Body;
+        protected Panel Body
+        {
+            get { return _Body; }
+        }
 
         public SoftKeyMenu DialogMenu
         {

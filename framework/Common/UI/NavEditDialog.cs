@@ -3,7 +3,7 @@ using System;
 namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>A dialog that edits one value: it reports the new content, or that it was closed without one.</summary>
-    public class NavEditDialog : global::Torrimex.Obdatra.Common.UI.NavDialog
+    public class NavEditDialog : NavDialog
     {
         public NavEditDialog(string key) : base(key)
         {

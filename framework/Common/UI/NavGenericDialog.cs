@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>A dialog showing one control of the application's (a text browser, a picture list, a tide diagram).</summary>
-    public class NavGenericDialog : global::Torrimex.Obdatra.Common.UI.NavDialog
+    public class NavGenericDialog : NavDialog
     {
         private Control _AppControl;
 

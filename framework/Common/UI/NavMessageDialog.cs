@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>A message with one or two answer keys; the answer is reported through Answered.</summary>
-    public class NavMessageDialog : global::Torrimex.Obdatra.Common.UI.NavDialog
+    public class NavMessageDialog : NavDialog
     {
         public NavMessageDialog(string message, string title, string button1, string button2) : base("_dialogMessage")
         {

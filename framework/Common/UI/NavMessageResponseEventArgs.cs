@@ -4,14 +4,22 @@ namespace Torrimex.Obdatra.Common.UI
     {
         public NavMessageResponseEventArgs(bool confirmed, string response)
         {
-            Confirmed = confirmed;
-            Response = response;
+            _Confirmed = confirmed;
+            _Response = response;
         }
 
+        private readonly bool _Confirmed;
         /// <summary>True when the first button was pressed.</summary>
-        public bool Confirmed { get; private set; }
+        public bool Confirmed
+        {
+            get { return _Confirmed; }
+        }
 
+        private readonly string _Response;
         /// <summary>The caption of the button pressed.</summary>
-        public string Response { get; private set; }
+        public string Response
+        {
+            get { return _Response; }
+        }
     }
 }

@@ -4,7 +4,7 @@ using Torrimex.Obdatra.Geo;
 namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>Edits a position (and, with phantom Loran, its TDs); each finished edit is reported.</summary>
-    public class NavPositionInputDialog : global::Torrimex.Obdatra.Common.UI.NavDialog
+    public class NavPositionInputDialog : NavDialog
     {
         private readonly PairBox _Position = new PairBox();
         private readonly PairBox _TDs = new PairBox();

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>The grid of a route's points under its editable name and two data lines (length, time).</summary>
-    public class NavRouteDetailsDialog : global::Torrimex.Obdatra.Common.UI.NavScrollingGridDialog
+    public class NavRouteDetailsDialog : NavScrollingGridDialog
     {
         private readonly CommitTextBox _Name = new CommitTextBox();
         private readonly Label _NameTitle;

@@ -11,7 +11,7 @@ namespace Torrimex.Obdatra.Common.UI
     /// a code, cell texts and cell images. A click selects a row (or deselects a selected one) and is
     /// reported through GridRowSelected; selections made by the program are not reported.
     /// </summary>
-    public class NavScrollingGridDialog : global::Torrimex.Obdatra.Common.UI.NavDialog
+    public class NavScrollingGridDialog : NavDialog
     {
         private sealed class Row
         {
@@ -82,7 +82,12 @@ namespace Torrimex.Obdatra.Common.UI
 
         public event GridRowClickedEventHandler GridRowSelected;
 
-        public bool GridMultiSelect { get; set; }
+        private bool _GridMultiSelect;
+        public bool GridMultiSelect
+        {
+            get { return _GridMultiSelect; }
+            set { _GridMultiSelect = value; }
+        }
 
         /// <summary>The number of rows below the header.</summary>
         public int RowCount

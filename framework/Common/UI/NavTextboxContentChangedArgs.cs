@@ -4,9 +4,13 @@ namespace Torrimex.Obdatra.Common.UI
     {
         public NavTextboxContentChangedArgs(string newContent)
         {
-            NewContent = newContent;
+            _NewContent = newContent;
         }
 
-        public string NewContent { get; private set; }
+        private readonly string _NewContent;
+        public string NewContent
+        {
+            get { return _NewContent; }
+        }
     }
 }

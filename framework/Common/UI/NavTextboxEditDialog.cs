@@ -4,7 +4,7 @@ using Torrimex.Toolkit.LanguageTranslation;
 namespace Torrimex.Obdatra.Common.UI
 {
     /// <summary>Edits one line of text: Ok (or Enter) reports it, Cancel closes.</summary>
-    public class NavTextboxEditDialog : global::Torrimex.Obdatra.Common.UI.NavEditDialog
+    public class NavTextboxEditDialog : NavEditDialog
     {
         private readonly TextBox _Text = new TextBox();
 

@@ -14,7 +14,7 @@ namespace Torrimex.Obdatra.Common.UI
     /// Finished edits are reported; a position or TDs edit that needs confirmation first asks through the
     /// confirmation delegate and is reported once CallActionOnConfirmation... says yes (else it is undone).
     /// </summary>
-    public class NavWaypointDetailsDialog : global::Torrimex.Obdatra.Common.UI.NavDialog
+    public class NavWaypointDetailsDialog : NavDialog
     {
         private readonly CommitTextBox _Name = new CommitTextBox();
         private readonly CommitTextBox _Notes = new CommitTextBox();
@@ -186,8 +186,19 @@ namespace Torrimex.Obdatra.Common.UI
             }
         }
 
-        public NavMessageResponseDelegate ConfirmationToEditTDsNeededDelegate { get; set; }
-        public NavMessageResponseDelegate ConfirmationToEditLatLonNeededDelegate { get; set; }
+        private NavMessageResponseDelegate _ConfirmationToEditTDsNeededDelegate;
+        public NavMessageResponseDelegate ConfirmationToEditTDsNeededDelegate
+        {
+            get { return _ConfirmationToEditTDsNeededDelegate; }
+            set { _ConfirmationToEditTDsNeededDelegate = value; }
+        }
+
+        private NavMessageResponseDelegate _ConfirmationToEditLatLonNeededDelegate;
+        public NavMessageResponseDelegate ConfirmationToEditLatLonNeededDelegate
+        {
+            get { return _ConfirmationToEditLatLonNeededDelegate; }
+            set { _ConfirmationToEditLatLonNeededDelegate = value; }
+        }
 
         public void CallActionOnConfirmationToEditTDs(object sender, NavMessageResponseEventArgs e)
         {

@@ -21,7 +21,7 @@ namespace Torrimex.Obdatra.Common.UI
 
         public void SetText(string text)
         {
-            _Text.Text = (text ?? string.Empty).Replace("\r\n", "\n").Replace("\n", Environment.NewLine);
+            _Text.Text = (text != null ? text : string.Empty).Replace("\r\n", "\n").Replace("\n", Environment.NewLine);
             _Text.Select(0, 0);
         }
 

@@ -6,9 +6,13 @@ namespace Torrimex.Obdatra.Common.UI
     {
         public PositionEditEventArgs(GlobePoint position)
         {
-            Position = position;
+            _Position = position;
         }
 
-        public GlobePoint Position { get; private set; }
+        private readonly GlobePoint _Position;
+        public GlobePoint Position
+        {
+            get { return _Position; }
+        }
     }
 }

@@ -8,14 +8,28 @@ namespace Torrimex.Obdatra.Common.UI
     {
         internal SoftKeyPanel(string name)
         {
-            Name = name;
-            Controls = new List<Control>();
+            _Name = name;
+            _Controls = new List<Control>();
         }
 
-        public string Name { get; private set; }
-        public List<Control> Controls { get; private set; }
+        private readonly string _Name;
+        public string Name
+        {
+            get { return _Name; }
+        }
 
+        private readonly List<Control> _Controls;
+        public List<Control> Controls
+        {
+            get { return _Controls; }
+        }
+
+        private Control _LastFocus;
         /// <summary>The key of this panel that last had the focus.</summary>
-        public Control LastFocus { get; internal set; }
+        public Control LastFocus
+        {
+            get { return _LastFocus; }
+            internal set { _LastFocus = value; }
+        }
     }
 }

@@ -6,9 +6,13 @@ namespace Torrimex.Obdatra.Common.UI
     {
         public TDsEditEventArgs(TDPair tdPair)
         {
-            TDPair = tdPair;
+            _TDPair = tdPair;
         }
 
-        public TDPair TDPair { get; private set; }
+        private readonly TDPair _TDPair;
+        public TDPair TDPair
+        {
+            get { return _TDPair; }
+        }
     }
 }

@@ -4,9 +4,13 @@ namespace Torrimex.Obdatra.Common.UI
     {
         public ValueChangedEventArgs(float newValue)
         {
-            NewValue = newValue;
+            _NewValue = newValue;
         }
 
-        public float NewValue { get; private set; }
+        private readonly float _NewValue;
+        public float NewValue
+        {
+            get { return _NewValue; }
+        }
     }
 }

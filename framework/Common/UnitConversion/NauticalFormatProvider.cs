@@ -26,7 +26,11 @@ namespace Torrimex.Obdatra.Common.UnitConversion
             { "Bearing", new UnitInfo("Degrees", "°", 1.0, "000") }
         };
 
-        public static NauticalFormatProvider Instance { get; } = new NauticalFormatProvider();
+        private static readonly NauticalFormatProvider _Instance = new NauticalFormatProvider();
+        public static NauticalFormatProvider Instance
+        {
+            get { return _Instance; }
+        }
 
         /// <summary>The format ("{0:ns...}") that shows a distance of this size.</summary>
         public static string DistFmt(double meters)
@@ -72,7 +76,7 @@ namespace Torrimex.Obdatra.Common.UnitConversion
                     return LatLon(Convert.ToDouble(arg, CultureInfo.InvariantCulture), "000", "EW");
                 case "TimeLocal":
                     DateTime local = ((DateTime)arg).ToLocalTime();
-                    return local.ToString(number ?? "yyyy-MM-dd\nHH:mm", CultureInfo.InvariantCulture) + (withUnit ? " LT" : "");
+                    return local.ToString(number != null ? number : "yyyy-MM-dd\nHH:mm", CultureInfo.InvariantCulture) + (withUnit ? " LT" : "");
             }
             UnitInfo unit;
             if (!_Units.TryGetValue(quantity, out unit))
@@ -80,7 +84,10 @@ namespace Torrimex.Obdatra.Common.UnitConversion
                 throw new FormatException("Unknown format " + format);
             }
             double value = Convert.ToDouble(arg, CultureInfo.InvariantCulture) * unit.Factor;
-            number = number ?? unit.NumberFormat;
+            if (number == null)
+            {
+                number = unit.NumberFormat;
+            }
             string text = quantity == "Bearing" ? Bearing(value, number) : value.ToString(number, CultureInfo.InvariantCulture);
             return withUnit ? text + unit.Symbol : text;
         }

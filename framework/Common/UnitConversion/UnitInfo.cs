@@ -5,18 +5,34 @@ namespace Torrimex.Obdatra.Common.UnitConversion
     {
         internal UnitInfo(string name, string symbol, double factor, string numberFormat)
         {
-            CurrentDisplayUnit = name;
-            Symbol = symbol;
-            Factor = factor;
-            NumberFormat = numberFormat;
+            _CurrentDisplayUnit = name;
+            _Symbol = symbol;
+            _Factor = factor;
+            _NumberFormat = numberFormat;
         }
 
-        public string CurrentDisplayUnit { get; }
+        private readonly string _CurrentDisplayUnit;
+        public string CurrentDisplayUnit
+        {
+            get { return _CurrentDisplayUnit; }
+        }
 
-        internal string Symbol { get; }
+        private readonly string _Symbol;
+        internal string Symbol
+        {
+            get { return _Symbol; }
+        }
 
-        internal double Factor { get; }
+        private readonly double _Factor;
+        internal double Factor
+        {
+            get { return _Factor; }
+        }
 
-        internal string NumberFormat { get; }
+        private readonly string _NumberFormat;
+        internal string NumberFormat
+        {
+            get { return _NumberFormat; }
+        }
     }
 }

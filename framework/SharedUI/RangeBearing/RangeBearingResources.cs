@@ -19,9 +19,26 @@ namespace Torrimex.Obdatra.SharedUI.RangeBearing
             get { return _Instance; }
         }
 
-        public System.Drawing.Pen LinePen { get; private set; }
-        public System.Drawing.Pen HistoryPen { get; private set; }
-        public System.Drawing.Brush PointBrush { get; private set; }
+        private System.Drawing.Pen _LinePen;
+        public System.Drawing.Pen LinePen
+        {
+            get { return _LinePen; }
+            private set { _LinePen = value; }
+        }
+
+        private System.Drawing.Pen _HistoryPen;
+        public System.Drawing.Pen HistoryPen
+        {
+            get { return _HistoryPen; }
+            private set { _HistoryPen = value; }
+        }
+
+        private System.Drawing.Brush _PointBrush;
+        public System.Drawing.Brush PointBrush
+        {
+            get { return _PointBrush; }
+            private set { _PointBrush = value; }
+        }
 
         public void SetPalette()
         {

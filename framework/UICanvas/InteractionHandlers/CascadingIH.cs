@@ -7,7 +7,7 @@ namespace Torrimex.Obdatra.UICanvas.InteractionHandlers
     /// Hands each mouse event to its handlers in order until one uses it. With capture, the handler
     /// that used a MouseDown gets the following moves and the MouseUp alone.
     /// </summary>
-    public class CascadingIH : global::Torrimex.Obdatra.UICanvas.InteractionHandler
+    public class CascadingIH : InteractionHandler
     {
         private readonly InteractionHandler[] _Handlers;
         private readonly bool _Capture;
@@ -103,7 +103,7 @@ namespace Torrimex.Obdatra.UICanvas.InteractionHandlers
 
         public override bool InitialSimDownValue
         {
-            get { return Array.Exists(_Handlers, h => h.InitialSimDownValue); }
+            get { return Array.Exists(_Handlers, delegate(InteractionHandler h) { return h.InitialSimDownValue; }); }
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Torrimex.Obdatra.UICanvas.InteractionHandlers
     /// ClickHold places points on the press and drags them until the release; MouseOver shows the move cursor over
     /// points; RedrawOnMouseMoveEnabled draws the rubber band to the cursor (CurrentPosition) while adding.
     /// </summary>
-    public class RouteEditIH : global::Torrimex.Obdatra.UICanvas.InteractionHandler
+    public class RouteEditIH : InteractionHandler
     {
         private const int DragThreshold = 3;
 
@@ -34,13 +34,54 @@ namespace Torrimex.Obdatra.UICanvas.InteractionHandlers
             _LayerName = layerName;
         }
 
-        public bool Snap { get; set; }
-        public GlobePoint CurrentPosition { get; set; }
-        public PolylineEditMode Mode { get; set; }
-        public bool ClickHold { get; set; }
-        public bool SelectMultiple { get; set; }
-        public bool MouseOver { get; set; }
-        public bool RedrawOnMouseMoveEnabled { get; set; }
+        private bool _Snap;
+        public bool Snap
+        {
+            get { return _Snap; }
+            set { _Snap = value; }
+        }
+
+        private GlobePoint _CurrentPosition;
+        public GlobePoint CurrentPosition
+        {
+            get { return _CurrentPosition; }
+            set { _CurrentPosition = value; }
+        }
+
+        private PolylineEditMode _Mode;
+        public PolylineEditMode Mode
+        {
+            get { return _Mode; }
+            set { _Mode = value; }
+        }
+
+        private bool _ClickHold;
+        public bool ClickHold
+        {
+            get { return _ClickHold; }
+            set { _ClickHold = value; }
+        }
+
+        private bool _SelectMultiple;
+        public bool SelectMultiple
+        {
+            get { return _SelectMultiple; }
+            set { _SelectMultiple = value; }
+        }
+
+        private bool _MouseOver;
+        public bool MouseOver
+        {
+            get { return _MouseOver; }
+            set { _MouseOver = value; }
+        }
+
+        private bool _RedrawOnMouseMoveEnabled;
+        public bool RedrawOnMouseMoveEnabled
+        {
+            get { return _RedrawOnMouseMoveEnabled; }
+            set { _RedrawOnMouseMoveEnabled = value; }
+        }
 
         public override bool MouseDown(object sender, MouseEventArgs ev, ref bool sticky)
         {
@@ -238,7 +279,10 @@ namespace Torrimex.Obdatra.UICanvas.InteractionHandlers
 
         private void ClearSelection()
         {
-            _Selection.ForEach(point => point.Selected = false);
+            foreach (RoutePointShape point in _Selection)
+            {
+                point.Selected = false;
+            }
             _Selection.Clear();
         }
 
