@@ -2,6 +2,5 @@ namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
     public class LocalControlSTCRainEventArgs : MediatorEventArgs
     {
-        public LocalControlSTCRainEventArgs(int mode) : base(mode) { }
     }
 }

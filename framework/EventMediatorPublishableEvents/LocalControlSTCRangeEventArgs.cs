@@ -2,6 +2,5 @@ namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
     public class LocalControlSTCRangeEventArgs : MediatorEventArgs
     {
-        public LocalControlSTCRangeEventArgs(int mode) : base(mode) { }
     }
 }

@@ -2,6 +2,5 @@ namespace Torrimex.Obdatra.EventMediatorPublishableEvents
 {
     public class LocalSTCRangeEventArgs : MediatorEventArgs
     {
-        public LocalSTCRangeEventArgs(byte value) : base(value) { }
     }
 }

@@ -5,7 +5,6 @@ namespace Torrimex.Obdatra.SharedUI
     /// </summary>
     public static class Font
     {
-        public const int Small = 0;
         public const int Label = 1;
         public const int GeneralPane = 2;
     }

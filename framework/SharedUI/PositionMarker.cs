@@ -4,7 +4,7 @@ using Torrimex.Obdatra.Geo;
 namespace Torrimex.Obdatra.SharedUI
 {
     /// <summary>
-    /// A marker symbol at a position, drawn with a palette pen, with its label in a palette font.
+    /// A marker symbol at a position, drawn with a palette pen.
     /// </summary>
     public class PositionMarker : ShapeBase
     {
@@ -12,14 +12,12 @@ namespace Torrimex.Obdatra.SharedUI
 
         private readonly int _Symbol;
         private readonly int _Pen;
-        private readonly int _Font;
         private GlobePoint _Position;
 
         public PositionMarker(int symbol, int pen, int font, GlobePoint pos)
         {
             _Symbol = symbol;
             _Pen = pen;
-            _Font = font;
             _Position = pos;
         }
 
@@ -36,10 +34,6 @@ namespace Torrimex.Obdatra.SharedUI
             {
                 g.Graphics.DrawLine(pen, p.X - Arm, p.Y, p.X + Arm, p.Y);
                 g.Graphics.DrawLine(pen, p.X, p.Y - Arm, p.X, p.Y + Arm);
-            }
-            if (!string.IsNullOrEmpty(Label))
-            {
-                g.Graphics.DrawString(Label, Palette.GetFont(_Font), g.GetSharedBrush(_Pen), p.X + Arm, p.Y + 2);
             }
         }
 

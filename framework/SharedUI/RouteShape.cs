@@ -19,7 +19,6 @@ namespace Torrimex.Obdatra.SharedUI
         public RouteShape(Route route)
         {
             _ID = route.ID;
-            Label = route.Name;
             for (int i = 0; i < route.Count; i++)
             {
                 _Points.Add(new RoutePointShape(this, route.Point(i)));

@@ -19,7 +19,6 @@ namespace Torrimex.Obdatra.SharedUI
         public TrackShape(TrackLocal track)
         {
             _Track = track;
-            Label = track.Name;
         }
 
         public override bool Contains(IGlobeContext g, GlobePoint pos)

@@ -3,22 +3,16 @@ using Torrimex.Obdatra.Geo;
 namespace Torrimex.Obdatra.UICanvas
 {
     /// <summary>
-    /// Debug shape counting the canvas paints (its Label).
+    /// Debug shape; it draws nothing.
     /// </summary>
     public class CounterSymbol : IShape
     {
-        private int _Count;
-
         public bool Contains(IGlobeContext g, GlobePoint pos) { return false; }
-
-        public void Draw(IGlobeContext g)
-        {
-            _Count++;
-        }
+        public void Draw(IGlobeContext g) { }
 
         public string Label
         {
-            get { return "Paints: " + _Count; }
+            get { return null; }
             set { }
         }
 

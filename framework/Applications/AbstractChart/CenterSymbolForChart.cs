@@ -30,12 +30,12 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             }
         }
 
-        private string _Label;
         public string Label
         {
-            get { return _Label; }
-            set { _Label = value; }
+            get { return null; }
+            set { }
         }
+
         public void Move(GlobePoint pos) { }
         public void OnRemove() { }
     }

@@ -44,7 +44,7 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
             Layer debug = GetLayer("Debug");
             debug.Add(new CenterSymbolForChart(this));
             debug.Add(new CounterSymbol());
-            debug.Add(new GeoSymbol(this));
+            debug.Add(new GeoSymbol());
             SharedModuleManager.VoyageHandler.VoyageChanged += VoyageChanged;
         }
 

@@ -48,11 +48,5 @@ namespace Torrimex.Obdatra.SharedLocalModules.AIS
                 g.Graphics.DrawEllipse(resources.AISPen, s.Origin.X - 2 * Radius, s.Origin.Y - 2 * Radius, 4 * Radius, 4 * Radius);
             }
         }
-
-        public override string Label
-        {
-            get { return Ship.Name; }
-            set { }
-        }
     }
 }
