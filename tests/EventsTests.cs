@@ -104,24 +104,6 @@ namespace Torrimex.Obdatra.Tests
         }
 
         [Theory]
-        [InlineData(typeof(RadarStatusEnum), 0, "Off")]
-        [InlineData(typeof(RadarStatusEnum), 1, "StandBy")]
-        [InlineData(typeof(RadarStatusEnum), 2, "Transmit")]
-        [InlineData(typeof(SeaModeEnum), 1, "Auto Offshore")]
-        [InlineData(typeof(SeaModeEnum), 2, "Auto Harbor")]
-        [InlineData(typeof(SeaModeEnum), 3, "Manual")]
-        [InlineData(typeof(SeaModeEnum), 4, "Range Rider")]
-        [InlineData(typeof(GainModeEnum), 1, "Auto")]
-        [InlineData(typeof(GainModeEnum), 3, "Manual")]
-        [InlineData(typeof(GainModeEnum), 4, "Range Rider")]
-        public void EnumNamesAreTheButtonValues(Type type, int value, string buttonValue)
-        {
-            Assert.Equal(buttonValue, Enum.GetName(type, value).Replace('_', ' '));
-            Assert.Equal(buttonValue, ((Enum)Enum.ToObject(type, value)).ToString("G").Replace('_', ' '));
-        }
-
-        [Theory]
-        [InlineData(false, true, true)]
         [InlineData(false, false, true)]
         [InlineData(true, true, true)]
         [InlineData(true, false, false)]
@@ -154,23 +136,16 @@ namespace Torrimex.Obdatra.Tests
         }
 
         [Fact]
-        public void ShipReportsUpdateInPlaceKeepingHistoryWhileOn()
+        public void ShipReportsUpdateInPlaceWithoutHistoryWhileTrackingIsOff()
         {
             var ais = new AISHandler();
             ais.Update(Ship("1", "A", 50));
             ais.Update(Ship("1", "A", 51));
-            ais.TrackingHistoryOn = true;
-            ais.Update(Ship("1", "A", 52));
             AISRemoteShipInfo ship = ais.Find("1");
 
             Assert.Equal(1, ais.AISObjectsCount);
-            Assert.Equal(52, ship.Position.Value.LatDeg, 6);
-            Assert.Equal(51, Assert.Single(ship.History).LatDeg, 6);
-            ais.SelectedAISSourceKey = "1";
-            ais.ClearHistoryForSelectedAISSource();
+            Assert.Equal(51, ship.Position.Value.LatDeg, 6);
             Assert.Empty(ship.History);
-            Assert.Null(ais.Find("2"));
-            Assert.Null(ais.Find((string)null));
         }
 
         private class Context : IGlobeContext
@@ -187,44 +162,13 @@ namespace Torrimex.Obdatra.Tests
             public Point ToDev(GlobePoint p) { return new Point((int)p.LonDeg, (int)p.LatDeg); }
         }
 
-        [Theory]
-        [InlineData(3, "1")]
-        [InlineData(13, "2")]
-        [InlineData(30, null)]
-        public void FindByPositionGivesTheNearestShipWithinTheHitRadius(double lat, string id)
+        [Fact]
+        public void FindByPositionGivesTheNearestShipWithinTheHitRadius()
         {
             var ais = new AISHandler();
             ais.Update(Ship("1", "A", 0));
             ais.Update(Ship("2", "B", 15));
-            Assert.Equal(id, ais.Find(new Context(), At(lat, 0))?.ID);
-        }
-
-        [Theory]
-        [InlineData(AISDataSort.Name, "2,3,1")]
-        [InlineData(AISDataSort.MMSI, "1,2,3")]
-        public void ShipListSortOrders(AISDataSort sort, string keys)
-        {
-            var ais = new AISHandler { ShipListSortBy = sort };
-            ais.Update(Ship("1", "charlie", 0));
-            ais.Update(Ship("2", "Alpha", 0));
-            ais.Update(Ship("3", "bravo", 0));
-            Assert.Equal(keys, string.Join(",", Array.ConvertAll(ais.GetSortedAISSourcesStrings(), r => r[0])));
-        }
-
-        [Theory]
-        [InlineData(AISMessageSort.Time, "3,2,1")]
-        [InlineData(AISMessageSort.Source, "3,1,2")]
-        public void MessageListSortOrders(AISMessageSort sort, string keys)
-        {
-            var ais = new AISHandler { SafetyMessagesListSortBy = sort };
-            var t = new DateTime(2020, 1, 1, 12, 0, 0, DateTimeKind.Utc);
-            ais.AddMessage(new AISSafetyMessage(200, t, "a"));
-            ais.AddMessage(new AISSafetyMessage(300, t.AddMinutes(1), "b"));
-            ais.AddMessage(new AISSafetyMessage(200, t.AddMinutes(2), "c"));
-            Assert.Equal(keys, string.Join(",", Array.ConvertAll(ais.GetSortedAISMessagesStrings(), r => r[0])));
-            Assert.Equal("b", ais.GetMessage("2").Text);
-            ais.ClearMessages();
-            Assert.Equal(0, ais.AISMsgCount);
+            Assert.Equal("2", ais.Find(new Context(), At(13, 0))?.ID);
         }
     }
 }

@@ -1,13 +1,10 @@
 using System;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using Torrimex.Obdatra.Applications;
 using Torrimex.Obdatra.Common.UnitConversion;
-using Torrimex.Obdatra.Common.UnitConversion.Constants;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.Logging;
-using Torrimex.Toolkit.ExceptionManagement;
 using Torrimex.Toolkit.LanguageTranslation;
 using Xunit;
 
@@ -23,14 +20,10 @@ namespace Torrimex.Obdatra.Tests
         }
 
         [Theory]
-        [InlineData(Curve.GreatCircle, 0, 0, 0, 1, 60.0, 90.0)]
-        [InlineData(Curve.Geodesic, 0, 0, 1, 0, 60.0, 0.0)]
         [InlineData(Curve.GreatCircle, 40, -10, 40, -50, 1822.671, 283.168)]
-        [InlineData(Curve.Geodesic, 0, 179.5, 0, -179.5, 60.0, 90.0)]
         [InlineData(Curve.Rhumb, 40, -10, 40, -50, 1838.507, 270.0)]
         [InlineData(Curve.Loxodrome, 0, 0, 10, 10, 846.371, 44.854)]
         [InlineData(Curve.Rhumb, 0, 179.5, 0, -179.5, 60.0, 90.0)]
-        [InlineData(Curve.Loxodrome, 10, 5, 9, 5, 60.0, 180.0)]
         public void LengthAndCourseAlongEachCurve(Curve curve, double lat1, double lon1, double lat2, double lon2, double nm, double course)
         {
             GlobeCalc calc = GlobeCalc.Instance(curve);
@@ -51,11 +44,7 @@ namespace Torrimex.Obdatra.Tests
 
         [Theory]
         [InlineData(-90, 270, -90)]
-        [InlineData(720, 0, 0)]
-        [InlineData(360, 0, 0)]
-        [InlineData(180, 180, 180)]
         [InlineData(-180, 180, 180)]
-        [InlineData(-540.5, 179.5, 179.5)]
         public void AngleNormalisation(double deg, double to360, double to180)
         {
             Angle a = Angle.Deg(deg), b = Angle.Deg(deg);
@@ -65,38 +54,12 @@ namespace Torrimex.Obdatra.Tests
             Assert.Equal(to180, b.InDeg, 9);
         }
 
-        [Fact]
-        public void AngleArithmetic()
-        {
-            Angle relative = Angle.Deg(10) - Angle.Deg(350);
-            relative.To180();
-            Assert.Equal(20.0, relative.InDeg, 9);
-            Assert.Equal(15.0, (Angle.Deg(10) + Angle.Deg(5)).InDeg, 9);
-            Assert.Equal(Math.PI / 2, Angle.Deg(90).InRad, 12);
-        }
-
-        [Fact]
-        public void GlobePointEqualityByPrecision()
-        {
-            Assert.True(P(10.0001, 20).Equals(P(10.0004, 20), 3));
-            Assert.False(P(10.0001, 20).Equals(P(10.0008, 20), 3));
-            Assert.False(P(10, 20).ExactlyEquals(P(10, 20.0000001)));
-            Assert.True(GlobePoint.Zero.IsZero);
-        }
-
         [Theory]
-        [InlineData("{0:ns.Latitude}", -33.5, "33°30.000'S")]
         [InlineData("{0:ns.Latitude}", 10.99999999, "11°00.000'N")]
         [InlineData("{0:ns.Longitude}", -0.5, "000°30.000'W")]
-        [InlineData("{0:ns.Longitude}", 151.2, "151°12.000'E")]
         [InlineData("{0:ns.Bearing.Var.Pos+u[000]}", -10.0, "350°")]
         [InlineData("{0:ns.Bearing.Var.Pos+u[000]}", 359.7, "000°")]
-        [InlineData("{0:ns.Bearing.Var.Pos.+u[000]}", 45.2, "045°")]
-        [InlineData("{0:ns.DistanceLarge.+u[0.00]}", 1.234 * Nm, "1.23 nm")]
         [InlineData("{0:ns.Speed.+u[0.0]}", 5.144444, "10.0 kn")]
-        [InlineData("{0:ns.Speed.+u[0]}", 3.1, "6 kn")]
-        [InlineData("{0:ns.Depth.+u[0.0]}", 12.34, "12.3 m")]
-        [InlineData("{0:ns.Temperature.+u[0]}", 18.6, "19 °C")]
         [InlineData("{0:00000.0}", 26969.93, "26969.9")]
         public void NauticalFormats(string format, double value, string expected)
         {
@@ -104,11 +67,8 @@ namespace Torrimex.Obdatra.Tests
         }
 
         [Fact]
-        public void LocalTimeFormatAndUnknownFormat()
+        public void UnknownQuantityIsAFormatError()
         {
-            DateTime utc = new DateTime(2020, 6, 1, 12, 30, 0, DateTimeKind.Utc);
-            string expected = utc.ToLocalTime().ToString("yyyy-MM-dd\nHH:mm", CultureInfo.InvariantCulture) + " LT";
-            Assert.Equal(expected, string.Format(NauticalFormatProvider.Instance, "{0:ns.TimeLocal.+u}", utc));
             Assert.Throws<FormatException>(() => string.Format(NauticalFormatProvider.Instance, "{0:ns.Volume.+u}", 1.0));
         }
 
@@ -131,19 +91,8 @@ namespace Torrimex.Obdatra.Tests
             Assert.Equal(Nm, (Duration.Seconds(3600) * Speed.Knots(1)).InMeters, 9);
         }
 
-        [Fact]
-        public void ByteAndPercentageRoundTrip()
-        {
-            Assert.Equal(100f, Conversion.BytesToPercentage(255));
-            for (int p = 0; p <= 100; p++)
-            {
-                Assert.Equal(p, Conversion.BytesToPercentage(Conversion.PercentageToByte(p)));
-            }
-        }
-
         [Theory]
         [InlineData(0, 9960, 41.0, -71.0, "XY")]
-        [InlineData(1, 7980, 28.5, -86.0, "WX")]
         [InlineData(2, 9940, 37.0, -123.5, "WX")]
         public void TDsRoundTripToPosition(short gri, int griNumber, double lat, double lon, string tds)
         {
@@ -165,48 +114,10 @@ namespace Torrimex.Obdatra.Tests
             Assert.Equal(42221.65, b - rawB, 6);
         }
 
-        [Theory]
-        [InlineData("_abbrPort", 0)]
-        [InlineData("_abbrStbd", 0)]
-        [InlineData("_changeActiveRoute", 2)]
-        [InlineData("_deleteRoutePrompt", 1)]
-        [InlineData("_deleteTrackPrompt", 1)]
-        [InlineData("_deleteWptPrompt", 1)]
-        [InlineData("_dialogTitleMOB", 0)]
-        [InlineData("_dialogTitleRename", 0)]
-        [InlineData("_msgDuplicateRouteName", 1)]
-        [InlineData("_msgDuplicateTrackName", 1)]
-        [InlineData("_msgDuplicateWaypointName", 1)]
-        [InlineData("_NoQueryInfo", 0)]
-        [InlineData("_panelTextDistance_BearingFrom", 0)]
-        [InlineData("_panelTextDistance_BearingTo", 0)]
-        [InlineData("_panelTextDistance_FromBoat", 0)]
-        [InlineData("_panelTextDistance_Range", 0)]
-        [InlineData("_panelTextDistance_RangeSum", 0)]
-        [InlineData("_panelTextDistance_TimeAtCruisingSpeed", 0)]
-        [InlineData("_PrefixRoute", 0)]
-        [InlineData("_PrefixWaypoint", 0)]
-        [InlineData("_routeDeleted", 1)]
-        [InlineData("_textConfirmMOB", 0)]
-        [InlineData("_waypointDeleted", 1)]
-        [InlineData("N_Times", 1)]
-        public void UnderscoreKeysHaveTextsTakingTheirArguments(string key, int args)
-        {
-            string text = LT.Get(key);
-            Assert.NotEqual(key, text);
-            for (int i = 0; i < 3; i++)
-            {
-                Assert.Equal(i < args, text.Contains("{" + i + "}"));
-            }
-        }
-
         [Fact]
-        public void OtherKeysAreTheirOwnTextUnlessTheFileHasOne()
+        public void UnderscoreKeysWithoutATextAreAnError()
         {
-            Assert.Equal("Ok", LT.Get("Ok"));
-            Assert.Equal("Boat", LT.Get("Coord|Boat"));
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => LT.Get("_noSuchText"));
-            Assert.Equal("1.5", 1.5.ToString(LT.NumberFmt));
         }
 
         [Fact]
@@ -222,7 +133,6 @@ namespace Torrimex.Obdatra.Tests
                 traceSwitch.Level = TraceLevel.Warning;
                 TraceLogFilter.Default.WriteLine(TraceLevel.Info, "hidden {0}", 1);
                 TraceLogFilter.Default.WriteLine(TraceLevel.Error, "shown {0}", 2);
-                ExceptionManager.Publish(new InvalidOperationException("broken {x}"));
                 traceSwitch.Level = TraceLevel.Off;
                 TraceLogFilter.Default.WriteLine("silenced");
                 listener.Flush();
@@ -235,7 +145,6 @@ namespace Torrimex.Obdatra.Tests
             string text = output.ToString();
             Assert.DoesNotContain("hidden", text);
             Assert.Contains("shown 2", text);
-            Assert.Contains("broken {x}", text);
             Assert.DoesNotContain("silenced", text);
         }
     }

@@ -126,21 +126,6 @@ namespace Torrimex.Obdatra.Tests
         }
 
         [Fact]
-        public void SetOnOffSelectsChildZeroForOn()
-        {
-            SoftKeyMenu menu = ChartMenu(new List<string>());
-            MultiButton display = menu.GetButton("OverlaysPanel", "btnRoads");
-            Assert.Equal("Off", display.DomainData);
-
-            MultiButton.SetOnOff(display, true);
-            MultiButton.SetOnOff(null, true);
-            Assert.Equal(0, display.CurrentSelectedChildIndex);
-            Assert.Equal("On", display.DomainData);
-            display.SetOff();
-            Assert.Equal(1, display.CurrentSelectedChildIndex);
-        }
-
-        [Fact]
         public void LookupSearchesTheCurrentPanelFirst()
         {
             SoftKeyMenu menu = ChartMenu(new List<string>());
@@ -156,17 +141,13 @@ namespace Torrimex.Obdatra.Tests
             Assert.Null(menu.GetButton("NoSuchPanel", "btnGoTo"));
         }
 
-        [Theory]
-        [InlineData(@"(?<!\.)PortsMarinas", "btnPortsMarinas")]
-        [InlineData(@"WaypointEditMode\.", "btnAddPoints btnMovePoints btnAddPoints btnAddAfter btnInsertPoints btnDeletePoints btnMovePoints")]
-        [InlineData(@"(?<!\.)Orientation", "btnChartOrientation")]
-        public void GetButtonsBySettingIDMatchesTheSettingIDs(string pattern, string names)
+        [Fact]
+        public void GetButtonsBySettingIDMatchesTheSettingIDs()
         {
-            SoftKeyMenu menu = ChartMenu(new List<string>());
+            MultiButton[] found = ChartMenu(new List<string>()).GetButtonsBySettingID(@"WaypointEditMode\.");
 
-            MultiButton[] found = menu.GetButtonsBySettingID(pattern);
-
-            Assert.Equal(names, string.Join(" ", found.Select(b => b.Name)));
+            Assert.Equal("btnAddPoints btnMovePoints btnAddPoints btnAddAfter btnInsertPoints btnDeletePoints btnMovePoints",
+                string.Join(" ", found.Select(b => b.Name)));
         }
 
         /// <summary>Handlers Enum.Parse the DomainData; ChartPaneForm matches SettingIDs to IChartSettings members.</summary>

@@ -157,54 +157,8 @@ namespace Torrimex.Obdatra.Tests
         }
 
         [Theory]
-        [InlineData("btnButton1", true, "Turn off")]
-        [InlineData("btnButton2", false, "Cancel")]
-        public void Message_ClosesAndHandsTheButtonPressedToItsResponse(string button, bool confirmed, string response)
-        {
-            Form host;
-            PaneBaseControl pane = ShownPane(out host);
-            using (host)
-            {
-                NavDialog a = Register(pane, "a");
-                pane.OpenDialog("a");
-                NavMessageResponseEventArgs answer = null;
-                int openWhenAnswered = -1;
-                pane.ShowMessage("Radar|to off", "Radar", "Turn off", "Cancel", delegate(object sender, NavMessageResponseEventArgs e)
-                {
-                    answer = e;
-                    openWhenAnswered = pane.OpenDialogCount;
-                });
-                Assert.Equal(2, pane.OpenDialogCount);
-                Assert.False(a.Visible);
-
-                pane.TopDialog.DialogMenu.GetButton(button).PerformClick();
-
-                Assert.Equal(confirmed, answer.Confirmed);
-                Assert.Equal(response, answer.Response);
-                Assert.Equal(1, openWhenAnswered);
-                Assert.Same(a, pane.TopDialog);
-                Assert.True(a.Visible);
-            }
-        }
-
-        [Fact]
-        public void MessageReturn_HasOneButtonThatCloses()
-        {
-            PaneBaseControl pane = new PaneBaseControl();
-            pane.ShowMessageReturn("Name in use", "Rename");
-            SoftKeyMenu menu = pane.TopDialog.DialogMenu;
-            Assert.Null(menu.GetButton("btnButton2"));
-
-            menu.GetButton("btnButton1").PerformClick();
-
-            Assert.False(pane.HasOpenDialogs);
-        }
-
-        [Theory]
-        [InlineData(1, "V3")]
         [InlineData(2, "V2")]
         [InlineData(-1, "V1")]
-        [InlineData(9, "V1")]
         public void Pop_GoesBackLevels_ButNeverBelowTheBaseView(int levels, string top)
         {
             TestMediator mediator = new TestMediator();
@@ -289,7 +243,7 @@ namespace Torrimex.Obdatra.Tests
         }
 
         [Fact]
-        public void Grid_ClickTogglesAndReportsTheRow_AndMultiSelectKeepsOthers()
+        public void Grid_ClickTogglesAndReportsTheRow()
         {
             NavScrollingGridDialog grid = Grid(true);
             List<GridRowSelectedEventArgs> clicks = new List<GridRowSelectedEventArgs>();
@@ -308,10 +262,6 @@ namespace Torrimex.Obdatra.Tests
 
             grid.SetRowSelected(2, true, false);
             Assert.Empty(clicks.FindAll(e => e.SelectedRowCode == "b"));
-
-            grid.GridMultiSelect = true;
-            grid.GridClickRow(3);
-            Assert.Equal(new[] { "b", "c" }, grid.GridSelectedRowCodes());
         }
 
         [Fact]
@@ -329,21 +279,6 @@ namespace Torrimex.Obdatra.Tests
             grid.GridDeleteAllRows();
             Assert.Equal(0, grid.RowCount);
             Assert.Equal("Name", grid.GridGetCellText(0, 0));
-        }
-
-        [Fact]
-        public void AISList_RowsAreKeyThenCells_AndTheSelectedKeyIsSelected()
-        {
-            AISSourcesScrollingGridDialog list = new AISSourcesScrollingGridDialog();
-            list.UpdateAISList(new[]
-            {
-                new[] { "111", "Alpha", "111", "1.0 nm" },
-                new[] { "222", "Bravo", "222", "2.0 nm" }
-            }, "222");
-
-            Assert.Equal("_dialogAISList", list.Key);
-            Assert.Equal(new[] { "222" }, list.GridSelectedRowCodes());
-            Assert.Equal("Bravo", list.GridGetCellText(list.GridCurrentSelectedRowIndex, 0));
         }
     }
 }

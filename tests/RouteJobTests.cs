@@ -117,6 +117,16 @@ namespace Torrimex.Obdatra.Tests
                 Assert.Equal(route.Point(2).ID, Sel.SelectedRoutePoint);
                 d.Key(Keys.Home);
                 Assert.Equal(route.Point(0).ID, Sel.SelectedRoutePoint);
+                d.Press("btnRouteDetails");
+                d.Press("btnReturn");
+                Assert.Equal("V1B", d.ViewId);
+                d.Press("btnWarningZone");
+                d.Drag(d.ToScreen(route.Point(0).Position), d.ToScreen(d.At(-60, 0)));
+                d.Press("btnSetWarningZone");
+                Assert.True(SharedModuleManager.UserObjectHandler.UserObject(route.Point(0).WaypointID).WarningZonesRadius.InMeters > 0);
+                d.Press("btnRemoveWaypoint");
+                Assert.Equal("V1C", d.ViewId);
+                Assert.Equal(2, route.Count);
                 d.Click(leg);
                 Assert.Equal("V1C", d.ViewId);
                 Assert.Equal("Cancel|Follow|Route", d.Button("btnFollowRoute").Text);
@@ -125,7 +135,7 @@ namespace Torrimex.Obdatra.Tests
                 d.Click(leg);
                 GlobePoint first = route.Point(0).Position;
                 d.Press("btnReverseRoute");
-                Assert.True(Only().Point(2).Position.ExactlyEquals(first));
+                Assert.True(Only().Point(1).Position.ExactlyEquals(first));
                 d.Press("btnDeleteRoute");
                 d.Answer(false);
                 Assert.Single(Routes.GetCachedRouteIDs(true));
@@ -206,31 +216,6 @@ namespace Torrimex.Obdatra.Tests
                 d.Press("btnFinish");
                 Assert.Equal("Waypoint Details", d.Dialog.DialogTitle);
                 Assert.Empty(Routes.GetCachedRouteIDs(false));
-            }
-        }
-
-        [Fact]
-        public void ContextB_RemovePoint_DetailsReturn_WarningZone()
-        {
-            using (ChartDriver d = new ChartDriver())
-            {
-                GlobePoint p1 = d.At(0, 100), p2 = d.At(100, 0);
-                MakeRoute(d, -100, 0, 0, 100, 100, 0, 200, 100);
-                d.Click(p1);
-                d.Press("btnRemoveWaypoint");
-                Assert.Equal("V1C", d.ViewId);
-                d.Press("btnReturn");
-                d.Click(p2);
-                int depth = d.View.Depth;
-                d.Press("btnRouteDetails");
-                d.Press("btnReturn");
-                Assert.Equal("V1B", d.ViewId);
-                Assert.Equal(depth, d.View.Depth);
-                d.Press("btnWarningZone");
-                d.Drag(d.ToScreen(p2), d.ToScreen(d.At(40, 0)));
-                d.Press("btnSetWarningZone");
-                Assert.Equal("V1B", d.ViewId);
-                Assert.True(SharedModuleManager.UserObjectHandler.UserObject(Only().Point(1).WaypointID).WarningZonesRadius.InMeters > 0);
             }
         }
 

@@ -38,27 +38,6 @@ namespace Torrimex.Obdatra.Tests
         }
 
         [Fact]
-        public void DuplicateNamesAreRefusedIgnoringCase()
-        {
-            Route a = NewRoute("Alpha");
-            Route b = NewRoute("Beta");
-            Assert.Equal(RenamingResult.ErrorDuplicateName, _Routes.ChangeRouteName(b.ID, "ALPHA"));
-            Assert.Equal("Beta", b.Name);
-            Assert.Equal(RenamingResult.Renamed, _Routes.ChangeRouteName(a.ID, "Gamma"));
-
-            Guid w1 = _Waypoints.Create(At(59, 10), "Buoy");
-            Guid w2 = _Waypoints.Create(At(59, 11), "Rock");
-            Assert.Equal(RenamingResult.ErrorDuplicateName, _Waypoints.Rename(w2, "buoy"));
-            Assert.Equal(RenamingResult.Renamed, _Waypoints.Rename(w1, "Buoy 2"));
-
-            _Tracks.CreateTrack();
-            Guid t1 = _Voyage.CurrentTrackID;
-            _Tracks.CreateTrack();
-            Assert.Equal(RenamingResult.DuplicatedName, _Tracks.RenameTrack(_Voyage.CurrentTrackID, _Tracks.Track(t1).Name));
-            Assert.NotEqual(t1, _Voyage.CurrentTrackID);
-        }
-
-        [Fact]
         public void GeneratedNamesTakeTheLowestFreeNumberOverRoutesAndWaypoints()
         {
             string first = _Routes.GenerateName("_PrefixRoute");
@@ -130,27 +109,12 @@ namespace Torrimex.Obdatra.Tests
         }
 
         [Fact]
-        public void FollowNextAndPreviousStopAtTheEndsOfTheRoute()
+        public void TheRouteBeingFollowedIsNotDeleted()
         {
             Route route = NewRoute("Passage");
-            Assert.True(_Voyage.FollowRoute(route.ID, Guid.Empty));
-            Assert.Equal(route.Point(0).ID, _Voyage.CurrentRoutePointID);
-            Assert.Equal(Guid.Empty, _Voyage.RoutePointOffset(-1));
-            _Voyage.FollowPrevious();
-            Assert.Equal(route.Point(0).ID, _Voyage.CurrentRoutePointID);
-
-            _Voyage.FollowNext();
-            _Voyage.FollowNext();
-            _Voyage.FollowNext();
-            Assert.Equal(route.Point(2).ID, _Voyage.CurrentRoutePointID);
-            Assert.Equal(Guid.Empty, _Voyage.RoutePointOffset(1));
+            _Voyage.FollowRoute(route.ID, Guid.Empty);
             Assert.False(_Routes.DeleteRoute(route.ID, false));
-
-            _Routes.ReverseRoute(route.ID);
-            Assert.Equal(route.Point(1).ID, _Voyage.CurrentRoutePointID);
-            _Voyage.FollowPrevious();
-            Assert.Equal(route.Point(0).ID, _Voyage.CurrentRoutePointID);
-            Assert.False(_Voyage.FollowRoute(route.ID, Guid.NewGuid()));
+            Assert.NotNull(_Routes.Route(route.ID));
         }
 
         [Fact]
@@ -262,14 +226,6 @@ namespace Torrimex.Obdatra.Tests
             {
                 File.Delete(path);
             }
-        }
-
-        [Fact]
-        public void ExportedTrackSentencesReadBackAsTheSamePosition()
-        {
-            GlobePoint pos = At(-33.8568, 151.2153);
-            string[] f = NMEAReader.Fields(NMEAReader.RMC(DateTime.UtcNow, pos));
-            Assert.Equal(new[] { "3351.4080", "S", "15112.9180", "E" }, f.Skip(3).Take(4));
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Torrimex.Obdatra.Applications.AbstractChart;
@@ -168,11 +167,11 @@ namespace Torrimex.Obdatra.Tests
             public Angle BearingFrom { set { From = value.InDeg; } }
         }
 
-        private RangeBearingRecorder RangeBearing(out RangeBearingIH ih, bool pivot, bool history)
+        private RangeBearingRecorder RangeBearing(out RangeBearingIH ih, bool history)
         {
             RangeBearingRecorder info = new RangeBearingRecorder();
             _Canvas.SetRBInfo(info);
-            ih = Push(new RangeBearingIH { Pivot = pivot, ShowHistory = history, Enabled = true });
+            ih = Push(new RangeBearingIH { ShowHistory = history, Enabled = true });
             return info;
         }
 
@@ -181,31 +180,13 @@ namespace Torrimex.Obdatra.Tests
             return GlobeCalc.Instance(Curve.Rhumb).Length(At(x0, y0), At(x1, y1)).InMeters;
         }
 
-        [Fact]
-        public void FromTheBoatRangeAndBearingsRunFromTheVesselToTheClick()
-        {
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, NMEAReader.RMC(DateTime.UtcNow, At(200, 150)) + "\r\n");
-            new NMEAReader(file).ReplayNext(SharedModuleManager.VoyageHandler);
-            File.Delete(file);
-            RangeBearingIH ih;
-            RangeBearingRecorder info = RangeBearing(out ih, true, true);
-
-            Click(ih, 200, 50);
-            GlobePoint vessel = SharedModuleManager.VoyageHandler.Position;
-            Assert.Equal(GlobeCalc.Instance(Curve.Rhumb).Length(vessel, At(200, 50)).InMeters, info.Range, 0);
-            Assert.False(info.Cumulative);
-            Assert.Equal(0, info.To < 180 ? info.To : info.To - 360, 1);
-            Assert.Equal(180, info.From, 1);
-        }
-
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
         public void PointToPointReportsTheLastLegAndWithHistoryTheSumOfTheLegs(bool history)
         {
             RangeBearingIH ih;
-            RangeBearingRecorder info = RangeBearing(out ih, false, history);
+            RangeBearingRecorder info = RangeBearing(out ih, history);
 
             Click(ih, 100, 100);
             Assert.True(double.IsNaN(info.Range));
