@@ -29,17 +29,17 @@ namespace Torrimex.Obdatra.Tests
         {
             public readonly List<string> Calls = new List<string>();
 
-            [EventHandler(typeof(LocalMultipleInstancesResponseEventArgs))]
-            private void Response(Type type, bool response, bool timeout, string request)
+            [EventHandler(typeof(LocalFTCEventArgs))]
+            private void Rain(byte value)
             {
-                Calls.Add("base " + type.Name + " " + response + " " + timeout + " " + request);
+                Calls.Add("base rain " + value);
             }
         }
 
         private class Subscriber : BaseSubscriber
         {
-            [EventHandler(typeof(LocalMultipleInstancesResponseEventArgs))]
-            public void Throws(Type type, bool response, bool timeout, string request)
+            [EventHandler(typeof(LocalFTCEventArgs))]
+            public void Throws(byte value)
             {
                 throw new InvalidOperationException();
             }
@@ -55,8 +55,8 @@ namespace Torrimex.Obdatra.Tests
         {
             public int ThreadID;
 
-            [EventHandler(typeof(LocalMultipleInstancesResponseEventArgs), true)]
-            private void Response(Type type, bool response, bool timeout, string request)
+            [EventHandler(typeof(LocalFTCEventArgs), true)]
+            private void Rain(byte value)
             {
                 ThreadID = Thread.CurrentThread.ManagedThreadId;
             }
@@ -69,7 +69,7 @@ namespace Torrimex.Obdatra.Tests
             EventMediatorFacade.Subscribe(subscriber, true);
             try
             {
-                EventMediatorFacade.Publish(new LocalMultipleInstancesResponseEventArgs(typeof(string), true, false, "ev-r1"));
+                EventMediatorFacade.Publish(new LocalFTCEventArgs(7));
                 EventMediatorFacade.Publish(new LocalRouteEventArgs(Guid.NewGuid(), LocalRouteEventTypeEnum.Saved, "ev-s1"));
             }
             finally
@@ -78,7 +78,7 @@ namespace Torrimex.Obdatra.Tests
             }
             EventMediatorFacade.Publish(new LocalRouteEventArgs(Guid.NewGuid(), LocalRouteEventTypeEnum.Saved, "ev-s2"));
 
-            Assert.Equal(new[] { "base String True False ev-r1", "route ev-s1" }, subscriber.Calls.FindAll(c => c.Contains("ev-")));
+            Assert.Equal(new[] { "base rain 7", "route ev-s1" }, subscriber.Calls);
         }
 
         [Fact]
@@ -90,7 +90,7 @@ namespace Torrimex.Obdatra.Tests
             EventMediatorFacade.Subscribe(subscriber, false);
             try
             {
-                var publisher = new Thread(() => EventMediatorFacade.Publish(new LocalMultipleInstancesResponseEventArgs(typeof(int), false, true, "ui")));
+                var publisher = new Thread(() => EventMediatorFacade.Publish(new LocalFTCEventArgs(9)));
                 publisher.Start();
                 while (publisher.IsAlive)
                     Application.DoEvents();
@@ -111,7 +111,7 @@ namespace Torrimex.Obdatra.Tests
         {
             int calls = 0;
             MultiChangedEventHandler handler = new OfflineHandlingMultiChangedEventHandler((s, e) => calls++, onlineOnly).EventHandler;
-            FieldInfo field = typeof(NodeStatusRegister).GetField("<Online>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo field = typeof(NodeStatusRegister).GetField("_Online", BindingFlags.Instance | BindingFlags.NonPublic);
             object was = field.GetValue(NodeStatusRegister.Instance);
             field.SetValue(NodeStatusRegister.Instance, online);
             try

@@ -28,7 +28,7 @@ namespace Torrimex.Obdatra.Tests
 
 		private static void Online(bool online)
 		{
-			ChartDriver.SetField(ServerStatusTracking.NodeStatusRegister.Instance, "<Online>k__BackingField", online);
+			ChartDriver.SetField(ServerStatusTracking.NodeStatusRegister.Instance, "_Online", online);
 		}
 
 		private static void Fix()

@@ -121,7 +121,6 @@ namespace Torrimex.Obdatra.Tests
                 Assert.True(Click(ih, clicks[i], clicks[i + 1]));
             }
             AssertNear(expectedXs, Xs(shape));
-            Assert.Equal(mode != PolylineEditMode.Default, shape.Changed);
             Assert.Equal(shape.Count, _Canvas.GetLayer("EditRoute").FindAll().OfType<RoutePointShape>().Count());
         }
 

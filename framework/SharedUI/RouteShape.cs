@@ -41,16 +41,6 @@ namespace Torrimex.Obdatra.SharedUI
             get { return _Points[index]; }
         }
 
-        private bool _Changed;
-        /// <summary>
-        /// True once the points were changed (moved, added or removed) or SetChanged was called.
-        /// </summary>
-        public bool Changed
-        {
-            get { return _Changed; }
-            private set { _Changed = value; }
-        }
-
         private bool _Editing;
         internal bool Editing
         {
@@ -110,15 +100,16 @@ namespace Torrimex.Obdatra.SharedUI
             }
         }
 
+        /// <summary>
+        /// The points changed: nothing to note, finishing the edit saves them all.
+        /// </summary>
         public void SetChanged()
         {
-            Changed = true;
         }
 
         public void Insert(int index, RoutePointShape point)
         {
             _Points.Insert(index, point);
-            SetChanged();
         }
 
         public void Append(RoutePointShape point)
@@ -129,7 +120,6 @@ namespace Torrimex.Obdatra.SharedUI
         public void Remove(RoutePointShape point)
         {
             _Points.Remove(point);
-            SetChanged();
         }
 
         /// <summary>

@@ -10,22 +10,29 @@ namespace Torrimex.Obdatra.SharedUI
     /// A waypoint: its icon in its colour, with its name and, below it, its depth and temperature when its flags ask.
     /// Between BeginEdit and EndEdit it is dragged locally; the caller saves the new position.
     /// </summary>
-    public class UserObjectShape : ShapeBase, global::Torrimex.Obdatra.Geo.IPosition
+    public class UserObjectShape : ShapeBase, IPosition
     {
         private const int Half = ChartIcons.Size / 2;
 
+        private readonly Guid _ID;
+        private GlobePoint _Position;
         private bool _Editing;
 
         public UserObjectShape(UserObject userObject)
         {
-            ID = userObject.ID;
-            Position = userObject.Position;
-            Label = userObject.Name;
+            _ID = userObject.ID;
+            _Position = userObject.Position;
         }
 
-        public Guid ID { get; }
+        public Guid ID
+        {
+            get { return _ID; }
+        }
 
-        public GlobePoint Position { get; private set; }
+        public GlobePoint Position
+        {
+            get { return _Position; }
+        }
 
         public void BeginEdit()
         {
@@ -92,7 +99,7 @@ namespace Torrimex.Obdatra.SharedUI
 
         public override void Move(GlobePoint pos)
         {
-            Position = pos;
+            _Position = pos;
         }
     }
 }

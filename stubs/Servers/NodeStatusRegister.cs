@@ -11,7 +11,11 @@ namespace Torrimex.Obdatra.ServerStatusTracking
             get { return _Instance; }
         }
 
-        public bool Online { get; } = Setting("NodeOnline");
+        private readonly bool _Online = Setting("NodeOnline");
+        public bool Online
+        {
+            get { return _Online; }
+        }
 
         /// <summary>
         /// A yes/no setting of this node from the application settings; true when it is not set.

@@ -21,6 +21,9 @@ namespace Torrimex.Obdatra.Applications.Common
         private readonly Dictionary<string, NavDialog> _Dialogs = new Dictionary<string, NavDialog>();
         private readonly List<NavDialog> _Stack = new List<NavDialog>();
         private bool _BorderVisible;
+        private ControllerBase _Controller;
+        private string _PaneSubType;
+        private bool _Available;
 
         protected Panel pnlPane;
         public ObdatraPanel pnlMenus;
@@ -74,7 +77,11 @@ namespace Torrimex.Obdatra.Applications.Common
             }
         }
 
-        public ControllerBase Controller { get; set; }
+        public ControllerBase Controller
+        {
+            get { return _Controller; }
+            set { _Controller = value; }
+        }
 
         public ObdatraTheme CurrentTheme
         {
@@ -102,10 +109,18 @@ namespace Torrimex.Obdatra.Applications.Common
             get { return _Stack.Count == 0 ? null : _Stack[_Stack.Count - 1]; }
         }
 
-        public string PaneSubType { get; set; }
+        public string PaneSubType
+        {
+            get { return _PaneSubType; }
+            set { _PaneSubType = value; }
+        }
 
         /// <summary>False when the application could not serve the pane fully (e.g. its server is offline).</summary>
-        public bool Available { get; internal set; }
+        public bool Available
+        {
+            get { return _Available; }
+            internal set { _Available = value; }
+        }
 
         /// <summary>True while the pane is the active one (its border shows).</summary>
         public bool BorderVisible

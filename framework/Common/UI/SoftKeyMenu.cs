@@ -25,7 +25,7 @@ namespace Torrimex.Obdatra.Common.UI
 
         public SoftKeyPanel CurrentPanel
         {
-            get { return _Subpanel ?? _Current; }
+            get { return _Subpanel != null ? _Subpanel : _Current; }
         }
 
         public bool HasSubpanel
