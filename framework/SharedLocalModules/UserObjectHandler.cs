@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using Torrimex.Obdatra.Common.UnitConversion;
 using Torrimex.Obdatra.Geo;
@@ -35,7 +34,19 @@ namespace Torrimex.Obdatra.SharedLocalModules
             {
                 return null;
             }
-            return UserObject(routePoint.WaypointID) ?? _Objects.Values.FirstOrDefault(uo => uo.Position.ExactlyEquals(routePoint.Position));
+            UserObject referenced = UserObject(routePoint.WaypointID);
+            if (referenced != null)
+            {
+                return referenced;
+            }
+            foreach (UserObject uo in _Objects.Values)
+            {
+                if (uo.Position.ExactlyEquals(routePoint.Position))
+                {
+                    return uo;
+                }
+            }
+            return null;
         }
 
         public Guid Create(GlobePoint pos, string name)
@@ -65,7 +76,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public void Move(Guid id, GlobePoint pos)
         {
-            Update(id, uo =>
+            Update(id, delegate(UserObject uo)
             {
                 uo.Position = pos;
                 uo.TDPair = new TDPair();
@@ -76,7 +87,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
         public void Move(Guid id, TDPair tds)
         {
             short gri = GlobalProperties.Instance.NavigationGRIIndex;
-            Update(id, uo =>
+            Update(id, delegate(UserObject uo)
             {
                 uo.Position = tds.ToPosition(gri, uo.Position);
                 uo.TDPair = tds;
@@ -98,13 +109,16 @@ namespace Torrimex.Obdatra.SharedLocalModules
             {
                 return RenamingResult.NotFound;
             }
-            if (_Objects.Values.Any(o => o != uo && RouteHandler.SameName(o.Name, name)))
+            foreach (UserObject o in _Objects.Values)
             {
-                return RenamingResult.ErrorDuplicateName;
+                if (o != uo && RouteHandler.SameName(o.Name, name))
+                {
+                    return RenamingResult.ErrorDuplicateName;
+                }
             }
             if (uo.Name != name)
             {
-                Update(id, o =>
+                Update(id, delegate(UserObject o)
                 {
                     o.Name = name;
                     o.AutoDelete = false;
@@ -115,16 +129,16 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public void SetNotes(Guid id, string notes)
         {
-            Update(id, uo =>
+            Update(id, delegate(UserObject uo)
             {
-                uo.Notes = notes ?? string.Empty;
+                uo.Notes = notes == null ? string.Empty : notes;
                 uo.AutoDelete &= uo.Notes.Length == 0;
             });
         }
 
         public void SetImage(Guid id, string imageKey, int color)
         {
-            Update(id, uo =>
+            Update(id, delegate(UserObject uo)
             {
                 uo.ImageID = imageKey;
                 uo.ColorID = (byte)color;
@@ -133,7 +147,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public void SaveFlags(Guid id, UserObjectFlags mask, UserObjectFlags value)
         {
-            Update(id, uo => uo.UserFlags = (uo.UserFlags & ~mask) | (value & mask));
+            Update(id, delegate(UserObject uo) { uo.UserFlags = (uo.UserFlags & ~mask) | (value & mask); });
         }
 
         /// <summary>
@@ -141,7 +155,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
         /// </summary>
         public void SetWarningZone(Guid id, GlobeArea area, ZoneFlags flags)
         {
-            Update(id, uo =>
+            Update(id, delegate(UserObject uo)
             {
                 uo.WarningZones = area;
                 uo.AutoDelete &= area == null;
@@ -160,12 +174,20 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public Guid[] GetCachedUserObjectIDs()
         {
-            return _Objects.Keys.ToArray();
+            return new List<Guid>(_Objects.Keys).ToArray();
         }
 
         public Guid[] GetDisplayedUserObjectIDs()
         {
-            return _Objects.Values.Where(uo => uo.Display).Select(uo => uo.ID).ToArray();
+            List<Guid> ids = new List<Guid>();
+            foreach (UserObject uo in _Objects.Values)
+            {
+                if (uo.Display)
+                {
+                    ids.Add(uo.ID);
+                }
+            }
+            return ids.ToArray();
         }
 
         /// <summary>
@@ -175,12 +197,15 @@ namespace Torrimex.Obdatra.SharedLocalModules
         {
             IGlobeCalc calc = GlobeCalc.Instance(Curve.Rhumb);
             StringBuilder text = new StringBuilder();
-            foreach (UserObject uo in _Objects.Values.Where(o => o.Display && calc.Length(pos, o.Position).InMeters <= range.InMeters))
+            foreach (UserObject uo in _Objects.Values)
             {
-                text.AppendLine().AppendFormat(NauticalFormatProvider.Instance, "{0}  {1:ns.Latitude} {2:ns.Longitude}", uo.Name, uo.Position.LatDeg, uo.Position.LonDeg);
-                if (uo.Notes.Length > 0)
+                if (uo.Display && calc.Length(pos, uo.Position).InMeters <= range.InMeters)
                 {
-                    text.AppendLine().Append(uo.Notes);
+                    text.AppendLine().AppendFormat(NauticalFormatProvider.Instance, "{0}  {1:ns.Latitude} {2:ns.Longitude}", uo.Name, uo.Position.LatDeg, uo.Position.LonDeg);
+                    if (uo.Notes.Length > 0)
+                    {
+                        text.AppendLine().Append(uo.Notes);
+                    }
                 }
             }
             return new ChartObjectInfo(text.ToString(), null);
@@ -200,7 +225,14 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         internal bool NameInUse(string name)
         {
-            return _Objects.Values.Any(uo => RouteHandler.SameName(uo.Name, name));
+            foreach (UserObject uo in _Objects.Values)
+            {
+                if (RouteHandler.SameName(uo.Name, name))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private void Update(Guid id, Action<UserObject> change)

@@ -47,12 +47,47 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public event EventHandler VoyageChanged;
 
-        public GlobePoint Position { get; private set; }
-        public Vector Ground { get; private set; }
-        public Guid CurrentRouteID { get; private set; }
-        public Guid CurrentRoutePointID { get; private set; }
-        public Guid CurrentTrackID { get; internal set; }
-        public string NMEAFile { get; set; }
+        private GlobePoint _Position;
+        public GlobePoint Position
+        {
+            get { return _Position; }
+            private set { _Position = value; }
+        }
+
+        private Vector _Ground;
+        public Vector Ground
+        {
+            get { return _Ground; }
+            private set { _Ground = value; }
+        }
+
+        private Guid _CurrentRouteID;
+        public Guid CurrentRouteID
+        {
+            get { return _CurrentRouteID; }
+            private set { _CurrentRouteID = value; }
+        }
+
+        private Guid _CurrentRoutePointID;
+        public Guid CurrentRoutePointID
+        {
+            get { return _CurrentRoutePointID; }
+            private set { _CurrentRoutePointID = value; }
+        }
+
+        private Guid _CurrentTrackID;
+        public Guid CurrentTrackID
+        {
+            get { return _CurrentTrackID; }
+            internal set { _CurrentTrackID = value; }
+        }
+
+        private string _NMEAFile;
+        public string NMEAFile
+        {
+            get { return _NMEAFile; }
+            set { _NMEAFile = value; }
+        }
 
         /// <summary>
         /// The depth sounder's depth below the surface, Unknown until it reports.
@@ -113,7 +148,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
             set
             {
                 _Replay.Stop();
-                string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (NMEAFile ?? string.Empty).Trim());
+                string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (NMEAFile == null ? string.Empty : NMEAFile).Trim());
                 if (value && File.Exists(path))
                 {
                     _Reader = new NMEAReader(path);
@@ -124,12 +159,12 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public Distance DistanceToActive
         {
-            get { return Leg(p => GlobeCalc.Instance(p.Route.Curve).Length(Position, p.Position), Distance.Zero); }
+            get { return Leg(delegate(RoutePoint p) { return GlobeCalc.Instance(p.Route.Curve).Length(Position, p.Position); }, Distance.Zero); }
         }
 
         public Angle BearingToActive
         {
-            get { return Leg(p => GlobeCalc.Instance(p.Route.Curve).Course(Position, p.Position), Angle.Zero); }
+            get { return Leg(delegate(RoutePoint p) { return GlobeCalc.Instance(p.Route.Curve).Course(Position, p.Position); }, Angle.Zero); }
         }
 
         /// <summary>
@@ -139,7 +174,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
         {
             get
             {
-                return Leg(p =>
+                return Leg(delegate(RoutePoint p)
                 {
                     IGlobeCalc calc = GlobeCalc.Instance(p.Route.Curve);
                     Angle off = calc.Course(_Origin, Position) - calc.Course(_Origin, p.Position);

@@ -34,9 +34,26 @@ namespace Torrimex.Obdatra.SharedLocalModules
                 Value = FactoryValue;
             }
 
-            public byte Mode { get; private set; }
-            public byte Value { get; private set; }
-            public bool RangeRider { get; private set; }
+            private byte _Mode;
+            public byte Mode
+            {
+                get { return _Mode; }
+                private set { _Mode = value; }
+            }
+
+            private byte _Value;
+            public byte Value
+            {
+                get { return _Value; }
+                private set { _Value = value; }
+            }
+
+            private bool _RangeRider;
+            public bool RangeRider
+            {
+                get { return _RangeRider; }
+                private set { _RangeRider = value; }
+            }
 
             public void Set(byte mode, byte value)
             {
@@ -67,9 +84,13 @@ namespace Torrimex.Obdatra.SharedLocalModules
         }
 
         private readonly Adjustment _Gain = new Adjustment(
-            m => new LocalControlGainEventArgs(m), r => new LocalGainRangeRiderModeChangedEventArgs(r), v => new LocalGainEventArgs(v));
+            delegate(int m) { return new LocalControlGainEventArgs(m); },
+            delegate(bool r) { return new LocalGainRangeRiderModeChangedEventArgs(r); },
+            delegate(byte v) { return new LocalGainEventArgs(v); });
         private readonly Adjustment _Sea = new Adjustment(
-            m => new LocalControlSTCSeaEventArgs(m), r => new LocalSeaRangeRiderModeChangedEventArgs(r), v => new LocalSTCSeaEventArgs(v));
+            delegate(int m) { return new LocalControlSTCSeaEventArgs(m); },
+            delegate(bool r) { return new LocalSeaRangeRiderModeChangedEventArgs(r); },
+            delegate(byte v) { return new LocalSTCSeaEventArgs(v); });
         private RadarStatusEnum _Status = RadarStatusEnum.StandBy;
         private byte _STCRainValue;
         private ushort _ZeroBearingOffset;
@@ -79,7 +100,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         public RadarHandler()
         {
-            Range = Distance.Meters(RangeNM * 1852);
+            _Range = Distance.Meters(RangeNM * 1852);
         }
 
         public RadarStatusEnum Status
@@ -101,7 +122,11 @@ namespace Torrimex.Obdatra.SharedLocalModules
             }
         }
 
-        public Distance Range { get; }
+        private readonly Distance _Range;
+        public Distance Range
+        {
+            get { return _Range; }
+        }
 
         public bool IsInSimulateMode
         {
