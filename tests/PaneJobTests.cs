@@ -197,6 +197,10 @@ namespace Torrimex.Obdatra.Tests
 				d.Press("btnOverlayEnabled");
 				Assert.False(d.Dialog != null || Charts.GetSupplementaryDatabases()[fishing].Enabled);
 				Charts.SetLayerEnabled(190, true);
+				d.Press("btnReturn");
+				d.Choose("btnChartView", "Ch.Shared1");
+				d.Press("btnOverlays");
+				Assert.Equal("Off", Text(d, "btnRoads"));
 			}
 		}
 

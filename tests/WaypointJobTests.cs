@@ -218,6 +218,11 @@ namespace Torrimex.Obdatra.Tests
                 d.Press("btnFindOnChart");
                 Assert.Equal(Waypoints.UserObject(anchorage).Position.LatDeg, d.Canvas.Center.LatDeg, 6);
                 Assert.Equal("V101", d.ViewId);
+
+                d.Press("btnWaypointsRoutesTracks", "btnWaypointLibrary");
+                ((NavScrollingGridDialog)d.Dialog).GridClickRow(1);
+                d.Press("btnGoToWaypoint", "btnWaypointLibrary");
+                Assert.Equal("Normal Disabled", d.Button("btnWaypointDetails").State + " " + d.Button("btnGoToWaypoint").State);
             }
         }
 

@@ -391,8 +391,8 @@ namespace Torrimex.Obdatra.Applications.AbstractChart
 
         public bool IsWaypointActive(Guid waypointID)
         {
-            RoutePoint active = SharedModuleManager.RouteHandler.ActiveRoutePoint();
-            return active != null && active.WaypointID == waypointID;
+            UserObject active = SharedModuleManager.UserObjectHandler.UserObject(SharedModuleManager.RouteHandler.ActiveRoutePoint());
+            return active != null && active.ID == waypointID;
         }
 
         public bool IsWaypointOnChart(Guid waypointID)

@@ -229,6 +229,7 @@ namespace Torrimex.Obdatra.Applications.Chart
             Init("btnPhotoOverlay", CanvasSetting.PhotoOverlay); 
             Init("btnTidalFlowCurrents", CanvasSetting.TidesCurrents);
             Init("btnPortsMarinas", CanvasSetting.PortsMarinas);
+            Init("btnRoads", CanvasSetting.RoadsPOI);
 
             SetRadarOverlayButtonState();
             SetRadarOverlayButtonValue(true);
