@@ -118,7 +118,7 @@ namespace Torrimex.Obdatra.Tests
             RouteEditIH ih = Push(new RouteEditIH(shape, "EditRoute") { Mode = mode, SelectMultiple = false });
             for (int i = 0; i < clicks.Length; i += 2)
             {
-                Assert.True(Click(ih, clicks[i], clicks[i + 1]));
+                Assert.Equal(mode != PolylineEditMode.Default, Click(ih, clicks[i], clicks[i + 1]));
             }
             AssertNear(expectedXs, Xs(shape));
             Assert.Equal(shape.Count, _Canvas.GetLayer("EditRoute").FindAll().OfType<RoutePointShape>().Count());

@@ -100,6 +100,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
         {
             _MarkerPosition = GlobePoint.Zero;
             _SelectedTide = Guid.Empty;
+            _SelectedTrack = Guid.Empty;
             Select(Guid.Empty, Guid.Empty, Guid.Empty, false);
         }
 

@@ -85,7 +85,7 @@ namespace Torrimex.Obdatra.UICanvas.InteractionHandlers
 
         public override bool MouseDown(object sender, MouseEventArgs ev, ref bool sticky)
         {
-            if (ev.Button != MouseButtons.Left || _Shape == null)
+            if (ev.Button != MouseButtons.Left || _Shape == null || Mode == PolylineEditMode.Default)
             {
                 return false;
             }
@@ -121,7 +121,7 @@ namespace Torrimex.Obdatra.UICanvas.InteractionHandlers
                 }
                 return true;
             }
-            if (MouseOver)
+            if (MouseOver && _Shape != null)
             {
                 Canvas.SetCursor(PointAt(g, ev.Location) != null ? CursorManager.Instance.MoveCursor : CursorManager.Instance.EditCursor);
             }
