@@ -231,6 +231,19 @@ namespace Torrimex.Obdatra.Tests
                 Application.DoEvents();
                 Assert.IsType<NavMessageDialog>(d.Dialog);
                 Assert.Equal("Route Details", d.Dialog.DialogTitle);
+                d.Answer(true);
+                Assert.Null(d.Dialog);
+
+                MakeRoute(d, -100, 0, 0, 100);
+                d.Click(d.At(-50, 50));
+                d.Press("btnRouteDetails");
+                Grid(d).GridClickRow(1);
+                d.Press("btnWaypointDetails");
+                Routes.DeleteRoute(Only().ID, true);
+                Application.DoEvents();
+                Assert.Equal("Route Details", d.Dialog.DialogTitle);
+                d.Answer(true);
+                Assert.Null(d.Dialog);
             }
         }
     }

@@ -204,6 +204,14 @@ namespace Torrimex.Obdatra.Tests
                     run("?4/"), Voyage.PositionGenerator.ToString(), run("?1/"), run("?5/"), run("?6/") };
                 Assert.Equal(new[] { "Voyage.nmea start", "True", "Pos 47.61800 -122.39300 valid", "stop", "False",
                     "0 error(s)", "0 error(s)", "Route and UserObject cache refresh" }, seen);
+
+                Guid route = SharedModuleManager.RouteHandler.CreateRoute("R1");
+                SharedModuleManager.RouteHandler.FinishEditRoute(route, new Guid[2], new[] { d.At(-100, 0), d.At(-200, 0) }, new Guid[2], null);
+                Voyage.FollowRoute(route, Guid.Empty);
+                d.Canvas.GetLayer("ActiveRoute").Add(new RoutePointShape(null, d.At(-150, 50)));
+                string check = run("?1/"), repair = run("?5/");
+                Assert.True(check.Contains("E218") && !check.Contains("E999"), check);
+                Assert.True(repair.Contains("E304") && !repair.Contains("E999"), repair);
                 Func<string, Form> form = name => Application.OpenForms.Cast<Form>().First(f => f.Text == name);
                 run("?0/***");
                 form("Properties").Close();

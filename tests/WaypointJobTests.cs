@@ -238,6 +238,17 @@ namespace Torrimex.Obdatra.Tests
                 Assert.Contains("Rock", Message(d));
                 d.Answer(true);
                 Assert.Null(d.Dialog);
+
+                id = Waypoints.Create(d.Canvas.Center, "Reef");
+                Waypoints.Create(d.At(100, 0), "Rock");
+                d.Click(d.Canvas.Center);
+                d.Press("btnWaypointDetails");
+                d.Type(0, "Rock");
+                Assert.Contains("already exists", Message(d));
+                Waypoints.Delete(id);
+                Assert.Contains("Reef", Message(d));
+                d.Answer(true);
+                Assert.Null(d.Dialog);
             }
         }
     }

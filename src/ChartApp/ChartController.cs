@@ -543,6 +543,7 @@ namespace Torrimex.Obdatra.Applications.Chart
             UserObject wp = SharedModuleManager.UserObjectHandler.UserObject(wpid);
             if (wp == null || !wp.Display) {
                 SharedModuleManager.UserObjectHandler.Show(wpid, Canvas.SettingsID);
+                wp = SharedModuleManager.UserObjectHandler.UserObject(wpid);
             }
             return wp;
         }

@@ -41,6 +41,8 @@ namespace Torrimex.Obdatra.Applications.Chart
         {
             if (_Shape == null)
             {
+                _IsUserObject = false;
+                _Shape2 = null;
                 Guid uo_id = SharedModuleManager.SelectionHandler.SelectedWaypoint;
                 Layer layer;
 

@@ -413,11 +413,11 @@ namespace Torrimex.Obdatra.Applications.Chart
                         Guid managedWaypointId = (Guid)data;
                         dialog.GridAddRow(managedWaypointId.ToString(), (String[])objectRow);
                         if (objectImage != null)
-                            dialog.GridSetCellImage(rowIndex + 1, 1, objectImage);
+                            dialog.GridSetCellImage(dialog.RowCount, 1, objectImage);
 
                         if (managedWaypointId == selectedWPId)
                         {
-                            newSelectedRowIndex = rowIndex + 1;
+                            newSelectedRowIndex = dialog.RowCount;
                         }
                     }
                     catch { }

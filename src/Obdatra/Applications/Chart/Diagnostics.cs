@@ -196,7 +196,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 						else if (shape is RoutePointShape)
 						{
 							pointShape = (RoutePointShape) shape;
-							if (pointShape.RouteShape.ID != current)
+							if (pointShape.RouteShape != null && pointShape.RouteShape.ID != current)
 								Error(242, "Route point '{0}' of non-current route {1} in {2}", pointShape, current, "ActiveRoute");
 						}
 						else
@@ -231,7 +231,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 						else if (shape is RoutePointShape)
 						{
 							pointShape = (RoutePointShape) shape;
-							if (pointShape.RouteShape.ID != editedId)
+							if (pointShape.RouteShape != null && pointShape.RouteShape.ID != editedId)
 								Error(252, "Route point '{0}' of non-edited route {1} in {2}", pointShape, editedId, "EditRoute");
 						}
 						else
@@ -338,7 +338,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 					if(uoShape == null)
 						Error(222, logPrefix + "UserObjectShape missing (red x), referenced by: " + routePointShape);
 
-					else
+					else if(uo != null)
 					{
 						if(!uoShape.Position.ExactlyEquals(routePointShape.Position))
 							Error(223, logPrefix + "Position mismatch (purple ^) RPS {0} != UO {1}, {2}",
@@ -463,8 +463,8 @@ namespace Torrimex.Obdatra.Applications.Chart
 					{
 						for (int j = 0; j < routeShape.Count; j++)
 						{
-							routePointShape = (RoutePointShape) routeShape[j];
-							if(layer.FindFirst(new SearchByRoutePointID(routePointShape.RoutePointID)) == null)
+							routePointShape = routeShape[j] as RoutePointShape;
+							if(routePointShape == null || layer.FindFirst(new SearchByRoutePointID(routePointShape.RoutePointID)) == null)
 							{
 								removeRouteShape = routeShape;
 								break;
@@ -497,7 +497,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 				removePointShape = shape as RoutePointShape;
 				if(removePointShape != null)
 				{
-					if(!validRouteShapes.ContainsKey(removePointShape.RouteShape))
+					if(removePointShape.RouteShape == null || !validRouteShapes.ContainsKey(removePointShape.RouteShape))
 					{
 						layer.Remove(removePointShape);
 						Error(304, "{0}Removed RPS {1}", logPrefix, removePointShape.RoutePointID);

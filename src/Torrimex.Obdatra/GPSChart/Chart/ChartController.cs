@@ -278,6 +278,7 @@ namespace Torrimex.Obdatra.Applications.Chart
          else
             {
             _dialogWaypointDetails.ConfirmationToEditTDsNeededDelegate = null;
+            _dialogWaypointDetails.ConfirmationToEditLatLonNeededDelegate = null;
             _dialogWaypointDetails.TDsVisible = false;
             }
          }

@@ -73,7 +73,8 @@ namespace Torrimex.Obdatra.Applications.Chart
 
                 lock( _Canvas )
                 {
-                    visible = true;
+                    Layer radarLayer = ((Canvas)_Canvas).GetLayer( RadarLayerEnum.RadarLayer.ToString() );
+                    visible = radarLayer != null && radarLayer.Enabled;
                 }
 
                 return visible;

@@ -17,6 +17,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         public UpDownValue(int preserved, int fraction, int min, int max)
         {
             _PreservedValue = preserved;
+            _Value = preserved;
             _Max = max;
             _Min = min;
             _Fraction = fraction;

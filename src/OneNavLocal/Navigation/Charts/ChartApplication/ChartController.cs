@@ -338,7 +338,7 @@ namespace Torrimex.Obdatra.Applications.Chart
             int index = s.IndexOf('.') + 1;
             string st = s.Substring(index);
 
-            return (WaypointEditMode)Enum.Parse(enumType, st);
+            return (Enum)Enum.Parse(enumType, st);
         }
 
         private void InitRadioButtons(string radioGroup, Enum val)
@@ -418,11 +418,13 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         public void RemoveRouteDialog(Guid routeID)
         {
-            if (_ChartPane.IsDialogOnTop(_dialogRouteDetails.Key))
+            if (_ChartPane.IsDialogOnStack(_dialogRouteDetails.Key))
             {
                 if (_dialogRouteDetails.ID == routeID)   // routeID was the displayed route to delete
                 {
                     string title = _dialogRouteDetails.GridTextBoxContent;
+                    while (!_ChartPane.IsDialogOnTop(_dialogRouteDetails.Key))
+                        ReturnDialog();
                     ReturnDialog();
                     string routeDeleted = LT.Get("_routeDeleted").Replace('|', '\n');
                     _ChartPane.ShowMessageReturn(String.Format(routeDeleted, title), LT.Get("Route Details"));
@@ -499,6 +501,8 @@ namespace Torrimex.Obdatra.Applications.Chart
                 if (_dialogWaypointDetails.ID == wpid)   // wpid was the displayed waypoint to delete
                 {
                     string label = _dialogWaypointDetails.TextBox1Content;
+                    while (!_ChartPane.IsDialogOnTop(_dialogWaypointDetails.Key))
+                        ReturnDialog();
                     ReturnDialog();
                     string waypointDeleted = LT.Get("_waypointDeleted").Replace('|', '\n');
                     _ChartPane.ShowMessageReturn(String.Format(waypointDeleted, label),

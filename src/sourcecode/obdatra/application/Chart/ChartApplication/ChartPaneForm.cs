@@ -615,6 +615,7 @@ namespace Torrimex.Obdatra.Applications.Chart
           }
         }
         canvas.UserInitiatedZoom(factor, focus);            
+        handled = true;
       }
       return handled;
     }
@@ -645,6 +646,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         }
 
         canvas.Redraw();
+        handled = true;
       }
       return handled;
     }
