@@ -79,7 +79,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                     infoLayer.Add(new ObjectInfoShape(Canvas, pos, coi, 21, 23));
                 }
             }
-            infoLayer.Add(new PositionMarker(1, 0, 2, pos));
+            infoLayer.Add(new PositionMarker(PositionMarker.Symbol.Cross, Pen.Gray, Font.GeneralPane, pos));
             GoSub("V1D");
         }
         #endregion Find lat/lon
@@ -143,11 +143,11 @@ namespace Torrimex.Obdatra.Applications.Chart
         private void FinishWarningZone(bool adjust)
         {
             var ih = (WarningZoneIH)Canvas.ViewHandler.CurrentInteractionHandler;
-            const double FATTY_METERS = 1.0;  // areas smaller than this are considered empty
-            GlobeArea ga = adjust && ih.Circle.Radius.InMeters > FATTY_METERS ? ih.Circle : null;
+            const double EMPTY_ZONE_METERS = 1.0;  // areas smaller than this are considered empty
+            GlobeArea zoneArea = adjust && ih.Circle.Radius.InMeters > EMPTY_ZONE_METERS ? ih.Circle : null;
 
             ZoneFlags zoneflags = ((ih.UserObject.Flags & ObjectFlags.AllowCache) != 0) ? ZoneFlags.EntryZone | ZoneFlags.CollisionZone : ZoneFlags.EntryZone;
-            SharedModuleManager.UserObjectHandler.SetWarningZone(ih.UserObject.ID, ga, zoneflags);
+            SharedModuleManager.UserObjectHandler.SetWarningZone(ih.UserObject.ID, zoneArea, zoneflags);
             ReturnWarningZone(ih);
         }
 
@@ -212,12 +212,12 @@ namespace Torrimex.Obdatra.Applications.Chart
         {
             UpdateRouteDetailsButtons();
 
-            string[] rpGuidString = _dialogRouteDetails.GridSelectedRowCodes();
+            string[] rowCodes = _dialogRouteDetails.GridSelectedRowCodes();
 
             SelectionHandler sh = SharedModuleManager.SelectionHandler;
-            if (rpGuidString != null && rpGuidString.Length > 0)
+            if (rowCodes != null && rowCodes.Length > 0)
             {
-                sh.SelectedRoutePoint = new System.Guid(rpGuidString[0]);
+                sh.SelectedRoutePoint = new System.Guid(rowCodes[0]);
                 sh.SelectedWaypoint = Guid.Empty;
             }
             else
@@ -279,7 +279,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         private void DoRemoveRoutePoint(object sender, MultiChangedEventArgs e)
         {
-            RouteType ignoredRouteType = RemoveRoutePoint();
+            RemoveRoutePoint();
         }
 
         /// <summary>
@@ -295,7 +295,7 @@ namespace Torrimex.Obdatra.Applications.Chart
             try {
                 var rh = SharedModuleManager.RouteHandler;
                 var sh = SharedModuleManager.SelectionHandler;
-                var ouh = SharedModuleManager.UserObjectHandler;
+                var uoHandler = SharedModuleManager.UserObjectHandler;
                 Guid selectedRouteId = sh.SelectedRoute;
                 Guid selectedRoutePoint = sh.SelectedRoutePoint;
 
@@ -310,11 +310,11 @@ namespace Torrimex.Obdatra.Applications.Chart
                 // delete it if it is auto delete and no longer used anywhere
                 Guid wpId = rp.WaypointID;
                 if (wpId != Guid.Empty) {
-                    UserObject uo = ouh.UserObject(wpId);
+                    UserObject uo = uoHandler.UserObject(wpId);
                     if (uo != null && uo.AutoDelete) {
                         int references = rh.WaypointReferences(rp.WaypointID).Length;
                         if (references == 1) {
-                            ouh.Delete(wpId);
+                            uoHandler.Delete(wpId);
                         }
                     }
                 }                                
@@ -380,10 +380,8 @@ namespace Torrimex.Obdatra.Applications.Chart
             if (!SharedModuleManager.LeaseHandler.IsOtherEditingSelectedRoute())
             {
                 Route route = SharedModuleManager.RouteHandler.Route(SharedModuleManager.SelectionHandler.SelectedRoute);
-                var grid = _dialogRouteDetails.GridSelectedRowCodes();
-                string rpGuidString = grid[0];
-                RoutePoint wpt = route.Point(new Guid(rpGuidString));
-                PopulateWaypointDetails(wpt);
+                RoutePoint routePoint = route.Point(new Guid(_dialogRouteDetails.GridSelectedRowCodes()[0]));
+                PopulateWaypointDetails(routePoint);
                 GoSubDialog("_dialogWaypointDetails");
             }
             else
@@ -398,17 +396,17 @@ namespace Torrimex.Obdatra.Applications.Chart
         /// </summary>
         private bool UpdateRouteDetailsButtons()
         {
-            var rpGuidString = _dialogRouteDetails.GridSelectedRowCodes();
-            bool wptSelected = rpGuidString != null && rpGuidString.Length > 0;
+            var rowCodes = _dialogRouteDetails.GridSelectedRowCodes();
+            bool wptSelected = rowCodes != null && rowCodes.Length > 0;
             var selectedRow = _dialogRouteDetails.GridCurrentSelectedRowIndex;
             var rows = _dialogRouteDetails.RowCount;
-            Guid rpGuid = wptSelected ? new Guid(rpGuidString[0]) : Guid.Empty;
+            Guid rpGuid = wptSelected ? new Guid(rowCodes[0]) : Guid.Empty;
             bool isVoyage = rpGuid != Guid.Empty && rpGuid == SharedModuleManager.VoyageHandler.CurrentRoutePointID;
                        
             var enableModifyingActiveRoute = true;
-            var toCompare = SharedModuleManager.RouteHandler.Route(SharedModuleManager.VoyageHandler.CurrentRouteID);
-            if (toCompare != null && ((NavDialog) _dialogRouteDetails).ID == toCompare.ID) {
-                var currentRowIndex = 1 + toCompare.Index(SharedModuleManager.VoyageHandler.CurrentRoutePointID);
+            var activeRoute = SharedModuleManager.RouteHandler.Route(SharedModuleManager.VoyageHandler.CurrentRouteID);
+            if (activeRoute != null && _dialogRouteDetails.ID == activeRoute.ID) {
+                var currentRowIndex = 1 + activeRoute.Index(SharedModuleManager.VoyageHandler.CurrentRoutePointID);
                 if(currentRowIndex >0 && selectedRow >= currentRowIndex-1 && selectedRow <= currentRowIndex+1)
                     enableModifyingActiveRoute = false;
             }
@@ -433,11 +431,11 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         private void _dialogSelectWaypoint_GridRowSelected(object sender, GridRowSelectedEventArgs e)
         {
-            string[] rpGuidString = _dialogSelectWaypoint.GridSelectedRowCodes();
-            bool wptSelected = rpGuidString != null && rpGuidString.Length > 0;
+            string[] rowCodes = _dialogSelectWaypoint.GridSelectedRowCodes();
+            bool wptSelected = rowCodes != null && rowCodes.Length > 0;
             if (wptSelected)
             {
-                SharedModuleManager.SelectionHandler.SelectedWaypoint = new Guid(rpGuidString[0]);
+                SharedModuleManager.SelectionHandler.SelectedWaypoint = new Guid(rowCodes[0]);
             }
             else
             {
@@ -519,9 +517,9 @@ namespace Torrimex.Obdatra.Applications.Chart
                         RoutePointShape rps = new RoutePointShape(rs, wp.Position);
                         rps.WaypointID = selectedWP;
 
-                        var addaddButton = _ChartPane.ApplicationMenu.GetButton("CreateRoutePanel", "btnAddWaypointToBeginning");
+                        var addToBeginningButton = _ChartPane.ApplicationMenu.GetButton("CreateRoutePanel", "btnAddWaypointToBeginning");
                         
-                        if (addaddButton.CurrentSelectedChildIndex == 0)
+                        if (addToBeginningButton.CurrentSelectedChildIndex == 0)
                         {
                             rs.Insert(0, rps);
                         }
@@ -554,17 +552,17 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         private void _dialogSelectRoute_GridRowSelected(object sender, GridRowSelectedEventArgs e)
         {
-            string[] rpGuidString = _dialogSelectRoute.GridSelectedRowCodes();
-            bool wptSelected = rpGuidString != null && rpGuidString.Length > 0;
-            if (wptSelected)
+            string[] rowCodes = _dialogSelectRoute.GridSelectedRowCodes();
+            bool routeSelected = rowCodes != null && rowCodes.Length > 0;
+            if (routeSelected)
             {
-                SharedModuleManager.SelectionHandler.Select(new Guid(rpGuidString[0]), Guid.Empty, Guid.Empty);
+                SharedModuleManager.SelectionHandler.Select(new Guid(rowCodes[0]), Guid.Empty, Guid.Empty);
             }
             else
             {
                 SharedModuleManager.SelectionHandler.Deselect();
             }
-            SetButtonState(_dialogSelectRoute.DialogMenu.GetButton("btnOK"), wptSelected);
+            SetButtonState(_dialogSelectRoute.DialogMenu.GetButton("btnOK"), routeSelected);
             
         }
 
@@ -600,12 +598,12 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         private void DoEnableOverlay(object sender, MultiChangedEventArgs e)
         {
-            string[] guidString = _dialogOtherOverlays.GridSelectedRowCodes();
-            if (guidString.Length == 0)
+            string[] rowCodes = _dialogOtherOverlays.GridSelectedRowCodes();
+            if (rowCodes.Length == 0)
                 return;
-            var vadID = int.Parse(guidString[0]);
-            var vals = ((NavDialog) _dialogOtherOverlays).DialogMenu.GetButton("MainPanel", "btnOverlayEnabled");
-            var enable = vals.CurrentSelectedChildIndex == 0;
+            var vadID = int.Parse(rowCodes[0]);
+            var enabledButton = _dialogOtherOverlays.DialogMenu.GetButton("MainPanel", "btnOverlayEnabled");
+            var enable = enabledButton.CurrentSelectedChildIndex == 0;
             switch (vadID)
             {
                 case 188:
@@ -708,21 +706,19 @@ namespace Torrimex.Obdatra.Applications.Chart
         /// </summary>
         private void DoDisplayRoute(object sender, MultiChangedEventArgs e)
         {            
-            var tmp = _dialogRouteLibrary.GridSelectedRowCodes();
-            string rpGuidString = tmp[0];
-            Guid rpGuid = new Guid(rpGuidString);
+            Guid routeID = new Guid(_dialogRouteLibrary.GridSelectedRowCodes()[0]);
             var rh = SharedModuleManager.RouteHandler;
             SetDialogButtonValue(_dialogRouteLibrary, "MainPanel", "btnDisplayRoute", e.EventTemplate.Text);
             switch (e.EventTemplate.DomainData)
             {
                 case "Yes":
                 {
-                    rh.Show(rpGuid, Canvas.SettingsID);
+                    rh.Show(routeID, Canvas.SettingsID);
                     break;
                 }
                 case "No":
                 {
-                    rh.Hide(rpGuid, Canvas.SettingsID);
+                    rh.Hide(routeID, Canvas.SettingsID);
                     break;
                 }
             }

@@ -118,15 +118,15 @@ namespace Torrimex.Obdatra.Applications.Chart
 
 		public void SetInfoBarAppearance( Color foreColor, Color backColor, Font textFont, int[] widths )
 		{
-			ObdatraPanel p = ((ChartPaneForm)Canvas.PaneBaseForm).pnlMenus;
-			p.ForeColor		= foreColor;
-			p.BackColor		= backColor;
-			p.Font			= textFont;
+			ObdatraPanel menusPanel = ((ChartPaneForm)Canvas.PaneBaseForm).pnlMenus;
+			menusPanel.ForeColor		= foreColor;
+			menusPanel.BackColor		= backColor;
+			menusPanel.Font			= textFont;
 
-			ChartPaneForm pb= ((ChartPaneForm)Canvas.PaneBaseForm);
-			pb.pnlOverscale.Width	= widths[ 0 ];
-			pb.pnlPosition.Width	= widths[ 1 ];
-			pb.pnlRoute.Width		= widths[ 2 ];
+			ChartPaneForm form= ((ChartPaneForm)Canvas.PaneBaseForm);
+			form.pnlOverscale.Width	= widths[ 0 ];
+			form.pnlPosition.Width	= widths[ 1 ];
+			form.pnlRoute.Width		= widths[ 2 ];
 		}
 
 		public void HandlePositionClick()

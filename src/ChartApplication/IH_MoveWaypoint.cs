@@ -24,7 +24,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         private RouteShape _RouteShape;
 
         private IShape _Shape;
-        private UserObjectShape _Shape2; // this variable will point to waypoint under moving route point. To be moved as well.
+        private UserObjectShape _WaypointUnderRoutePoint; // this variable will point to waypoint under moving route point. To be moved as well.
 
         private bool _IsUserObject;
 
@@ -42,22 +42,22 @@ namespace Torrimex.Obdatra.Applications.Chart
             if (_Shape == null)
             {
                 _IsUserObject = false;
-                _Shape2 = null;
-                Guid uo_id = SharedModuleManager.SelectionHandler.SelectedWaypoint;
+                _WaypointUnderRoutePoint = null;
+                Guid waypointID = SharedModuleManager.SelectionHandler.SelectedWaypoint;
                 Layer layer;
 
-                if (uo_id != Guid.Empty)
+                if (waypointID != Guid.Empty)
                 {
-                    _Shape = (UserObjectShape)Canvas.FindFirst(new SearchByUserObjectID(uo_id), out layer);
+                    _Shape = (UserObjectShape)Canvas.FindFirst(new SearchByUserObjectID(waypointID), out layer);
                     _IsUserObject= true;
 
                 }
                 else
                 {
 
-                    Guid rp_id = SharedModuleManager.SelectionHandler.SelectedRoutePoint;
+                    Guid routePointID = SharedModuleManager.SelectionHandler.SelectedRoutePoint;
 
-                    RoutePointShape rps = (RoutePointShape)Canvas.FindFirst(new SearchByRoutePointID(rp_id), out layer);
+                    RoutePointShape rps = (RoutePointShape)Canvas.FindFirst(new SearchByRoutePointID(routePointID), out layer);
 
                     if (rps != null)
                     {
@@ -73,7 +73,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 
                             if (uos != null && !vh.IsWaypointReferenced(uos.ID))
                             {
-                                _Shape2 = uos;
+                                _WaypointUnderRoutePoint = uos;
                             }
 
 
@@ -136,9 +136,9 @@ namespace Torrimex.Obdatra.Applications.Chart
                 return true;
             }
 
-            ChartCanvas owner = (ChartCanvas)Canvas;
+            ChartCanvas canvas = (ChartCanvas)Canvas;
 
-            ChartViewHandler vh = owner.ChartViewHandler;
+            ChartViewHandler vh = canvas.ChartViewHandler;
 
             Guid id = _IsUserObject? ((UserObjectShape)_Shape).ID : ((RoutePointShape)_Shape).RoutePointID;
 
@@ -171,9 +171,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 
                 // moving route point (if this is temporary route) that is on top of a waypoint needs to
                 // move waypoint. Normally user move only the route point not the shared waypoint.
-                if (_Shape2 != null)
+                if (_WaypointUnderRoutePoint != null)
                 {
-                    SharedModuleManager.UserObjectHandler.Move(_Shape2.ID, position);
+                    SharedModuleManager.UserObjectHandler.Move(_WaypointUnderRoutePoint.ID, position);
                     //correct the visibility of all routes after moving the position of the user object,
                     //to avoid the duplication of waypoint
                     SharedModuleManager.RouteHandler.NormalizeRouteLib();
@@ -184,14 +184,14 @@ namespace Torrimex.Obdatra.Applications.Chart
 
             }
 
-            ChartPaneForm form = (ChartPaneForm)owner.PaneBaseForm;
+            ChartPaneForm form = (ChartPaneForm)canvas.PaneBaseForm;
             ChartController controller = (ChartController)form.Controller;
             
             SharedModuleManager.SelectionHandler.Deselect();
             controller.Return(2);
 
-            owner.SetCursor(CursorManager.Instance.ViewCursor);
-            owner.Redraw();
+            canvas.SetCursor(CursorManager.Instance.ViewCursor);
+            canvas.Redraw();
 
             _Shape = null;
 

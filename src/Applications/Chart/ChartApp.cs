@@ -20,7 +20,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         private IDictionary _Views;
 
         private Stack _Names = new Stack(6);
-        private string _LastSettingsID = "Ch.Unshared";
+        private string _LastSettingsID = ChartHandler.Unshared;
         private bool _Disposed = false;
 
         public ChartApp() : base()
@@ -79,13 +79,13 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         protected override Common.PaneBaseControl DeliverPaneChild(Common.ChangePaneContentsEventArgs paneArgs)
         {
-            ChartCanvasContainer c = new ChartCanvasContainer();
+            ChartCanvasContainer container = new ChartCanvasContainer();
             string viewName = (string)_Names.Pop();
 
             ChartCanvas canvas = new CMapCanvas(viewName, SharedModuleManager.ChartHandler.Implementation);
             SetUpLayers(canvas);
-            c.Canvas = canvas;
-            c.Dock = DockStyle.Fill;
+            container.Canvas = canvas;
+            container.Dock = DockStyle.Fill;
             
             SettingsManager.Instance.Register(canvas);
 
@@ -110,7 +110,7 @@ namespace Torrimex.Obdatra.Applications.Chart
             SharedModuleManager.AISHandler.AttachCanvas(canvas);
 
             ChartPaneForm pf = new ChartPaneForm(this);
-            pf.CanvasContainer = c;
+            pf.CanvasContainer = container;
             pf.Controller = new ChartController(pf, this);
 
             canvas.SetRBInfo(pf);

@@ -32,12 +32,9 @@ namespace Torrimex.Obdatra.Applications.Chart
                 IShape shape = chart.FindNearest(ptCursor);
                 ChartViewHandler cvh = chart.ViewHandler as ChartViewHandler;
 
-                VoyageHandler voyager = SharedModuleManager.VoyageHandler;
                 ChartUIMediator ui = cvh.UIMediator as ChartUIMediator;
                 Torrimex.Obdatra.SharedLocalModules.SelectionHandler selector = Torrimex.Obdatra.SharedLocalModules.SharedModuleManager.SelectionHandler;
-                RouteHandler routeHandler = SharedModuleManager.RouteHandler;
                 PaneBaseControl pbc = chart.PaneBaseForm as PaneBaseControl;
-                ChartHandler chartHandler = SharedModuleManager.ChartHandler;
                 AISHandler aisHandler = SharedModuleManager.AISHandler;
 
                 aisHandler.SelectedAISSourceKey = string.Empty;
@@ -154,8 +151,8 @@ namespace Torrimex.Obdatra.Applications.Chart
                                 }
                             }
 
-                            string gotoPresent = selectedRouteIsCurrent ? "Cancel|GoTo|Waypoint" : "GoTo|Waypoint";
-                            appMenu.GetButton("ContextMenuAPanel", "btnGoToWaypoint").Text = Torrimex.Toolkit.LanguageTranslation.LT.Get(gotoPresent);
+                            string goToTextKey = selectedRouteIsCurrent ? "Cancel|GoTo|Waypoint" : "GoTo|Waypoint";
+                            appMenu.GetButton("ContextMenuAPanel", "btnGoToWaypoint").Text = Torrimex.Toolkit.LanguageTranslation.LT.Get(goToTextKey);
                             appMenu.GetButton("ContextMenuAPanel", "btnHideWaypoint").State = selectedRouteIsCurrent ? onButtonState : offButtonState;
                             appMenu.GetButton("ContextMenuAPanel", "btnDeleteWaypoint").State = selectedRouteIsCurrent ? onButtonState : offButtonState;
                             appMenu.GetButton("ContextMenuAPanel", "btnMoveWaypoint").State = isMovable ? onButtonState : offButtonState;
@@ -165,9 +162,9 @@ namespace Torrimex.Obdatra.Applications.Chart
                         {
                             bool selectedRoutePointIsCurrentWaypoint = SharedModuleManager.VoyageHandler.CurrentRoutePointID == selector.SelectedRoutePoint;
 
-                            string followPresent = selectedRoutePointIsCurrentWaypoint ? "Cancel|Follow|Route" : "Follow|Route|From Here";
+                            string followTextKey = selectedRoutePointIsCurrentWaypoint ? "Cancel|Follow|Route" : "Follow|Route|From Here";
                             MultiButton mbSetCurrent = appMenu.GetButton("ContextMenuBPanel", "btnFollowRouteFromHere");
-                            mbSetCurrent.Text = Torrimex.Toolkit.LanguageTranslation.LT.Get(followPresent);
+                            mbSetCurrent.Text = Torrimex.Toolkit.LanguageTranslation.LT.Get(followTextKey);
                             mbSetCurrent.State = offButtonState;
                             appMenu.GetButton("ContextMenuBPanel", "btnRemoveWaypoint").State = selectedRoutePointIsCurrentWaypoint ? onButtonState : offButtonState;
                             pid = "V1B";
@@ -176,11 +173,11 @@ namespace Torrimex.Obdatra.Applications.Chart
                     else if (shape is RouteShape)
                     {
                         RouteShape routeShape = shape as RouteShape;
-                        cvh.Select((shape as RouteShape).ID, System.Guid.Empty, System.Guid.Empty);
+                        cvh.Select(routeShape.ID, System.Guid.Empty, System.Guid.Empty);
 
                         bool selectedRouteIsCurrent = SharedModuleManager.VoyageHandler.CurrentRouteID == routeShape.ID;
-                        string followPresent = selectedRouteIsCurrent ? "Cancel|Follow|Route" : "Follow|Route";
-                        appMenu.GetButton("ContextMenuCPanel", "btnFollowRoute").Text = Torrimex.Toolkit.LanguageTranslation.LT.Get(followPresent);
+                        string followTextKey = selectedRouteIsCurrent ? "Cancel|Follow|Route" : "Follow|Route";
+                        appMenu.GetButton("ContextMenuCPanel", "btnFollowRoute").Text = Torrimex.Toolkit.LanguageTranslation.LT.Get(followTextKey);
                         
                         ButtonState filteringState = selectedRouteIsCurrent ? onButtonState : offButtonState;
                         appMenu.GetButton("ContextMenuCPanel", "btnHideRoute").State = filteringState;
@@ -194,7 +191,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                         cvh.MarkerPosition = ptCursor;
 
                         bool tidePresent = false;
-                        string queryChartPresent = "Query|Chart";
+                        string queryChartTextKey = "Query|Chart";
                         selector.SelectedTide = System.Guid.Empty;
                         if (chart.TidesCurrents)
                         {
@@ -202,11 +199,11 @@ namespace Torrimex.Obdatra.Applications.Chart
                             tidePresent = (tp != null);
                             if (tidePresent)
                             {
-                                queryChartPresent = "Tide|Details";
+                                queryChartTextKey = "Tide|Details";
                                 selector.SelectedTide = tp.ID;
                             }
                         }
-                        appMenu.GetButton("ContextMenuDPanel", "btnQueryChart").Text = Torrimex.Toolkit.LanguageTranslation.LT.Get(queryChartPresent);
+                        appMenu.GetButton("ContextMenuDPanel", "btnQueryChart").Text = Torrimex.Toolkit.LanguageTranslation.LT.Get(queryChartTextKey);
 
                         MultiButton button = appMenu.GetButton("ContextMenuDPanel", "btnObjectInfo");
                         bool objectInfoOn = chart.ObjectInfo;

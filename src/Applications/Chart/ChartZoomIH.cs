@@ -40,7 +40,6 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         public override bool MouseUp(object sender, System.Windows.Forms.MouseEventArgs ev)
         {
-            ChartHandler chartHandler = SharedModuleManager.ChartHandler;
             ChartCanvas chart = Canvas as ChartCanvas;
             if (_Frame.Valid() && _Frame.ZoomingIn())
             {

@@ -51,36 +51,33 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         public void SetRange(Distance range, bool cumulative)
         {
-            string rng;
-            string dtg;
+            string rangeText;
+            string timeText;
 
             string title = cumulative ? "_panelTextDistance_RangeSum" : "_panelTextDistance_Range";
             Speed speed = SharedModuleManager.NavSettingsHandler.CruisingSpeed;
             title = LT.Get(title);
             double val = range.InMeters;
-            rng = String.Format(NauticalFormatProvider.Instance, NauticalFormatProvider.DistFmt(val), val);
-            Duration dirng = range / speed;
-            dtg = dirng.ToShortString();
-            _ChartPane.ApplicationMenu.GetControl("DistancePanel", "lblRangeText").Text = title.Replace('|', '\n') + rng;
+            rangeText = String.Format(NauticalFormatProvider.Instance, NauticalFormatProvider.DistFmt(val), val);
+            timeText = (range / speed).ToShortString();
+            _ChartPane.ApplicationMenu.GetControl("DistancePanel", "lblRangeText").Text = title.Replace('|', '\n') + rangeText;
 
             title = LT.Get("_panelTextDistance_TimeAtCruisingSpeed").Replace('|', '\n') + String.Format(NauticalFormatProvider.Instance, " {0:ns.Speed.+u[0.0]}:\n", speed.InMetersPerSecond);
-            _ChartPane.ApplicationMenu.GetControl("DistancePanel", "lblTimeAtCruisingSpeedText").Text = title + dtg;
+            _ChartPane.ApplicationMenu.GetControl("DistancePanel", "lblTimeAtCruisingSpeedText").Text = title + timeText;
         }
 
-        public void SetBearingTo(Angle bt)
+        public void SetBearingTo(Angle bearingTo)
         {
-            bt.To360();
-            string s = BearingString(bt);
+            bearingTo.To360();
             _ChartPane.ApplicationMenu.GetControl("DistancePanel", "lblBearingToText").Text =
-                LT.Get("_panelTextDistance_BearingTo").Replace('|', '\n') + s;
+                LT.Get("_panelTextDistance_BearingTo").Replace('|', '\n') + BearingString(bearingTo);
         }
 
-        public void SetBearingFrom(Angle bf)
+        public void SetBearingFrom(Angle bearingFrom)
         {
-            bf.To360();
-            string s = BearingString(bf);
+            bearingFrom.To360();
             _ChartPane.ApplicationMenu.GetControl("DistancePanel", "lblBearingFromText").Text =
-                LT.Get("_panelTextDistance_BearingFrom").Replace('|', '\n') + s;
+                LT.Get("_panelTextDistance_BearingFrom").Replace('|', '\n') + BearingString(bearingFrom);
         }
 
 		private void GoToGoToPanel(object sender, MultiChangedEventArgs e)
@@ -96,18 +93,18 @@ namespace Torrimex.Obdatra.Applications.Chart
         private void GoToSettingsPanel(object sender, MultiChangedEventArgs e)
         {
             GoSub("V104");
-            Init("btnVesselOffset", (Enum)CanvasSetting.VesselOffset);
-            Init("btnChartOrientation", (Enum)CanvasSetting.Orientation);
+            Init("btnVesselOffset", CanvasSetting.VesselOffset);
+            Init("btnChartOrientation", CanvasSetting.Orientation);
             Init("btnGuardZone", CanvasSetting.GuardZone);
             Init("btnShowPredictor", CanvasSetting.PredictorLine);
-            Init("btnBoatSymbol", (Enum)CanvasSetting.VesselGraphics);
+            Init("btnBoatSymbol", CanvasSetting.VesselGraphics);
         }
 
         private void GoToChartDetailPanel(object sender, MultiChangedEventArgs e)
         {
             GoSub("V105");
             
-            Init("btnChartDetail", (Enum)CanvasSetting.Detail);
+            Init("btnChartDetail", CanvasSetting.Detail);
             Init("btnShadeSafeDepths", CanvasSetting.TwoShades);
             Init("btnSafeSoundings", CanvasSetting.SafeSoundings);
             Init("btnLightSectors", CanvasSetting.LightSectorsOn);
@@ -146,9 +143,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         private void GoToEditRoutePanel(object sender, MultiChangedEventArgs e)
         {
             MultiButton btn = _ChartPane.ApplicationMenu.GetButton("btnSnapWaypoints");
-            bool checkSwitchState = (btn.CurrentSelectedChildIndex == 0);
-            
-            GoToEditRouteContextPanel(checkSwitchState);
+            GoToEditRouteContextPanel(btn.CurrentSelectedChildIndex == 0);
         }
 
         private void GoToGoToCursorPanel(object sender, MultiChangedEventArgs e)
@@ -184,12 +179,12 @@ namespace Torrimex.Obdatra.Applications.Chart
         {
             VoyageHandler vh = SharedModuleManager.VoyageHandler;
             SelectionHandler sh = SharedModuleManager.SelectionHandler;
-            bool checkNext = (vh.CurrentRoutePointID == sh.SelectedRoutePoint);
+            bool isNextRoutePoint = (vh.CurrentRoutePointID == sh.SelectedRoutePoint);
                         
             const string panel = "ContextMenuBPanel";
             SoftKeyMenu menu = _ChartPane.ApplicationMenu;
-            SetButtonState(menu.GetButton(panel, "btnFollowRouteFromHere"), !checkNext);
-            SetButtonState(menu.GetButton(panel, "btnRemoveWaypoint"), !checkNext);
+            SetButtonState(menu.GetButton(panel, "btnFollowRouteFromHere"), !isNextRoutePoint);
+            SetButtonState(menu.GetButton(panel, "btnRemoveWaypoint"), !isNextRoutePoint);
             SetButtonState(menu.GetButton(panel, "btnWarningZone"), true);            
         }
         
@@ -252,13 +247,13 @@ namespace Torrimex.Obdatra.Applications.Chart
         private void SetRadarOverlayButtonState()
         {
             RadarStatusEnum radarStatus = SharedModuleManager.RadarHandler.Status;
-            bool setState = (radarStatus != RadarStatusEnum.FAILED_TO_POWER_UP &&
+            bool radarAvailable = (radarStatus != RadarStatusEnum.FAILED_TO_POWER_UP &&
                              radarStatus != RadarStatusEnum.RADAR_NOT_AVAILABLE);
 
             MultiButton mbtn = _ChartPane.ApplicationMenu.GetButton("OverlaysPanel", "btnRadarOverlay");
             if (mbtn != null)
             {
-                mbtn.State = setState ? ButtonState.Available : ButtonState.Disabled;
+                mbtn.State = radarAvailable ? ButtonState.Available : ButtonState.Disabled;
             }
         }
 
@@ -283,13 +278,13 @@ namespace Torrimex.Obdatra.Applications.Chart
         private void SetRadarOverlaySettingsButtonState()
         {
             RadarStatusEnum radarStatus = SharedModuleManager.RadarHandler.Status;
-            bool setState = (radarStatus != RadarStatusEnum.FAILED_TO_POWER_UP &&
+            bool radarAvailable = (radarStatus != RadarStatusEnum.FAILED_TO_POWER_UP &&
                              radarStatus != RadarStatusEnum.RADAR_NOT_AVAILABLE);
 
             MultiButton mbtn = _ChartPane.ApplicationMenu.GetButton("OverlaysPanel", "btnRadarSettings");
             if (mbtn != null)
             {
-                mbtn.State = setState ? ButtonState.Available : ButtonState.Disabled;
+                mbtn.State = radarAvailable ? ButtonState.Available : ButtonState.Disabled;
             }
         }
 
@@ -444,7 +439,7 @@ namespace Torrimex.Obdatra.Applications.Chart
             SetInitAdjustRadarValue();
         }
 
-        private bool RadarAdjusmentEnable()
+        private bool RadarAdjustmentEnable()
         {
             if (CanvasSetting.RadarOverlay && SharedModuleManager.RadarHandler.Status == RadarStatusEnum.RADAR_ACTIVE)
             {

@@ -197,10 +197,9 @@ namespace Torrimex.Obdatra.Applications.Chart
                 return;
             }
 
-            int val = SharedModuleManager.RadarHandler.ZeroRangeOffset;
-            string num = val.ToString();
-            button.UpDownValue = num;
-            button.SetValue(num);
+            string offsetText = SharedModuleManager.RadarHandler.ZeroRangeOffset.ToString();
+            button.UpDownValue = offsetText;
+            button.SetValue(offsetText);
         }
 
         private void GoToInstallationPanel(object sender, MultiChangedEventArgs e)
@@ -208,7 +207,7 @@ namespace Torrimex.Obdatra.Applications.Chart
             _pane.ApplicationMenu.SetCurrentPanel("InstallationPanel");
             RadarHandler handler = SharedModuleManager.RadarHandler;
 
-            _BearingAlignment = new UpDownValue((int)handler.ZeroBearingOffset, 12, 0, 3600);
+            _BearingAlignment = new UpDownValue(handler.ZeroBearingOffset, 12, 0, 3600);
             _ZeroRangeOffset = new UpDownValue(handler.ZeroRangeOffset, 1, 0, 255);
 
             SetBearingAlignmentButton();
@@ -217,7 +216,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         private void GoToAdjustRadarPanel(object sender, MultiChangedEventArgs e)
         {
-            if (!RadarAdjusmentEnable())
+            if (!RadarAdjustmentEnable())
             {
                 return;
             }
@@ -264,7 +263,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         [EventHandler(typeof(LocalMultipleInstancesResponseEventArgs))]
         private void TrySwitchRadar(Type type, bool response, bool timeout, string request)
         {
-            if (!_RequestToMultyClientsManager)
+            if (!_RequestToMultiClientsManager)
             {
                 return;
             }
@@ -274,7 +273,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                 return;
             }
 
-            _RequestToMultyClientsManager = false;
+            _RequestToMultiClientsManager = false;
 
             if (response)
             {
@@ -378,8 +377,6 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         private void DoGainMode(object sender, MultiChangedEventArgs e)
         {
-            MultiButton val = _pane.ApplicationMenu.GetButton("btnGainMode");
-
             switch (e.EventTemplate.DomainData)
             {
                 case "Manual":
@@ -480,17 +477,13 @@ namespace Torrimex.Obdatra.Applications.Chart
             }
             amButton.AdditionalButtonText = amButton.SliderValue + amButton.SliderSmallTickSuffix;
 
-            byte ftc = Conversion.PercentageToByte(_FTCLevel);
-
-            SharedModuleManager.RadarHandler.STCRainValue = ftc;
+            SharedModuleManager.RadarHandler.STCRainValue = Conversion.PercentageToByte(_FTCLevel);
 
             GoToRadarSettingsPanel();
         }
 
         private void DoSeaClutterMode(object sender, MultiChangedEventArgs e)
         {
-            MultiButton val = _pane.ApplicationMenu.GetButton("btnSeaClutterMode");
-
             switch (e.EventTemplate.DomainData)
             {
                 case "Manual":
@@ -507,7 +500,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                     break;
             }
 
-            SharedModuleManager.RadarHandler.STCSeaMode = (byte)_seaMode; ;
+            SharedModuleManager.RadarHandler.STCSeaMode = (byte)_seaMode;
         }
 
         private void DoSeaClutterSlide(object sender, ValueChangedEventArgs e)
@@ -560,18 +553,14 @@ namespace Torrimex.Obdatra.Applications.Chart
         private void DoFTCLevelCancel(object sender, EventArgs e)
         {
             _FTCLevel = _FTCLevelPreserve;
-            byte ftc = Conversion.PercentageToByte(_FTCLevel);
-
-            SharedModuleManager.RadarHandler.STCRainValue = ftc;
+            SharedModuleManager.RadarHandler.STCRainValue = Conversion.PercentageToByte(_FTCLevel);
         }
 
         private void DoFTCLevelOK(object sender, MultiChangedEventArgs e)
         {
             _FTCLevelPreserve = _FTCLevel;
             ((MultiButton)sender).AdditionalButtonText = e.EventTemplate.SliderValue + e.EventTemplate.SliderSmallTickSuffix;
-            byte ftc = Conversion.PercentageToByte(_FTCLevel);
-
-            SharedModuleManager.RadarHandler.STCRainValue = ftc;
+            SharedModuleManager.RadarHandler.STCRainValue = Conversion.PercentageToByte(_FTCLevel);
         }
         private void DoBearingAlignment(object sender, MultiChangedEventArgs e)
         {
@@ -610,16 +599,16 @@ namespace Torrimex.Obdatra.Applications.Chart
         /// <summary>
         /// when user change range ofsset from variable control handler
         /// </summary>
-        /// <param name="val"></param>
+        /// <param name="offset"></param>
         [EventHandler(typeof(LocalRangeOffsetChangedEventArgs))]
-        private void RangeOffsetChanged(int val)
+        private void RangeOffsetChanged(int offset)
         {
             if (_ZeroRangeOffset == null)
             {
                 return;
             }
                 
-            _ZeroRangeOffset.Value = val;
+            _ZeroRangeOffset.Value = offset;
 
             MultiButton amButton = _pane.ApplicationMenu.GetButton("InstallationPanel", "btnRangeOffset");
             if (amButton == null)
@@ -628,9 +617,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 
             }
 
-            string num = val.ToString();
-            amButton.UpDownValue = num;
-            amButton.SetValue(num);
+            string offsetText = offset.ToString();
+            amButton.UpDownValue = offsetText;
+            amButton.SetValue(offsetText);
         }
 
         [EventHandler(typeof(LocalSimulateModeChangedEventArgs))]
@@ -777,7 +766,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         }
 
         [EventHandler(typeof(LocalSTCRangeEventArgs))]
-        private void STCRangeValueChanged(byte _value)
+        private void STCRangeValueChanged(byte value)
         {
         }
 

@@ -27,41 +27,41 @@ namespace Torrimex.Obdatra.Applications.Chart
 	/// </summary>
 	public sealed partial class ChartController : ControllerBase, IChartController
 	{
-        string[] RowFromUserObject(Guid id, Layer ly, GlobePoint vesselPos)
+        string[] RowFromUserObject(Guid id, Layer waypointLayer, GlobePoint vesselPos)
         {
        
             IGlobeCalc globeCalc = GlobeCalc.Instance(Curve.Rhumb);
 
             UserObject uo = SharedModuleManager.UserObjectHandler.UserObject(id);
             GlobePoint position = uo.Position;
-            String position1 = String.Format(NauticalFormatProvider.Instance, "{0:ns.Latitude}", position.LatDeg);
-            String position2 = String.Format(NauticalFormatProvider.Instance, "{0:ns.Longitude}", position.LonDeg);
+            String latitudeText = String.Format(NauticalFormatProvider.Instance, "{0:ns.Latitude}", position.LatDeg);
+            String longitudeText = String.Format(NauticalFormatProvider.Instance, "{0:ns.Longitude}", position.LonDeg);
 
-            String positionString = position1 + "\n" + position2;
+            String positionString = latitudeText + "\n" + longitudeText;
 
-            String mstdA = string.Empty;
-            String mstdB = string.Empty;
+            String tdA = string.Empty;
+            String tdB = string.Empty;
             if (SetupProperties.GlobalProperties.Instance.NavigationPhantomLoran)
             {
-                mstdA = uo.TDPair.TDa.ToString("00000.0");
-                mstdB = uo.TDPair.TDb.ToString("00000.0");
-                const string mstdemptyString = "00000.0";
-                if (mstdA != mstdemptyString || mstdB != mstdemptyString)
+                tdA = uo.TDPair.TDa.ToString("00000.0");
+                tdB = uo.TDPair.TDb.ToString("00000.0");
+                const string emptyTD = "00000.0";
+                if (tdA != emptyTD || tdB != emptyTD)
                 {
-                    string grii;
+                    string griText;
                     string format;
                     if (SetupProperties.GlobalProperties.Instance.NavigationGRIIndex != uo.GRI
                         && uo.GRI != -1)
                     {
-                        grii = PhantomLoranCalc.GRI(uo.GRI).ToString();
+                        griText = PhantomLoranCalc.GRI(uo.GRI).ToString();
                         format = "{0}\n{1} {2} [{3}]";
                     }
                     else
                     {
-                        grii = string.Empty;
+                        griText = string.Empty;
                         format = "{0}\n{1} {2}";
                     }
-                    positionString = string.Format(format, positionString, mstdA, mstdB, grii);
+                    positionString = string.Format(format, positionString, tdA, tdB, griText);
                 }
             }
 
@@ -92,10 +92,10 @@ namespace Torrimex.Obdatra.Applications.Chart
 		/// <summary>
 		/// Opens a subpage of an application view
 		/// </summary>
-		/// <param name="i">-1 = to main panel i or more levels to back 1 = to previous, 2 = to before previous, 3 etc..</param>
-		public void Return(int i)
+		/// <param name="levels">-1 = to main panel, or the number of levels to go back: 1 = to previous, 2 = to before previous, 3 etc..</param>
+		public void Return(int levels)
 		{
-			UIMediator.Pop(_ChartPane,  i);
+			UIMediator.Pop(_ChartPane,  levels);
 			Canvas.Redraw();
 
 		}
@@ -180,64 +180,63 @@ namespace Torrimex.Obdatra.Applications.Chart
 			RouteHandler rtHandler = SharedModuleManager.RouteHandler;
 			VoyageHandler voyageHandler = SharedModuleManager.VoyageHandler;
             SelectionHandler selHandler = SharedModuleManager.SelectionHandler;
-			SoftKeyMenu sofKeyMenu = _ChartPane.ApplicationMenu;
+			SoftKeyMenu softKeyMenu = _ChartPane.ApplicationMenu;
 			ButtonState state;
 			bool anyRoute = false;
 			bool isThisRoute = false;
 			bool singlePointRoute = false;
-			bool deleteRoute = false;
-            bool resetXTE = false;
+			bool hasPreviousPoint = false;
+            bool hasNextPoint = false;
             
             Route route = rtHandler.Route(voyageHandler.CurrentRouteID);
             if(route != null)
             {
 				anyRoute = true;
                 singlePointRoute = route.Count == 1;
-                resetXTE = voyageHandler.RoutePointOffset(1) != Guid.Empty;
-                deleteRoute = voyageHandler.RoutePointOffset(-1) != Guid.Empty;
+                hasNextPoint = voyageHandler.RoutePointOffset(1) != Guid.Empty;
+                hasPreviousPoint = voyageHandler.RoutePointOffset(-1) != Guid.Empty;
                 isThisRoute = route.ID == selHandler.SelectedRoute;
             }
             else
             {
-                int vNumber = ViewHandler.Find("V1A");
-                if(vNumber != -1)
+                if(ViewHandler.Find("V1A") != -1)
                 {
-                    ResetContextA(sofKeyMenu);
+                    ResetContextA(softKeyMenu);
                     return;
                 }
             }
 			
 			state = BtnState(anyRoute && !singlePointRoute);
-			sofKeyMenu.GetButton("GoToActivePanel", "btnNextWaypoint").State = state;
-			sofKeyMenu.GetButton("GoToActivePanel", "btnPreviousWaypoint").State = state;
+			softKeyMenu.GetButton("GoToActivePanel", "btnNextWaypoint").State = state;
+			softKeyMenu.GetButton("GoToActivePanel", "btnPreviousWaypoint").State = state;
 			
 			state = BtnState(anyRoute);
 			
-			MultiButton mb = sofKeyMenu.GetButton("GoToActivePanel", "btnCancelFollowRoute");
+			MultiButton mb = softKeyMenu.GetButton("GoToActivePanel", "btnCancelFollowRoute");
 			mb.Text = LT.Get(singlePointRoute ? "Cancel|GoTo|Waypoint" : "Cancel|Follow|Route");
 			mb.State = state;
 			
-			sofKeyMenu.GetButton("GoToActivePanel", "btnResetXTE").State = state;
-            sofKeyMenu.GetButton("GoToActivePanel", "btnPreviousWaypoint").State = BtnState(deleteRoute);
-            sofKeyMenu.GetButton("GoToActivePanel", "btnNextWaypoint").State = BtnState(resetXTE);
+			softKeyMenu.GetButton("GoToActivePanel", "btnResetXTE").State = state;
+            softKeyMenu.GetButton("GoToActivePanel", "btnPreviousWaypoint").State = BtnState(hasPreviousPoint);
+            softKeyMenu.GetButton("GoToActivePanel", "btnNextWaypoint").State = BtnState(hasNextPoint);
             
-			sofKeyMenu.GetButton("GoToActivePanel", "btnReverseRoute").State = BtnState(!singlePointRoute);
+			softKeyMenu.GetButton("GoToActivePanel", "btnReverseRoute").State = BtnState(!singlePointRoute);
 			
 			bool notFollowing = !anyRoute || !isThisRoute;
 			String btnLabel = notFollowing ? "Follow|Route" : "Cancel|Follow|Route";
 			String panelStr = "ContextMenuCPanel";
-			sofKeyMenu.GetButton(panelStr, "btnFollowRoute").Text = LT.Get(btnLabel);
+			softKeyMenu.GetButton(panelStr, "btnFollowRoute").Text = LT.Get(btnLabel);
 			
-			sofKeyMenu.GetButton(panelStr, "btnDeleteRoute").State = BtnState(notFollowing);
-			sofKeyMenu.GetButton(panelStr, "btnHideRoute").State = BtnState(notFollowing);
+			softKeyMenu.GetButton(panelStr, "btnDeleteRoute").State = BtnState(notFollowing);
+			softKeyMenu.GetButton(panelStr, "btnHideRoute").State = BtnState(notFollowing);
 			
 			
-			bool notResetFollow = !anyRoute || !isThisRoute || (voyageHandler.CurrentRoutePointID != selHandler.SelectedRoutePoint);
+			bool notFollowingFromHere = !anyRoute || !isThisRoute || (voyageHandler.CurrentRoutePointID != selHandler.SelectedRoutePoint);
 			panelStr = "ContextMenuBPanel";
-			btnLabel = notResetFollow ? "Follow|Route|From Here" : "Cancel|Follow|Route";
-			sofKeyMenu.GetButton(panelStr, "btnFollowRouteFromHere").Text = LT.Get(btnLabel);
+			btnLabel = notFollowingFromHere ? "Follow|Route|From Here" : "Cancel|Follow|Route";
+			softKeyMenu.GetButton(panelStr, "btnFollowRouteFromHere").Text = LT.Get(btnLabel);
 			
-			sofKeyMenu.GetButton(panelStr, "btnRemoveWaypoint").State = BtnState(notResetFollow);
+			softKeyMenu.GetButton(panelStr, "btnRemoveWaypoint").State = BtnState(notFollowingFromHere);
 		}
 
 		protected override void Dispose( bool disposing )
@@ -545,8 +544,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 			RouteShape rs = (RouteShape)editRouteLayer.FindFirst(new RouteShapeSearch());
 			if (rs.Count == 0) rs.SetChanged(); // handle just 1 waypoint routes own case
 			
-			SharedLocalModules.RouteSaveInfo info = null;
-			info = ViewHandler.FinishEditRoute(rs);
+			SharedLocalModules.RouteSaveInfo info = ViewHandler.FinishEditRoute(rs);
 			
 			Return();
 
@@ -619,19 +617,19 @@ namespace Torrimex.Obdatra.Applications.Chart
 
 		private void DoSnapWaypoints(Object sender, MultiChangedEventArgs e)
 		{
-			bool rs = State(sender, e);
-			SetSnap(rs);
+			bool snap = State(sender, e);
+			SetSnap(snap);
 		}
 
 		private void DoWaypointEditMode(object sender, MultiChangedEventArgs e)
 		{
-			WaypointEditMode wwMode = (WaypointEditMode)StateRadioButtons(sender, e, typeof(WaypointEditMode));
-			InitRadioButtons("WaypointEditMode", wwMode);
+			WaypointEditMode editMode = (WaypointEditMode)StateRadioButtons(sender, e, typeof(WaypointEditMode));
+			InitRadioButtons("WaypointEditMode", editMode);
 
 			RouteEditIH rih = (RouteEditIH)InteractionHandler.Get(typeof(RouteEditIH));
 			if (rih != null)
 			{
-				rih.Mode = ChartUIMediator.ToPolylineEditMode(wwMode);
+				rih.Mode = ChartUIMediator.ToPolylineEditMode(editMode);
 			}
 		}
 
@@ -723,14 +721,14 @@ namespace Torrimex.Obdatra.Applications.Chart
 		}
 		private void DoGoToWaypoint(Object sender, MultiChangedEventArgs e)
 		{
-			SoftKeyMenu sofKeyMenu = _ChartPane.ApplicationMenu;
+			SoftKeyMenu softKeyMenu = _ChartPane.ApplicationMenu;
 			VoyageHandler voyageHandler = SharedModuleManager.VoyageHandler;
 			UserObjectHandler uoHandler = SharedModuleManager.UserObjectHandler;
 			RouteHandler rtHandler = SharedModuleManager.RouteHandler;
 			SelectionHandler selHandler = SharedModuleManager.SelectionHandler;
 
-			Guid rpgID = selHandler.SelectedRoutePoint;
-			if (rpgID == Guid.Empty)
+			Guid selectedRoutePointID = selHandler.SelectedRoutePoint;
+			if (selectedRoutePointID == Guid.Empty)
 			{
                 Guid wpID = selHandler.SelectedWaypoint;
                 SharedLocalModules.UserObject uo = uoHandler.UserObject(wpID);
@@ -741,12 +739,12 @@ namespace Torrimex.Obdatra.Applications.Chart
 			}
 			else
 			{
-                bool resendingExistingRoute = rpgID == voyageHandler.CurrentRoutePointID;
+                bool resendingExistingRoute = selectedRoutePointID == voyageHandler.CurrentRoutePointID;
 
                 if (resendingExistingRoute)
                 {
                     voyageHandler.AbortVoyage();
-                    ResetContextA(sofKeyMenu);
+                    ResetContextA(softKeyMenu);
                 }
                 else
                 {

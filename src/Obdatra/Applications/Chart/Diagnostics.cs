@@ -42,8 +42,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 				// Check each layer. This algorithm mimics the drawing algorithm in Draw()
 				for (; layerIndex <= 9; layerIndex++)
 				{
-					int useIndex = layerIndex; // loops can't have intentional fall throughs -> use switch
-					switch(useIndex)
+					switch(layerIndex) // loops can't have intentional fall throughs -> use switch
 					{
 							// --> zOrder bottom:
 						case 0: CheckWindowLayer(); break;
@@ -254,9 +253,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 			Type shapeType;
 			RouteShape routeShape;
 			int routePointCount;
-			string usingIndex;
+			string pointPrefix;
 			RoutePointShape routePointShape;
-			Layer check;
+			Layer foundLayer;
 			
 			foreach(IShape shape in shapes)
 			{
@@ -279,18 +278,18 @@ namespace Torrimex.Obdatra.Applications.Chart
 
 					for(int i=0; i < routePointCount; i++)
 					{
-						usingIndex = logPrefix + "RouteShape {0}[{1}]: ";
+						pointPrefix = logPrefix + "RouteShape {0}[{1}]: ";
 						routePointShape = routeShape[i] as RoutePointShape;
 
 						// check valid RoutePointShape in route shape
 						if(routePointShape == null)
-							Error(216, usingIndex + "not a RoutePointShape", routeShape, i, routeShape[i]);
+							Error(216, pointPrefix + "not a RoutePointShape", routeShape, i, routeShape[i]);
 
 						// check that RoutePointShape is in the right layer
 						// (could be FindOne, but wait until issues happen before doing extra work)
-						_Canvas.FindFirst(new CanvasDiagnostics.SearchShape(routePointShape), out check);
-						if(check != layer)
-							Error(217, usingIndex + "in wrong layer. {0} found in {1} instead.", routeShape[i], check);
+						_Canvas.FindFirst(new CanvasDiagnostics.SearchShape(routePointShape), out foundLayer);
+						if(foundLayer != layer)
+							Error(217, pointPrefix + "in wrong layer. {0} found in {1} instead.", routeShape[i], foundLayer);
 					}
 				} 
 				else if(shapeType == typeof(RoutePointShape))
@@ -377,8 +376,6 @@ namespace Torrimex.Obdatra.Applications.Chart
 			AssertShapeCount(layer, typeof(TrackShape), 0, 1);
 			AssertShapeCount(layer, typeof(NavigationSymbol), 1, 1);
 			AssertShapeCount(layer, typeof(BoatShapeSelector), 1, 1);
-
-			VoyageHandler voyageHandler = SharedModuleManager.VoyageHandler;
 		}
 
 		public void CheckInteractionLayer()
@@ -491,16 +488,16 @@ namespace Torrimex.Obdatra.Applications.Chart
 			}
 
 			// get rid of RoutePointShapes where the RouteShape doesn't exist
-			RoutePointShape removePointShape;
+			RoutePointShape pointShape;
 			foreach(IShape shape in shapes)
 			{
-				removePointShape = shape as RoutePointShape;
-				if(removePointShape != null)
+				pointShape = shape as RoutePointShape;
+				if(pointShape != null)
 				{
-					if(removePointShape.RouteShape == null || !validRouteShapes.ContainsKey(removePointShape.RouteShape))
+					if(pointShape.RouteShape == null || !validRouteShapes.ContainsKey(pointShape.RouteShape))
 					{
-						layer.Remove(removePointShape);
-						Error(304, "{0}Removed RPS {1}", logPrefix, removePointShape.RoutePointID);
+						layer.Remove(pointShape);
+						Error(304, "{0}Removed RPS {1}", logPrefix, pointShape.RoutePointID);
 					}
 				}
 			}

@@ -65,10 +65,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 					g.Pen = g.GetSharedPen(GeoDisplayAssets.KiteGuardZone);
 					g.Brush = null;
 					
-					Vector boatHeading = _Canvas.GuardZoneOnHeading ? voyage.Water : voyage.Ground;
-					Distance len = SharedModuleManager.NavSettingsHandler.LookAheadTime * boatHeading.Speed;
-					GlobePoint pos = voyage.Position;
-					_Zone = new KiteDart(pos, boatHeading.Course, len);
+					Vector boatVector = _Canvas.GuardZoneOnHeading ? voyage.Water : voyage.Ground;
+					Distance len = SharedModuleManager.NavSettingsHandler.LookAheadTime * boatVector.Speed;
+					_Zone = new KiteDart(voyage.Position, boatVector.Course, len);
 					_Zone.HalfWidth = SharedModuleManager.NavSettingsHandler.GuardZoneHalfAngle;
 					_Zone.Draw(g);
 				}

@@ -24,7 +24,7 @@ namespace Torrimex.Obdatra.Applications.Chart
       private void ResetContextA(SoftKeyMenu menu)
          {
             // context a
-            ((System.Windows.Forms.Control)menu.GetButton("ContextMenuAPanel", "btnGoToWaypoint")).Text = LT.Get("GoTo|Waypoint");
+            menu.GetButton("ContextMenuAPanel", "btnGoToWaypoint").Text = LT.Get("GoTo|Waypoint");
             menu.GetButton("ContextMenuAPanel", "btnHideWaypoint").State = ButtonState.Enabled;
             menu.GetButton("ContextMenuAPanel", "btnDeleteWaypoint").State = ButtonState.Enabled;
          }
@@ -54,12 +54,12 @@ namespace Torrimex.Obdatra.Applications.Chart
          /// takes an Iposition object corresponding to an object already on the chart.
          /// Can be a route waypoint (temporary) or a waypoint of some kind, which is walked
          /// </summary>
-         /// <param name="obj"></param>
-      public void ShowWaypointDetails(IPosition obj)
+         /// <param name="chartObject"></param>
+      public void ShowWaypointDetails(IPosition chartObject)
          {
-         if (obj != null)
+         if (chartObject != null)
             {
-            PopulateWaypointDetails(obj);
+            PopulateWaypointDetails(chartObject);
             }
          GoSubDialog("_dialogWaypointDetails");
          }
@@ -105,7 +105,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                           _dialogWaypointDetails.CallActionOnConfirmationToEditLatLon);
          }
 
-      private void PopulateWaypointDetails(IPosition obj)
+      private void PopulateWaypointDetails(IPosition chartObject)
          {
          SelectionHandler sel = SharedModuleManager.SelectionHandler;
          GlobePoint boatPosition = SharedModuleManager.VoyageHandler.Position;
@@ -113,94 +113,94 @@ namespace Torrimex.Obdatra.Applications.Chart
          Distance dist;
          Angle bearing = Angle.Zero;
          Depth depth = Depth.Unknown;
-         Temperature temper = Temperature.Unknown;
-         DateTime localTime;
+         Temperature temperature = Temperature.Unknown;
+         DateTime timeCreated;
 
-         GlobePoint pos = obj.Position;
+         GlobePoint pos = chartObject.Position;
          _dialogWaypointDetails.TextBox3Content = pos;
 
          dist = gcalc.Length(boatPosition, pos);
          bearing = gcalc.Course(boatPosition, pos);
          bearing.To360();
 
-         Angle relHeading = bearing - SharedModuleManager.VoyageHandler.Heading;
-         relHeading.To180();
-         string relativeBearing = relHeading.InDeg.ToString("000") != "000" ? LT.Get(relHeading.InDeg < 0 ? "_abbrPort" : "_abbrStbd") : string.Empty;
+         Angle relativeBearing = bearing - SharedModuleManager.VoyageHandler.Heading;
+         relativeBearing.To180();
+         string bearingSide = relativeBearing.InDeg.ToString("000") != "000" ? LT.Get(relativeBearing.InDeg < 0 ? "_abbrPort" : "_abbrStbd") : string.Empty;
 
-         bool timeShown = false;
-         bool tempShown = false;
-         bool tdsShown = false;
+         bool nameShown = false;
+         bool depthTempKnown = false;
+         bool depthTempShown = false;
          MultiButton btnDisplayWaypoint = _dialogWaypointDetails.DialogMenu.GetButton("btnDisplayWaypoint");
          MultiButton btnDisplayDepthTempOnChart = _dialogWaypointDetails.DialogMenu.GetButton("btnDisplayDepthTempOnChart");
-         RoutePoint rp = obj as RoutePoint;
+         RoutePoint rp = chartObject as RoutePoint;
          if (rp != null)
             {
             // selected an temporary route point (they aren't drawn, replace them with a User Object like them if any
-            obj = null;
+            chartObject = null;
             UserObject uo = rp.Waypoint() as UserObject;
             if (uo != null)
                {
-               obj = uo;
+               chartObject = uo;
                }
             else
                {
                if (rp.Route.IsTemporary)
                   {
-                  obj = ViewHandler.FirstUserObjectAt(rp.Position);
+                  chartObject = ViewHandler.FirstUserObjectAt(rp.Position);
                   }
-               if (obj == null)
+               if (chartObject == null)
                   {
-                  obj = GetSelectedUserObject(true);
+                  chartObject = GetSelectedUserObject(true);
                   }
                }
             }
          int colorIndex = 1; //red
-         UserObject selectedUo = obj as UserObject;
+         UserObject selectedUo = chartObject as UserObject;
          if (selectedUo != null)
             {
             _dialogWaypointDetails.ID = sel.SelectedWaypoint = selectedUo.ID;
             _dialogWaypointDetails.TextBox1Content = selectedUo.Name;
             _dialogWaypointDetails.TextBox2Content = selectedUo.Notes;
             _dialogWaypointDetails.SelectedIcon = ChartIcons.Instance.Get(selectedUo.ImageID, UserObjectResources.Instance().GetColor(selectedUo.ColorID));
-            _dialogWaypointDetails.SelectedIconColor = (int)selectedUo.ColorID;
+            _dialogWaypointDetails.SelectedIconColor = selectedUo.ColorID;
             _dialogWaypointDetails.SelectedIconTitle = selectedUo.ImageID;
             depth = selectedUo.Depth;
-            temper = selectedUo.WaterTemperature;
-            localTime = selectedUo.TimeCreated;
+            temperature = selectedUo.WaterTemperature;
+            timeCreated = selectedUo.TimeCreated;
             colorIndex = Math.Max(0, (int)selectedUo.ColorID);
-            timeShown = selectedUo.OneOf(UserObjectFlags.DisplayName);
-            tdsShown = selectedUo.OneOf(UserObjectFlags.DisplayTdsSeqNo);
-            if (!(depth.IsUnknown() && temper.IsUnknown()))
+            nameShown = selectedUo.OneOf(UserObjectFlags.DisplayName);
+            depthTempShown = selectedUo.OneOf(UserObjectFlags.DisplayTdsSeqNo);
+            if (!(depth.IsUnknown() && temperature.IsUnknown()))
                {
-               tempShown = true;
+               depthTempKnown = true;
                }
             Init(_dialogWaypointDetails, "btnDisplayWaypoint", ViewHandler.IsWaypointOnChart(selectedUo.ID));
             SetButtonState(btnDisplayWaypoint, !ViewHandler.IsWaypointReferenced(selectedUo.ID) && !selectedUo.OneOf(UserObjectFlags.NonModifiable));
             }
          else
             {
-            RoutePoint selectedRp = obj as RoutePoint;
+            RoutePoint selectedRp = chartObject as RoutePoint;
             if (selectedRp != null)
                {
                // selected a route point
                sel.Select(selectedRp.Route.ID, selectedRp.ID, Guid.Empty);
                selectedRp.Route.Index(selectedRp.ID);
-               localTime = selectedRp.TimeCreated;
-               timeShown = true;
+               timeCreated = selectedRp.TimeCreated;
+               nameShown = true;
                Init(_dialogWaypointDetails, "btnDisplayWaypoint", ViewHandler.IsRouteOnChart(selectedRp.Route.ID));
                }
             else
                {
                // new user point 
-               localTime = NSDateTime.Instance.UtcNow;
-               timeShown = false;
-               tdsShown = false;
+               timeCreated = NSDateTime.Instance.UtcNow;
+               nameShown = false;
+               depthTempShown = false;
                Init(_dialogWaypointDetails, "btnDisplayWaypoint", false);
                SetButtonState(btnDisplayWaypoint, false);
                }
             SetButtonState(btnDisplayWaypoint, false);
             colorIndex = 1;
-            tdsShown = false;
+            depthTempShown = false;
 
             _dialogWaypointDetails.TextBox1Content = "";
             _dialogWaypointDetails.TextBox2Content = "";
@@ -211,10 +211,10 @@ namespace Torrimex.Obdatra.Applications.Chart
 
          _dialogWaypointDetails.SelectedIconColor = colorIndex;
 
-         Init(_dialogWaypointDetails, "btnDisplayNameOnChart", timeShown);
-         Init(_dialogWaypointDetails, "btnDisplayDepthTempOnChart", tdsShown);
+         Init(_dialogWaypointDetails, "btnDisplayNameOnChart", nameShown);
+         Init(_dialogWaypointDetails, "btnDisplayDepthTempOnChart", depthTempShown);
 
-         SetButtonState(btnDisplayDepthTempOnChart, tempShown);
+         SetButtonState(btnDisplayDepthTempOnChart, depthTempKnown);
 
          string line1 = string.Empty, line2 = string.Empty, line3 = string.Empty, localTimeString = string.Empty;
 
@@ -225,38 +225,38 @@ namespace Torrimex.Obdatra.Applications.Chart
             line2 = string.Format(NauticalFormatProvider.Instance, LT.Get("Compass") + ' ' + BearingString(bearing));
             if (SharedModuleManager.VoyageHandler.HasReliableHeading())
                {
-               line3 = string.Format("{0} {1}{2} {3}", LT.Get("Relative"), Math.Abs(relHeading.InDeg).ToString("000"), Constants.Conversion.DegreesSymbol, relativeBearing);
+               line3 = string.Format("{0} {1}{2} {3}", LT.Get("Relative"), Math.Abs(relativeBearing.InDeg).ToString("000"), Constants.Conversion.DegreesSymbol, bearingSide);
                }
             }
          _dialogWaypointDetails.SetLabelListValuesLeft(new string[] { line1, line2, line3 });
 
          // right side Time/Depth/Temperature 
-         localTimeString = string.Format(NauticalFormatProvider.Instance, "{0:ns.TimeLocal.+u}", localTime);
+         localTimeString = string.Format(NauticalFormatProvider.Instance, "{0:ns.TimeLocal.+u}", timeCreated);
          _dialogWaypointDetails.SetLabelListValuesRight(new string[]
          {
             localTimeString.Replace('\n',' '),
             depth.IsUnknown() ? LT.Get("N/A") : string.Format(NauticalFormatProvider.Instance, "{0:ns.Depth.+u[0.0]}", depth.InMeters),
-            temper.IsUnknown() ? LT.Get("N/A") : string.Format(NauticalFormatProvider.Instance, "{0:ns.Temperature.+u[0]}", temper.InCelsius)
+            temperature.IsUnknown() ? LT.Get("N/A") : string.Format(NauticalFormatProvider.Instance, "{0:ns.Temperature.+u[0]}", temperature.InCelsius)
          });
 
          if (GlobalProperties.Instance.NavigationPhantomLoran)
             {
-            UserObject uo = obj as UserObject;
+            UserObject uo = chartObject as UserObject;
             if (uo != null)
                {
                TDPair tds = uo.TDPair;
-               string tp = string.Format("{0}\n{1}:\n", LT.Get("TDs"), LT.Get("GRI"));
+               string tdsTitle = string.Format("{0}\n{1}:\n", LT.Get("TDs"), LT.Get("GRI"));
                _dialogWaypointDetails.TextBox5Content = uo.TDPair;
                if (tds.IsNull)
                   {
                   tds = new TDPair(GlobalProperties.Instance.NavigationGRIIndex, uo.Position, GlobalProperties.Instance.NavigationTDs);// tds are calculated directly from position
                   _dialogWaypointDetails.SetCalculatedTDPair(tds);
-                  _dialogWaypointDetails.TextBox5Title = tp;
+                  _dialogWaypointDetails.TextBox5Title = tdsTitle;
                   }
                else
                   {
                   int gri = PhantomLoranCalc.GRI(uo.GRI);
-                  _dialogWaypointDetails.TextBox5Title = tp + gri;
+                  _dialogWaypointDetails.TextBox5Title = tdsTitle + gri;
                   }
                if (_dialogWaypointDetails.ConfirmationToEditTDsNeededDelegate == null)
                   {
@@ -295,8 +295,8 @@ namespace Torrimex.Obdatra.Applications.Chart
          {
          VoyageHandler voyage = SharedModuleManager.VoyageHandler;
          SelectionHandler selection = SharedModuleManager.SelectionHandler;
-         bool reallyGoToRoutePoint = SharedModuleManager.VoyageHandler.CurrentRoutePointID == selection.SelectedRoutePoint;
-         if (reallyGoToRoutePoint) // if doing this on the same route point as the continuing route point, it should do follow route, which would stop route
+         bool isCurrentRoutePoint = SharedModuleManager.VoyageHandler.CurrentRoutePointID == selection.SelectedRoutePoint;
+         if (isCurrentRoutePoint) // if doing this on the same route point as the continuing route point, it should do follow route, which would stop route
             {
             voyage.AbortVoyage();
             }
@@ -346,16 +346,16 @@ namespace Torrimex.Obdatra.Applications.Chart
          {
          if (!SharedModuleManager.LeaseHandler.IsOtherEditingSelectedRoute())
             {
-            IPosition obj = GetSelectedUserObject(false);
-            if (!(obj is UserObject)) // if there is a waypoint at this position on the route, edit that instead of the route point
+            IPosition chartObject = GetSelectedUserObject(false);
+            if (!(chartObject is UserObject)) // if there is a waypoint at this position on the route, edit that instead of the route point
                {
-               obj = SharedModuleManager.SelectionHandler.SelectedObject;
+               chartObject = SharedModuleManager.SelectionHandler.SelectedObject;
                }
-            if (obj == null)
+            if (chartObject == null)
                {
                return;
                }
-            PopulateWaypointDetails(obj);
+            PopulateWaypointDetails(chartObject);
             GoSubDialog("_dialogWaypointDetails");
             }
          else GoSub("V126");
@@ -380,7 +380,7 @@ namespace Torrimex.Obdatra.Applications.Chart
       private void PopulateRouteDetails(Route route)
          {
          Speed cruisingSpeed = SharedModuleManager.NavSettingsHandler.CruisingSpeed;
-         string cuisingSpeedStr = CruisingSpeedStr();
+         string cruisingSpeedText = CruisingSpeedStr();
          _dialogRouteDetails.GridDeleteAllRows();
          string[] headerArray = new string[]
             {
@@ -388,14 +388,14 @@ namespace Torrimex.Obdatra.Applications.Chart
                LT.Get("Number"),
                LT.Get("Waypoint Name"),
                LT.Get("Dist to End"),
-               LT.Get("Duration @") + ' ' + cuisingSpeedStr,
+               LT.Get("Duration @") + ' ' + cruisingSpeedText,
                LT.Get("Leg Length"),
                LT.Get("Leg Bearing")
             };
          _dialogRouteDetails.GridSetHeaderRow(headerArray);
          _dialogRouteDetails.GridTextBoxContent = route.Name;
 
-         _dialogRouteDetails.DataLabel2Title = LT.Get("Total Time @") + cuisingSpeedStr;
+         _dialogRouteDetails.DataLabel2Title = LT.Get("Total Time @") + cruisingSpeedText;
          Distance totalDistance = route.TotalDistance();
          Duration totalTime = totalDistance / cruisingSpeed;
          _dialogRouteDetails.DataLabel1Text = string.Format(NauticalFormatProvider.Instance, NauticalFormatProvider.DistFmt(totalDistance.InMeters), totalDistance.InMeters);
@@ -404,7 +404,7 @@ namespace Torrimex.Obdatra.Applications.Chart
          _dialogRouteDetails.ID = route.ID;
          IGlobeCalc calc = GlobeCalc.Instance(route.Curve);
          int count = route.Count;
-         Guid id = SharedModuleManager.SelectionHandler.SelectedRoutePoint;
+         Guid selectedRoutePointID = SharedModuleManager.SelectionHandler.SelectedRoutePoint;
          int index = -1; // row number selected
 
          _dialogRouteDetails.BeginAdd();
@@ -412,20 +412,20 @@ namespace Torrimex.Obdatra.Applications.Chart
          {
             RoutePoint p = route.Point(i);
             Guid waypointID = p.WaypointID;
-            int num = i + 1;
-            string name = "w" + num;
+            int rowNumber = i + 1;
+            string name = "w" + rowNumber;
 
-            Distance frontDist = route.PartialDistance(route.Point(i).Position, num); // from here to end of path (i.e. TTG)
-            Duration duration = frontDist / cruisingSpeed ;
+            Distance distanceToEnd = route.PartialDistance(route.Point(i).Position, rowNumber); // from here to end of path (i.e. TTG)
+            Duration duration = distanceToEnd / cruisingSpeed ;
 
             Distance legDist = Distance.Zero;
             Angle course = Angle.Zero;
             if (i < count - 1)
                {
-               GlobePoint a = p.Position;
-               GlobePoint b = route.Point(i + 1).Position;
-               legDist = calc.Length(a, b);
-               course = calc.Course(a, b);
+               GlobePoint legStart = p.Position;
+               GlobePoint legEnd = route.Point(i + 1).Position;
+               legDist = calc.Length(legStart, legEnd);
+               course = calc.Course(legStart, legEnd);
                course.To360();
                }
             string iconID = "";
@@ -444,28 +444,28 @@ namespace Torrimex.Obdatra.Applications.Chart
             }
             bool lastRow = i == count - 1; // last row
 
-            double iLeg = legDist.InMeters;
-            double iDist = frontDist.InMeters;
+            double legMeters = legDist.InMeters;
+            double distanceToEndMeters = distanceToEnd.InMeters;
 
             _dialogRouteDetails.GridAddRow(p.ID.ToString(), new string[]
                 {
                     colID == 0 ? iconID : null,
-                    num.ToString(),
+                    rowNumber.ToString(),
                     name,
-                    string.Format(NauticalFormatProvider.Instance, NauticalFormatProvider.DistFmt(iDist), iDist),
+                    string.Format(NauticalFormatProvider.Instance, NauticalFormatProvider.DistFmt(distanceToEndMeters), distanceToEndMeters),
                     duration.ToShortString(),
-                    lastRow ? "" : string.Format(NauticalFormatProvider.Instance, NauticalFormatProvider.DistFmt(iLeg), iLeg),
+                    lastRow ? "" : string.Format(NauticalFormatProvider.Instance, NauticalFormatProvider.DistFmt(legMeters), legMeters),
                     lastRow ? "" : string.Format(NauticalFormatProvider.Instance, BearingString(course))
                     });
             if (colID != 0)
             {
                 Color color = UserObjectResources.Instance().GetColor(colID);
                 Image image = ChartIcons.Instance.Get(iconID, color);
-                _dialogRouteDetails.SetGridCellImage(num, 0, image);
+                _dialogRouteDetails.SetGridCellImage(rowNumber, 0, image);
             }
-            if (p.ID == id)
+            if (p.ID == selectedRoutePointID)
                   {
-                  index = num;
+                  index = rowNumber;
                   }
             }
          _dialogRouteDetails.SetRowSelected(index, index > 0, true);
@@ -596,11 +596,11 @@ namespace Torrimex.Obdatra.Applications.Chart
 
       private void DoObjectInfo(object sender, MultiChangedEventArgs e)
          {
-         bool onIcon = !Canvas.ObjectInfo;
+         bool objectInfoOn = !Canvas.ObjectInfo;
 
-         SettingsDispatcher.ObjectInfo = onIcon;
+         SettingsDispatcher.ObjectInfo = objectInfoOn;
          Layer layer = Canvas.GetLayer("Info");
-         if (onIcon)
+         if (objectInfoOn)
             { // on
             GlobePoint newMarkerPos = SharedModuleManager.SelectionHandler.MarkerPosition;
             ChartObjectInfo info = Canvas.QuickInfo(newMarkerPos, true);

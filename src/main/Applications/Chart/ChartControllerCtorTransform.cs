@@ -42,7 +42,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 		private EventMediatorPublishableEvents.GainModeEnum _gainMode;
 		private EventMediatorPublishableEvents.GainModeEnum _gainModePreserve;
 		private byte seaAuto;
-		private bool _RequestToMultyClientsManager;
+		private bool _RequestToMultiClientsManager;
 		private UpDownValue _BearingAlignment;
 		private UpDownValue _ZeroRangeOffset;
 		private bool _RadarOverlayDisabled;

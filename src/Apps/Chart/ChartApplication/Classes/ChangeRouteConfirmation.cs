@@ -41,12 +41,12 @@ namespace Torrimex.Obdatra.Applications.Chart
                     Route currentActiveRoute = routeHandler.Route(voyage.CurrentRouteID);
                     Route selectedRoute = routeHandler.Route(selection.SelectedRoute);
 
-                    string messageKey = LT.Get("_changeActiveRoute");
-                    messageKey = messageKey.Replace('|', '\n');
+                    string messageFormat = LT.Get("_changeActiveRoute");
+                    messageFormat = messageFormat.Replace('|', '\n');
                     
                     _Controller.PaneLocal.ShowMessage(
                         string.Format(
-                             messageKey
+                             messageFormat
                             ,DisplayName(currentActiveRoute) 
                             ,DisplayName(selectedRoute))
                         ,LT.Get("Active Route Change")
@@ -86,8 +86,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                 if (selectedObject is GlobePoint)
                 {
                     GlobePoint position = (GlobePoint)selectedObject;
-                    string lattitudeString = string.Format(NauticalFormatProvider.Instance, "{0:ns.Latitude} {1:ns.Longitude}", position.LatDeg, position.LonDeg);
-                    return lattitudeString;
+                    return string.Format(NauticalFormatProvider.Instance, "{0:ns.Latitude} {1:ns.Longitude}", position.LatDeg, position.LonDeg);
                 }
                 else
                 {

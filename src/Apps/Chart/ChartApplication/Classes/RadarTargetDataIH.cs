@@ -37,21 +37,21 @@ namespace Torrimex.Obdatra.Applications.Chart
                 {
                     // we need to check if the Radar layer exists and add it if it does not.
                     string radarLayerName = RadarLayerEnum.RadarLayer.ToString();
-                    Layer radarLayer = ((Canvas)_Canvas).GetLayer( radarLayerName );
+                    Layer radarLayer = _Canvas.GetLayer( radarLayerName );
                     if( radarLayer == null )
                     {
                         radarLayer = new Layer( radarLayerName );
-                        ((Canvas)_Canvas).Add( radarLayer );
+                        _Canvas.Add( radarLayer );
                     }
                     radarLayer.Enabled = _Canvas.MarpaTargets;
 
                     // we need to check if the History layer exists and add it if it does not.
                     string historySymbolLayerName = RadarLayerEnum.HistorySymbolLayer.ToString();
-                    Layer historyLayer = ((Canvas)_Canvas).GetLayer(historySymbolLayerName);
+                    Layer historyLayer = _Canvas.GetLayer(historySymbolLayerName);
                     if( historyLayer == null )
                     {
                         historyLayer = new Layer( historySymbolLayerName );
-                        ((Canvas)_Canvas).Add( historyLayer );
+                        _Canvas.Add( historyLayer );
                     }
                     historyLayer.Enabled = _Canvas.ShowTargetHistory;
                 }
@@ -73,7 +73,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 
                 lock( _Canvas )
                 {
-                    Layer radarLayer = ((Canvas)_Canvas).GetLayer( RadarLayerEnum.RadarLayer.ToString() );
+                    Layer radarLayer = _Canvas.GetLayer( RadarLayerEnum.RadarLayer.ToString() );
                     visible = radarLayer != null && radarLayer.Enabled;
                 }
 
@@ -84,7 +84,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                 lock( _Canvas )
                 {
                     string radarLayerName = RadarLayerEnum.RadarLayer.ToString();
-                    Layer radarLayer = ((Canvas)_Canvas).GetLayer( radarLayerName );
+                    Layer radarLayer = _Canvas.GetLayer( radarLayerName );
                     if( radarLayer != null )
                     {
                         radarLayer.Enabled = value;
@@ -113,7 +113,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                 lock( _Canvas )
                 {
                     string historySymbolLayerName = RadarLayerEnum.HistorySymbolLayer.ToString();
-                    Layer historyLayer = ((Canvas)_Canvas).GetLayer( historySymbolLayerName );
+                    Layer historyLayer = _Canvas.GetLayer( historySymbolLayerName );
                     if( historyLayer != null )
                     {
                         historyLayer.Enabled = value;
@@ -232,8 +232,6 @@ namespace Torrimex.Obdatra.Applications.Chart
                         _Target.ShowDetails = false;
                     }
 
-                    PaneBaseControl paneBaseControl = (PaneBaseControl)_Canvas.PaneBaseForm;
-                    
                     // now display our required information
                     _Target = targetSymbol;
                     _Target.Selected = true;

@@ -100,8 +100,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         private Distance Radius()
         {
             IGlobeCalc globeCalc = GlobeCalc.Instance( Curve.Loxodrome );
-            Distance distance = globeCalc.Length( _UserObject.Position, Position );
-            return distance;
+            return globeCalc.Length( _UserObject.Position, Position );
         }
 
         #region IShape interface functions
@@ -109,7 +108,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         {
             if( _Circle != null )
             {
-                g.Pen = UserObjectResources.Instance(0).GetSharedPen(UOColorEnum.WarningZone);
+                g.Pen = UserObjectResources.Instance(DraggableHandleType.Start).GetSharedPen(UOColorEnum.WarningZone);
                 g.Brush = null;
                 _Circle.Draw(g);
             }

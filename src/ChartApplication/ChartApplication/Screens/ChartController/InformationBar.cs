@@ -38,8 +38,8 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         private CoordinateSystemEnum _CoordSystem;
 
-        private ChartCanvasContainer _Bar;
-        private IGlobeContext _Convert;
+        private ChartCanvasContainer _Container;
+        private IGlobeContext _GlobeContext;
         private string _Label = "";
         private GlobePoint _Reference;
         private GlobePoint _Pos;
@@ -77,9 +77,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 
 		private bool _ShowHeadingSource = AppSettingsHelper.ChartExtraInfo("HS");
 
-		public InformationBar(ChartCanvasContainer control)
+		public InformationBar(ChartCanvasContainer container)
 		{
-			_Bar = control;
+			_Container = container;
 			_Reference = Undefined;
 		}
 
@@ -142,28 +142,28 @@ namespace Torrimex.Obdatra.Applications.Chart
                 case CoordinateSystemEnum.LatLon:
                     if (_Pos.IsZero)
                     {
-                        _Bar.SetPosition(string.Empty);
+                        _Container.SetPosition(string.Empty);
                     }
                     else
                     {
 						if (GlobalProperties.Instance.NavigationPhantomLoran)
 						{
-							_Bar.SetPosition(string.Format(NauticalFormatProvider.Instance, "{0}: {1:ns.Latitude} {2:ns.Longitude}\r\n{3}  {4:00000.0}  {5:00000.0}  TD", _Label, _Pos.LatDeg, _Pos.LonDeg, PhantomLoranCalc.GRI(GlobalProperties.Instance.NavigationGRIIndex), _TDPair.TDa, _TDPair.TDb));
+							_Container.SetPosition(string.Format(NauticalFormatProvider.Instance, "{0}: {1:ns.Latitude} {2:ns.Longitude}\r\n{3}  {4:00000.0}  {5:00000.0}  TD", _Label, _Pos.LatDeg, _Pos.LonDeg, PhantomLoranCalc.GRI(GlobalProperties.Instance.NavigationGRIIndex), _TDPair.TDa, _TDPair.TDb));
 						}
 						else
 						{
-							_Bar.SetPosition(string.Format(NauticalFormatProvider.Instance, "{0}: {1:ns.Latitude} {2:ns.Longitude}", _Label, _Pos.LatDeg, _Pos.LonDeg));
+							_Container.SetPosition(string.Format(NauticalFormatProvider.Instance, "{0}: {1:ns.Latitude} {2:ns.Longitude}", _Label, _Pos.LatDeg, _Pos.LonDeg));
 						}
 					}
 					break;
                 case CoordinateSystemEnum.XY:
-                    cpt = _Convert.ToDev(_Pos);
-					_Bar.SetPosition(string.Format("{0}: {1},{2}", _Label, cpt.X, cpt.Y));
+                    cpt = _GlobeContext.ToDev(_Pos);
+					_Container.SetPosition(string.Format("{0}: {1},{2}", _Label, cpt.X, cpt.Y));
 					break;
                 case CoordinateSystemEnum.RBVessel:
                     if (_Pos.IsZero)
                     {
-                        _Bar.SetPosition(string.Empty);
+                        _Container.SetPosition(string.Empty);
                     }
                     else
                     {
@@ -173,7 +173,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                 case CoordinateSystemEnum.RBWaypoint:
                     if (!SharedModuleManager.VoyageHandler.HasActiveRoute)
                     {
-                        _Bar.SetPosition("No Waypoint");
+                        _Container.SetPosition("No Waypoint");
                     }
                     else
                     {
@@ -181,9 +181,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 					}
 					break;
                 case CoordinateSystemEnum.RBMarker:
-                    if (_Bar.Canvas.ChartViewHandler.MarkerPosition.IsZero)
+                    if (_Container.Canvas.ChartViewHandler.MarkerPosition.IsZero)
                     {
-                        _Bar.SetPosition("No Marker");
+                        _Container.SetPosition("No Marker");
                     }
                     else
                     {
@@ -196,13 +196,13 @@ namespace Torrimex.Obdatra.Applications.Chart
             }
         }
 
-        private void RangeBearing(GlobePoint pos1, GlobePoint pos2, string suffix)
+        private void RangeBearing(GlobePoint fromPos, GlobePoint toPos, string suffix)
         {
 			IGlobeCalc gc = GlobeCalc.Instance(Curve.Geodesic);
-			Distance dist = gc.Length(pos1, pos2);
-			Angle angle = gc.Course(pos1, pos2);
+			Distance dist = gc.Length(fromPos, toPos);
+			Angle angle = gc.Course(fromPos, toPos);
 			angle.To360();
-			_Bar.SetPosition(string.Format(NauticalFormatProvider.Instance, "{0}: {1:ns.DistanceLarge.+u[0.00]} {2:ns.Bearing.Var.Pos+u[000]} {3}",
+			_Container.SetPosition(string.Format(NauticalFormatProvider.Instance, "{0}: {1:ns.DistanceLarge.+u[0.00]} {2:ns.Bearing.Var.Pos+u[000]} {3}",
 														 _Label, dist.InMeters, angle.InDeg, suffix));
 		}
 
@@ -237,7 +237,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 		{
 			set
 			{
-				_Convert = value;
+				_GlobeContext = value;
 			}
 		}
 
@@ -315,7 +315,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 		{
 			set
 			{
-				_Bar.SetScale(ScaleStateLabel(value));
+				_Container.SetScale(ScaleStateLabel(value));
 			}
 		}
 
@@ -347,8 +347,6 @@ namespace Torrimex.Obdatra.Applications.Chart
 				if (_ShowRangeBearing) sb.AppendFormat("{0}:{1}|", lblRB, _RB);
 
 				bool reliableHeading = vh.HasReliableHeading();
-				bool reliablePos = vh.HasReliablePosition();
-				bool reliableCOG = vh.HasReliableGroundVector();
 				bool hasCOG = vh.HasGroundVector();
 
 				if (_ShowSOG) sb.AppendFormat("{0}:{1}|", lblSOG, hasCOG ? _SOG : "?");
@@ -377,8 +375,8 @@ namespace Torrimex.Obdatra.Applications.Chart
 					}
 					else
 					{
-						Guid g = sh.SelectedRoute;
-						if (g == Guid.Empty)
+						Guid routeID = sh.SelectedRoute;
+						if (routeID == Guid.Empty)
 						{
 							GlobePoint pos = sh.MarkerPosition;
 							if (!pos.IsZero)
@@ -388,22 +386,22 @@ namespace Torrimex.Obdatra.Applications.Chart
 						}
 						else
 						{
-							Route r = SharedModuleManager.RouteHandler.Route(g);
-							Guid p = sh.SelectedRoutePoint;
-							if (p != Guid.Empty)
+							Route r = SharedModuleManager.RouteHandler.Route(routeID);
+							Guid routePointID = sh.SelectedRoutePoint;
+							if (routePointID != Guid.Empty)
 							{
-								sb.AppendFormat("w{0}", 1 + r.Index(p));
+								sb.AppendFormat("w{0}", 1 + r.Index(routePointID));
 							}
 							sb.Append(' ').Append(r.Name);
 						}
 					}
 				}
 
-				_Bar.SetRoute(sb.ToString());
+				_Container.SetRoute(sb.ToString());
 			}
 			catch (Exception ex)
 			{
-				_Bar.SetRoute("ERROR");
+				_Container.SetRoute("ERROR");
 				System.Diagnostics.TraceLevel traceLevel = Logging.TraceLogFilter.Default.TraceSwitch.Level;
 				if (traceLevel > System.Diagnostics.TraceLevel.Error)
 				{

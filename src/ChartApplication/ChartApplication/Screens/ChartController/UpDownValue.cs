@@ -6,7 +6,7 @@ namespace Torrimex.Obdatra.Applications.Chart
     {
         int _PreservedValue;
         int _Value;
-        int _Fraction;
+        int _Step;
         int _Min;
         int _Max;
 
@@ -14,13 +14,13 @@ namespace Torrimex.Obdatra.Applications.Chart
         {
         }
 
-        public UpDownValue(int preserved, int fraction, int min, int max)
+        public UpDownValue(int preserved, int step, int min, int max)
         {
             _PreservedValue = preserved;
             _Value = preserved;
             _Max = max;
             _Min = min;
-            _Fraction = fraction;
+            _Step = step;
         }
 
 
@@ -30,10 +30,10 @@ namespace Torrimex.Obdatra.Applications.Chart
             set { _PreservedValue = value; _Value = value; }
         }
 
-        public int Fraction
+        public int Step
         {
-            get { return _Fraction; }
-            set { _Fraction = value; }
+            get { return _Step; }
+            set { _Step = value; }
         }
 
         public int Value
@@ -60,14 +60,14 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         public void Down()
         {
-            int d = _Value - _Fraction;
-            _Value = d < Min ? _Max : d;
+            int next = _Value - _Step;
+            _Value = next < Min ? _Max : next;
         }
 
         public void Up()
         {
-            int d = _Value + _Fraction;
-            _Value = d > Max ? _Min : d;
+            int next = _Value + _Step;
+            _Value = next > Max ? _Min : next;
         }
 
         public void Cancel()
@@ -83,7 +83,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 
     public interface IUpDownValue
     {
-        int Fraction { get; set; }
+        int Step { get; set; }
 		int Min { get; set; }
 		int Max { get; set; }
 

@@ -99,8 +99,8 @@ namespace Torrimex.Obdatra.Applications.Chart
         private void DoTrackingHistoryOn(object sender, MultiChangedEventArgs e)
         {
             bool on = this.State(sender, e);
-            MultiButton aisTrackingHistoryOn = sender as MultiButton;
-            MultiButton.SetOnOff(aisTrackingHistoryOn, on);
+            MultiButton trackingHistoryButton = sender as MultiButton;
+            MultiButton.SetOnOff(trackingHistoryButton, on);
             SharedModuleManager.AISHandler.TrackingHistoryOn = on;
         }
         private void DoMessagesSortBy(object sender, MultiChangedEventArgs e)
@@ -245,8 +245,6 @@ namespace Torrimex.Obdatra.Applications.Chart
             return new ArrayList(delegateArray);
         }
 
-        // added for m3 photo
-
         private ArrayList GetReturnPhotosDelegates()
         {
             Delegate[] delegateArray =
@@ -256,7 +254,7 @@ namespace Torrimex.Obdatra.Applications.Chart
             return new ArrayList(delegateArray);
         }
 
-        private byte gainAuto = 50; //added for 2nd Radar gain
+        private byte gainAuto = 50;
 
         private RadarLocalSettingsLoader _RadarSettingsLoader = new RadarLocalSettingsLoader();
         #region Constructor
@@ -334,24 +332,24 @@ namespace Torrimex.Obdatra.Applications.Chart
 
         private Enum StateRadioButtons(object sender, MultiChangedEventArgs e, Type enumType)
         {
-            string s = ((MultiButton)sender).SettingID;
-            int index = s.IndexOf('.') + 1;
-            string st = s.Substring(index);
+            string settingID = ((MultiButton)sender).SettingID;
+            int index = settingID.IndexOf('.') + 1;
+            string valueName = settingID.Substring(index);
 
-            return (Enum)Enum.Parse(enumType, st);
+            return (Enum)Enum.Parse(enumType, valueName);
         }
 
         private void InitRadioButtons(string radioGroup, Enum val)
         {
-            MultiButton[] b = _ChartPane.ApplicationMenu.GetButtonsBySettingID(radioGroup + @"\.");
+            MultiButton[] buttons = _ChartPane.ApplicationMenu.GetButtonsBySettingID(radioGroup + @"\.");
 
-            foreach (MultiButton button in b)
+            foreach (MultiButton button in buttons)
             {
-                string s = button.SettingID;
-                int index = s.IndexOf('.') + 1;
-                string st = s.Substring(index);
+                string settingID = button.SettingID;
+                int index = settingID.IndexOf('.') + 1;
+                string valueName = settingID.Substring(index);
 
-                bool on = val.ToString() == st;
+                bool on = val.ToString() == valueName;
                 MultiButton.SetOnOff(button, on);
             }
             SharedModuleManager.UIModeHandler.SetPaneModeAndNotify();
@@ -404,7 +402,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         private bool IsToggleButtonOn(NavDialog dlg, string buttonName)
         {
             MultiButton b = dlg.DialogMenu.GetButton(buttonName);
-            return (b.CurrentSelectedChildIndex == 0);  // first button is always off.
+            return (b.CurrentSelectedChildIndex == 0);  // the first child is always the "on" state.
         }
 
         #endregion Init
@@ -469,7 +467,6 @@ namespace Torrimex.Obdatra.Applications.Chart
         private string[] RowFromRoute(Guid id, GlobePoint vesselPos)
         {
             Route r = SharedModuleManager.RouteHandler.Route(id);
-            GlobeCalc gc = GlobeCalc.Instance(r.Curve);
 
 
             Distance d = r.TotalDistance();

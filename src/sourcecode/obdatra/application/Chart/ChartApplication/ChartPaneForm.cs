@@ -165,24 +165,24 @@ namespace Torrimex.Obdatra.Applications.Chart
     {
       base.RefreshTheme();
 
-      ChartPalette p = ChartPalette.Day;
+      ChartPalette palette = ChartPalette.Day;
       switch (CurrentTheme.Name)
       {
         case "Bright":
-          p = ChartPalette.Day;
+          palette = ChartPalette.Day;
           break;
         case "Normal":
-          p = ChartPalette.Dusk;
+          palette = ChartPalette.Dusk;
           break;
         case "Dim":
-          p = ChartPalette.Night;
+          palette = ChartPalette.Night;
           break;
       }
-      SharedModuleManager.ChartHandler.ChartPalette = p;
+      SharedModuleManager.ChartHandler.ChartPalette = palette;
 
 
-      ChartCanvas cc = _CanvasContainer.Canvas;
-      cc.SetPalette();
+      ChartCanvas canvas = _CanvasContainer.Canvas;
+      canvas.SetPalette();
       RouteResources.Instance(DraggableHandleType.Start).SetPalette();
       RouteResources.Instance(DraggableHandleType.End).SetPalette();
       RangeBearingResources.Instance.SetPalette();
@@ -190,7 +190,7 @@ namespace Torrimex.Obdatra.Applications.Chart
       UserObjectResources.Instance(DraggableHandleType.End).SetPalette();
       SharedShapeResources.Instance.SetPalette();
       TrackResources.Instance.SetPalette();
-      cc.SetPPIPalette(true);
+      canvas.SetPPIPalette(true);
 
       //info bar
       int[] cols = Screen.PrimaryScreen.Bounds.Width <= 800 ? new int[] { 98, 240, 246 } : new int[] { 125, 300, 320 };
@@ -266,7 +266,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 
     [EventHandler(typeof(LocalChartSettingChangedEventArgs), true)]
     public void LocalSettingsChanged(string methodName, object val) {
-      SettingsChanged("Ch.Unshared", methodName, val);
+      SettingsChanged(ChartHandler.Unshared, methodName, val);
     }
 
     #endregion Settings Changed EventMediator Notification
@@ -317,7 +317,6 @@ namespace Torrimex.Obdatra.Applications.Chart
     public override void ShowTestValuesInputform()
     {
       var canvas = _CanvasContainer.Canvas;
-      ChartViewHandler handler = (ChartViewHandler)canvas.ViewHandler;
 
       if (_PropertiesForm != null)
         _PropertiesForm.Close();
@@ -455,15 +454,15 @@ namespace Torrimex.Obdatra.Applications.Chart
     /// <param name="tides">the tide component</param>
     public void DoSelectDate(ITideDiagram tides)
     {
-      DateTime ut = tides.CurrentUtc;
+      DateTime date = tides.CurrentUtc;
       if (!tides.OutputUtc)
       {
         double time;
         // station time corrected
-        ut = tides.GetStationDateTime(true, out time);
+        date = tides.GetStationDateTime(true, out time);
       }
       // form creation
-      _DatePicker = new NavDatePickerForm(ut);
+      _DatePicker = new NavDatePickerForm(date);
       _DatePicker.DialogMenu = new SoftKeyMenu();
       _DatePicker.Cursor = this.Cursor;
       _DatePicker.DateSelected += new DateSelectedDelegate(_DatePicker_DateSelected);
@@ -554,8 +553,7 @@ namespace Torrimex.Obdatra.Applications.Chart
     /// </summary>
     public override void NotifyEventMark()
     {
-      SelectionHandler handler = SharedModuleManager.SelectionHandler;
-      handler.Deselect();
+      SharedModuleManager.SelectionHandler.Deselect();
     }
 
     /// <summary>
@@ -739,8 +737,8 @@ namespace Torrimex.Obdatra.Applications.Chart
       var canvas = _CanvasContainer.Canvas;
       canvas.ViewHandler.SetMenuMode(newMode == UIMode.Menu);
 
-      bool chartFocused = (newMode == UIMode.Menu);
-      if (chartFocused)
+      bool menuMode = (newMode == UIMode.Menu);
+      if (menuMode)
       {
         _PaneFocusManager.SetFocus(_ApplicationMenu.CurrentPanel.LastFocus);
       }
@@ -752,7 +750,7 @@ namespace Torrimex.Obdatra.Applications.Chart
     #endregion
     protected override bool ShowsMainMenu()
     {
-      return ((ChartCanvas)_CanvasContainer.Canvas).ViewHandler.Depth == 1 // only main menu has depth 1, as the 0 is the underlying modal interaction handler!
+      return _CanvasContainer.Canvas.ViewHandler.Depth == 1 // only main menu has depth 1, as the 0 is the underlying modal interaction handler!
         && !_ApplicationMenu.HasSubpanel
         ;
     }

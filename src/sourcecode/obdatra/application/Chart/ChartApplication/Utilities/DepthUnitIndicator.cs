@@ -27,11 +27,10 @@ namespace Torrimex.Obdatra.Applications.Chart
       if (string.IsNullOrEmpty(label))
         return;
       Graphics gr = g.Graphics;
-      SizeF ss = gr.MeasureString(label, g.Font);
-      float vsp = ss.Height + 5;
-      float vsTmp = _Canvas.Height - vsp;
-      gr.FillRectangle(g.GetSharedBrush(22), 30f, vsTmp, ss.Width, _Canvas.Height);
-      gr.DrawString(label, g.Font, g.GetSharedBrush(21), 30f, vsTmp);
+      SizeF labelSize = gr.MeasureString(label, g.Font);
+      float labelTop = _Canvas.Height - (labelSize.Height + 5);
+      gr.FillRectangle(g.GetSharedBrush(SharedUI.Pen.InfoBackground), 30f, labelTop, labelSize.Width, _Canvas.Height);
+      gr.DrawString(label, g.Font, g.GetSharedBrush(21), 30f, labelTop);
     }
 
     public bool Contains(IGlobeContext g, GlobePoint pos)
@@ -47,8 +46,7 @@ namespace Torrimex.Obdatra.Applications.Chart
     {
       get
       {
-        ChartCanvas canvas = (ChartCanvas)_Canvas;
-        return canvas.DepthUnitLabel;
+        return ((ChartCanvas)_Canvas).DepthUnitLabel;
       }
       set
       {

@@ -72,9 +72,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 		/// <param name="columns"></param>
 		public void Result(int i, out object key, out object[] columns) 
 		{
-			object[] a = (object[]) _List[i];
-			key = a[0];
-			columns = (object[]) a[1];
+			object[] row = (object[]) _List[i];
+			key = row[0];
+			columns = (object[]) row[1];
 		}//Result
 
 		/// <summary>
