@@ -49,17 +49,17 @@ namespace Torrimex.Obdatra.Applications.Chart
 			double scale;
 			Canvas.GetBestFit (bound, out center, out scale);
 
-			double zoomIn = Canvas.MapScale / (scale * 0.7);
+			double newScale = Canvas.MapScale / (scale * 0.7);
 
-			if (zoomIn < ChartCanvas.MaxZoomIn)
+			if (newScale < ChartCanvas.MaxZoomIn)
 			{
-				zoomIn = ChartCanvas.MaxZoomIn;
+				newScale = ChartCanvas.MaxZoomIn;
 			}
-			if (zoomIn > 100000000)
+			if (newScale > ChartCanvas.MaxZoomOut)
 			{
-			    zoomIn = 100000000;
+			    newScale = ChartCanvas.MaxZoomOut;
 			}
-			Canvas.SetView (zoomIn, center, Canvas.Azimuth);
+			Canvas.SetView (newScale, center, Canvas.Azimuth);
 		}
 
 		private void DoFollowNow (object sender, MultiChangedEventArgs e)
@@ -73,8 +73,8 @@ namespace Torrimex.Obdatra.Applications.Chart
 		    FindRouteOnChart (selectedRoute);
 
 		    // follow the route
-		    VoyageHandler _VoyageHandler = SharedModuleManager.VoyageHandler;
-			if (_VoyageHandler.FollowRoute (routeID, Guid.Empty))
+		    VoyageHandler voyageHandler = SharedModuleManager.VoyageHandler;
+			if (voyageHandler.FollowRoute (routeID, Guid.Empty))
 			{
 				ReturnAllDialogs ();
 				Return (-1);
@@ -91,8 +91,8 @@ namespace Torrimex.Obdatra.Applications.Chart
 		{
 			string [] selectedCodes = _dialogRouteLibrary.GridSelectedRowCodes ();
 			bool routeSelected = selectedCodes != null && selectedCodes.Length > 0;
-			Guid guid = routeSelected ? new Guid (selectedCodes [0]) : Guid.Empty;
-			bool isCurrentRoute = guid != Guid.Empty && guid == SharedModuleManager.VoyageHandler.CurrentRouteID;
+			Guid selectedRouteID = routeSelected ? new Guid (selectedCodes [0]) : Guid.Empty;
+			bool isCurrentRoute = selectedRouteID != Guid.Empty && selectedRouteID == SharedModuleManager.VoyageHandler.CurrentRouteID;
 
             bool enableDeleteOrDisplayButtons = routeSelected && !isCurrentRoute;
 
@@ -125,9 +125,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 			}
 		}
 
-		private void SetDialogButtonState_RouteLibrary (string btn, bool val)
+		private void SetDialogButtonState_RouteLibrary (string buttonName, bool enable)
 		{
-            SetDialogButtonState (_dialogRouteLibrary, "MainPanel", btn, val);
+            SetDialogButtonState (_dialogRouteLibrary, "MainPanel", buttonName, enable);
 		}
 		#endregion
 
@@ -176,12 +176,12 @@ namespace Torrimex.Obdatra.Applications.Chart
 				TrackLocal track = SharedModuleManager.TrackHandler.Track(trackID);
 				if (track != null)
 				{
-					TrackNameDialog (track.Name);
+					ShowRenameTrackDialog (track.Name);
 				}
 			}
 		}
 
-		private void TrackNameDialog (string initText)
+		private void ShowRenameTrackDialog (string initText)
 		{
 			NavTextboxEditDialog dialog = new NavTextboxEditDialog (initText);
 			dialog.ContentChanged += new NavTextboxContentChangedEventHandler (TrackNameChanged);
@@ -273,15 +273,15 @@ namespace Torrimex.Obdatra.Applications.Chart
 		{
 			string[] selectedCodes = _dialogTrackLibrary.GridSelectedRowCodes();
 			bool trackSelected = selectedCodes != null && selectedCodes.Length > 0;
-			Guid guid = trackSelected ? new Guid (selectedCodes[0]) : Guid.Empty;
-			bool isCurrentTrack = guid == SharedModuleManager.VoyageHandler.CurrentTrackID && guid != Guid.Empty;
+			Guid selectedTrackID = trackSelected ? new Guid (selectedCodes[0]) : Guid.Empty;
+			bool isCurrentTrack = selectedTrackID == SharedModuleManager.VoyageHandler.CurrentTrackID && selectedTrackID != Guid.Empty;
 
-			bool btnVisible = trackSelected && !isCurrentTrack;
+			bool enableDisplayOrDeleteButtons = trackSelected && !isCurrentTrack;
 
-			SetDialogButtonState_TrackLibrary ("btnDisplayTrack", btnVisible);
+			SetDialogButtonState_TrackLibrary ("btnDisplayTrack", enableDisplayOrDeleteButtons);
             SetDialogButtonState_TrackLibrary("btnRenameTrack", trackSelected);
 			SetDialogButtonState_TrackLibrary ("btnShowDirection", trackSelected);
-			SetDialogButtonState_TrackLibrary ("btnDeleteTrack", btnVisible);
+			SetDialogButtonState_TrackLibrary ("btnDeleteTrack", enableDisplayOrDeleteButtons);
 
 			return trackSelected;
 		}
@@ -293,10 +293,10 @@ namespace Torrimex.Obdatra.Applications.Chart
 
 		private void SelectTrackRow (int row)
 		{
-			Guid guid;
-			if (GetSelectedTrackID (out guid))
+			Guid trackID;
+			if (GetSelectedTrackID (out trackID))
 			{
-				SharedModuleManager.SelectionHandler.SelectedTrack = guid;
+				SharedModuleManager.SelectionHandler.SelectedTrack = trackID;
 				if (UpdateTrackLibraryButtons ())
 				{
 					string visible = _dialogTrackLibrary.GridGetCellText (row, 0);
@@ -317,9 +317,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 			}
 		}
 
-		private void SetDialogButtonState_TrackLibrary (string btn, bool val)
+		private void SetDialogButtonState_TrackLibrary (string buttonName, bool enable)
 		{
-			SetDialogButtonState (_dialogTrackLibrary, "MainPanel", btn, val);
+			SetDialogButtonState (_dialogTrackLibrary, "MainPanel", buttonName, enable);
 		}
 
 		#endregion
@@ -360,28 +360,28 @@ namespace Torrimex.Obdatra.Applications.Chart
 
 		private void DoDisplayWaypointFromDetailsDialog (object sender, MultiChangedEventArgs e)
 		{
-			Guid guid = SharedModuleManager.SelectionHandler.SelectedWaypoint;
+			Guid waypointID = SharedModuleManager.SelectionHandler.SelectedWaypoint;
 			if (IsToggleButtonOn (_dialogWaypointDetails, "btnDisplayWaypoint"))
 			{
 			    UserObjectHandler uh = SharedModuleManager.UserObjectHandler;
-			    uh.Show(guid, null);
+			    uh.Show(waypointID, null);
 			}
 			else
 			{
 			    UserObjectHandler uh = SharedModuleManager.UserObjectHandler;
-			    uh.Hide(guid, null);
+			    uh.Hide(waypointID, null);
 			}
 		}
 
 		private void DoDisplayNameOnChart (object sender, MultiChangedEventArgs e)
 		{
 			UserObject uo = GetSelectedUserObject (true);
-			UserObjectFlags val = 0;
+			UserObjectFlags showNameFlag = 0;
 			if (IsToggleButtonOn (_dialogWaypointDetails, "btnDisplayNameOnChart"))
 			{
-				val = UserObjectFlags.ShowName;
+				showNameFlag = UserObjectFlags.ShowName;
 			}
-			SharedModuleManager.UserObjectHandler.SaveFlags (uo.ID, UserObjectFlags.ShowName, val);
+			SharedModuleManager.UserObjectHandler.SaveFlags (uo.ID, UserObjectFlags.ShowName, showNameFlag);
 		}
 
 		private void DoDisplayDepthAndTemperatureOnChart (object sender, MultiChangedEventArgs e)
@@ -407,8 +407,8 @@ namespace Torrimex.Obdatra.Applications.Chart
 				Canvas.ShowBoat = false;
 				Canvas.Center = uo.Position;
 
-			    UserObjectHandler uo_handler = SharedModuleManager.UserObjectHandler;
-			    uo_handler.Show(uo.ID, Canvas.SettingsID);
+			    UserObjectHandler uoHandler = SharedModuleManager.UserObjectHandler;
+			    uoHandler.Show(uo.ID, Canvas.SettingsID);
 			    ReturnAllDialogs ();
                 Return(-1);
 			    Deselect(); // because you are not on a dialog
@@ -441,7 +441,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 			Return (-1);
 		}
 
-		private void NameField (string name)
+		private void FillEmptyNameField (string name)
 		{
 			if (_dialogWaypointDetails.TextBox1Content == "")
 			{
@@ -461,17 +461,17 @@ namespace Torrimex.Obdatra.Applications.Chart
 		{
 			string[] codes = _dialogWaypointLibrary.GridSelectedRowCodes ();
 			string code = codes[0];
-			Guid guid = new Guid (code);
+			Guid waypointID = new Guid (code);
 
 			if (IsToggleButtonOn (_dialogWaypointLibrary, "btnDisplayWaypoint"))
 			{
 			    UserObjectHandler uh = SharedModuleManager.UserObjectHandler;
-			    uh.Show(guid, Canvas.SettingsID);
+			    uh.Show(waypointID, Canvas.SettingsID);
 			}
 			else
 			{
 			    UserObjectHandler uh = SharedModuleManager.UserObjectHandler;
-			    uh.Hide(guid, Canvas.SettingsID);
+			    uh.Hide(waypointID, Canvas.SettingsID);
 			}
 		}
 
@@ -519,10 +519,10 @@ namespace Torrimex.Obdatra.Applications.Chart
 		{
 			string[] codes = _dialogWaypointLibrary.GridSelectedRowCodes ();
 			string code = codes[0];
-			Guid guid = new Guid (code);
-			SharedModuleManager.UserObjectHandler.Show (guid, Canvas.SettingsID);
+			Guid waypointID = new Guid (code);
+			SharedModuleManager.UserObjectHandler.Show (waypointID, Canvas.SettingsID);
 			ReturnDialog ();
-			UserObject uo = SharedModuleManager.UserObjectHandler.UserObject(guid);
+			UserObject uo = SharedModuleManager.UserObjectHandler.UserObject(waypointID);
 			SharedModuleManager.VoyageHandler.GoToPosition (uo.Position);
 		}
 
@@ -530,18 +530,18 @@ namespace Torrimex.Obdatra.Applications.Chart
 		{
 			string [] selectedCodes = _dialogWaypointLibrary.GridSelectedRowCodes ();
 			bool waypointSelected = selectedCodes != null && selectedCodes.Length > 0;
-			Guid guid = waypointSelected ? new Guid (selectedCodes [0]) : Guid.Empty;
+			Guid selectedWaypointID = waypointSelected ? new Guid (selectedCodes [0]) : Guid.Empty;
 
             // enable the delete and display waypoint buttons if the selected waypoint isn't the current one
-			bool isCurrentWaypoint = guid != Guid.Empty && ViewHandler.IsWaypointActive (guid);
+			bool isCurrentWaypoint = selectedWaypointID != Guid.Empty && ViewHandler.IsWaypointActive (selectedWaypointID);
 			bool enableDeleteOrDisplayButtons = waypointSelected && !isCurrentWaypoint;
 
 			// also disable the show waypoint button if the waypoint is referenced by a route
-			bool isReferenced = ViewHandler.IsWaypointReferenced (guid);
+			bool isReferenced = ViewHandler.IsWaypointReferenced (selectedWaypointID);
 
             SetDialogButtonState_WaypointLibrary ("btnWaypointDetails", waypointSelected);
 			SetDialogButtonState_WaypointLibrary ("btnDeleteWaypoint", enableDeleteOrDisplayButtons);
-			SetDialogButtonState_WaypointLibrary("btnDisplayWaypoint", enableDeleteOrDisplayButtons && !isReferenced && SharedModuleManager.AnchorHandler.AnchorID != guid);
+			SetDialogButtonState_WaypointLibrary("btnDisplayWaypoint", enableDeleteOrDisplayButtons && !isReferenced && SharedModuleManager.AnchorHandler.AnchorID != selectedWaypointID);
 			SetDialogButtonState_WaypointLibrary("btnFindOnChart", waypointSelected);
 			SetDialogButtonState_WaypointLibrary("btnGoToWaypoint", enableDeleteOrDisplayButtons);
 
@@ -566,9 +566,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 			}
 		}
 
-		private void SetDialogButtonState_WaypointLibrary (string btn, bool val)
+		private void SetDialogButtonState_WaypointLibrary (string buttonName, bool enable)
 		{
-			SetDialogButtonState (_dialogWaypointLibrary, "MainPanel", btn, val);
+			SetDialogButtonState (_dialogWaypointLibrary, "MainPanel", buttonName, enable);
 		}
 		#endregion
 
@@ -582,30 +582,30 @@ namespace Torrimex.Obdatra.Applications.Chart
 			}
 
 			// change settings in global version
-			ChartHandler _chartHandler = SharedModuleManager.ChartHandler;
+			ChartHandler chartHandler = SharedModuleManager.ChartHandler;
 
 			string id = e.EventTemplate.DomainData;
 
 			// Special action apply to all chart panes
-			if (id != "Ch.Unshared")
+			if (id != ChartHandler.Unshared)
 			{
-				_chartHandler.LoadGlobalSettings (id);
+				chartHandler.LoadGlobalSettings (id);
 			}
 
 			// local pane value
 			_AppLocal.SetLastChartView (Canvas.SettingsID = id);
 
 			// apply local settings to chart 
-			IChartSettings settings = _chartHandler.Settings (id);
+			IChartSettings settings = chartHandler.Settings (id);
 			_ChartPane.PaneSubType = id;
 			try
 			{
-				_chartHandler.Dispatcher (id).Enabled = false;
+				chartHandler.Dispatcher (id).Enabled = false;
 				settings.CopyTo (Canvas.Settings);
 			}
 			finally
 			{
-				_chartHandler.Dispatcher (id).Enabled = true;
+				chartHandler.Dispatcher (id).Enabled = true;
 			}
 
 			((MultiButton) sender).AdditionalButtonText = LT.Get (id);

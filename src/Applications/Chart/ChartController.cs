@@ -161,27 +161,27 @@ namespace Torrimex.Obdatra.Applications.Chart
             {
                 try
                 {
-                    GlobePoint Point = SharedModuleManager.SelectionHandler.MarkerPosition;
+                    GlobePoint markerPosition = SharedModuleManager.SelectionHandler.MarkerPosition;
 
                     // D323-8.2.1.2.3 New Chart Pictures Functionality
-                    ChartObjectInfo chartinfo = Canvas.FullInfo(Point);
+                    ChartObjectInfo chartinfo = Canvas.FullInfo(markerPosition);
                     this._Photos = chartinfo.Pictures;
 
                     Distance distance = Distance.Meters(AppSettingsHelper.ChartQueryArea / Canvas.Resolution);
-                    ChartObjectInfo userinfo = SharedModuleManager.UserObjectHandler.GetWaypointInfo(Point, distance);
+                    ChartObjectInfo waypointInfo = SharedModuleManager.UserObjectHandler.GetWaypointInfo(markerPosition, distance);
                     string chartObjectStr = chartinfo.LongInfo.Trim();
-                    string combinedListItem = chartObjectStr + userinfo.LongInfo;
+                    string queryText = chartObjectStr + waypointInfo.LongInfo;
                     bool photosAvailable = (this._Photos != null && this._Photos.Length > 0);
 
-                    if (combinedListItem == string.Empty)
-                        combinedListItem = photosAvailable ? null : LT.Get("_NoQueryInfo");
-                    else if (string.IsNullOrEmpty(userinfo.LongInfo))
-                        combinedListItem = chartObjectStr;
+                    if (queryText == string.Empty)
+                        queryText = photosAvailable ? null : LT.Get("_NoQueryInfo");
+                    else if (string.IsNullOrEmpty(waypointInfo.LongInfo))
+                        queryText = chartObjectStr;
                     else
-                        combinedListItem = chartObjectStr + Environment.NewLine + Environment.NewLine +
-                         "►" + LT.Get("Waypoints") + userinfo.LongInfo;
+                        queryText = chartObjectStr + Environment.NewLine + Environment.NewLine +
+                         "►" + LT.Get("Waypoints") + waypointInfo.LongInfo;
 
-                    if (combinedListItem == null)
+                    if (queryText == null)
                     {
                         ShowPhotos();
                     }
@@ -190,7 +190,7 @@ namespace Torrimex.Obdatra.Applications.Chart
                         SetButtonState(_dialogObjectInfo.DialogMenu.GetButton("btnPhotos"), photosAvailable);
                         PlainTextBrowser browser = new PlainTextBrowser();
                         _dialogObjectInfo.SetAppControl(browser);
-                        browser.SetText(combinedListItem);
+                        browser.SetText(queryText);
                         GoSubDialog("_dialogObjectInfo");
                     }
                 }
@@ -402,12 +402,12 @@ namespace Torrimex.Obdatra.Applications.Chart
                         wpsSortedByName.Result(rowIndex, out data, out objectRow);
 
                         // check if waypoint type
-                        String wpName = (String)objectRow[1];
-                        String[] splitWpName = wpName.Split(new Char[] { '-' });
-                        byte colourIndex = Byte.Parse(splitWpName[1]);
+                        String iconKey = (String)objectRow[1];
+                        String[] iconKeyParts = iconKey.Split(new Char[] { '-' });
+                        byte colourIndex = Byte.Parse(iconKeyParts[1]);
 
-                        Color ObjectColor = UserObjectResources.Instance(0).GetColor(colourIndex);
-                        Image objectImage = ChartIcons.Instance.Get(splitWpName[0], ObjectColor);
+                        Color ObjectColor = UserObjectResources.Instance(DraggableHandleType.Start).GetColor(colourIndex);
+                        Image objectImage = ChartIcons.Instance.Get(iconKeyParts[0], ObjectColor);
                         objectRow[1] = null;
 
                         Guid managedWaypointId = (Guid)data;
@@ -437,11 +437,11 @@ namespace Torrimex.Obdatra.Applications.Chart
             UpdateTrackLibraryButtons();
 
 
-            int selectedItem = _dialogTrackLibrary.GridCurrentSelectedRowIndex;
+            int selectedRowIndex = _dialogTrackLibrary.GridCurrentSelectedRowIndex;
 
-            if( selectedItem != -1 )
+            if( selectedRowIndex != -1 )
             {
-                SelectTrackRow( selectedItem );
+                SelectTrackRow( selectedRowIndex );
             }
         }
 
@@ -590,7 +590,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         {
             int value = Canvas.Settings.RadarOpacity;
             MultiButton btn = _ChartPane.ApplicationMenu.GetButton("RadarSettingsPanel", "btnRadarOpacity");
-            btn.SliderValue = (float)value;
+            btn.SliderValue = value;
             btn.AdditionalButtonText = value.ToString();
         }
 

@@ -766,7 +766,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         }
 
         [EventHandler(typeof(LocalSTCRangeEventArgs))]
-        private void STCRangeValueChanged(byte value)
+        private void STCRangeValueChanged(byte rangeValue)
         {
         }
 

@@ -76,9 +76,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 
 		private void DoRadarOpacityClose(System.Object sender, EventArgs e)
 		{
-			MultiButton b = sender as MultiButton;
+			MultiButton button = sender as MultiButton;
 
-			if (b == null)
+			if (button == null)
 				return;
 
 			SettingsDispatcher.RadarOpacity = Canvas.PPI.Alpha;
@@ -119,7 +119,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 			_dialogObjectInfo.DialogMenu = menuController.GetMenu(ApplicationDialogMenu.dlgApplicationDialogObjectInfo, GetObjectInfoMenuDelegates(), _dialogObjectInfo.Key);
 			_ChartPane.RegisterDialog(_dialogObjectInfo);
 
-			// _dialogPicture
+			// _dialogPictures
 			_dialogPictures = new NavGenericDialog("_dialogPictures");
 			_dialogPictures.DialogTitle = LT.Get("Photos");
 			_dialogPictures.DialogMenu = menuController.GetMenu(ApplicationDialogMenu.dlgApplicationDialogPhotos, GetReturnPhotosDelegates(), _dialogPictures.Key);
@@ -211,10 +211,10 @@ namespace Torrimex.Obdatra.Applications.Chart
 			_dialogWaypointDetails.TDsChanged += new TDsChangedEventHandler(_dialogWaypointDetails_TDsChanged);
 			_dialogWaypointDetails.ImageSelected += new ImageSelectedDelegate(_dialogWaypointDetails_ImageSelected);
 
-			KeyValuePair<string, Image>[] array = ChartIcons.Instance.GetChartIconInfoArray();
+			KeyValuePair<string, Image>[] chartIcons = ChartIcons.Instance.GetChartIconInfoArray();
 			ArrayList imageList = new ArrayList();
 
-			foreach (KeyValuePair<string, Image> item in array)
+			foreach (KeyValuePair<string, Image> item in chartIcons)
 			{
 				imageList.Add(new object [] { item.Key, item.Value});
 			}
@@ -256,8 +256,8 @@ namespace Torrimex.Obdatra.Applications.Chart
 			if (PhantomLoranEnabled)
 			{
 				// Calculate a new TD from this new position using the configured GRI
-				string SelectedGRI = GlobalProperties.Instance.NavigationTDs;
-				TDPair NewTDPair = new TDPair(GlobalProperties.Instance.NavigationGRIIndex, _dialogPositionInput.Position, SelectedGRI);
+				string selectedTDs = GlobalProperties.Instance.NavigationTDs;
+				TDPair NewTDPair = new TDPair(GlobalProperties.Instance.NavigationGRIIndex, _dialogPositionInput.Position, selectedTDs);
 				// Set the dialog with new position
 				_dialogPositionInput.TDs = NewTDPair;
 			}
@@ -303,9 +303,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 		{
 			UserObject UO = GetSelectedUserObject(true);
 
-			NameField(UO.Name);
+			FillEmptyNameField(UO.Name);
 
-			SharedModuleManager.UserObjectHandler.SetImage(UO.ID, e.SelectedImageKey, (int)e.SelectedColor);
+			SharedModuleManager.UserObjectHandler.SetImage(UO.ID, e.SelectedImageKey, e.SelectedColor);
 		}
 
 		private void _dialogWaypointDetails_PositionChanged(object sender, PositionEditEventArgs e)
@@ -359,9 +359,9 @@ namespace Torrimex.Obdatra.Applications.Chart
 						SharedModuleManager.UserObjectHandler.SetNotes(UO.ID, result);
 				}
 
-				RenamingResult result2 = SharedModuleManager.UserObjectHandler.Rename(UO.ID, newContent);
+				RenamingResult renameResult = SharedModuleManager.UserObjectHandler.Rename(UO.ID, newContent);
 
-				if (result2 == RenamingResult.ErrorDuplicateName)
+				if (renameResult == RenamingResult.ErrorDuplicateName)
 				{
 					string Message = string.Format(LT.Get("_msgDuplicateWaypointName"), newContent).Replace('|', '\n');
 					_ChartPane.ShowMessageReturn(Message, LT.Get("_dialogTitleRename"));

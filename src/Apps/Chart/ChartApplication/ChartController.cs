@@ -36,7 +36,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         #region Publish/Subscribe handlers
 
         [EventHandler(typeof(LocalSTCSeaEventArgs))]
-        private void STCSeaValueChanged(byte _value)
+        private void STCSeaValueChanged(byte seaValue)
         {
             RadarHandler radarHandler = SharedModuleManager.RadarHandler;
 
@@ -50,12 +50,12 @@ namespace Torrimex.Obdatra.Applications.Chart
 
                 if (radarHandler.IsSeaRangeRiderSet)
                 {
-                    _seaClutter = seaButton.SliderValue = _value;
-                    seaButton.AdditionalButtonText = seaButton.DomainData = String.Format("{0}%", _value);
+                    _seaClutter = seaButton.SliderValue = seaValue;
+                    seaButton.AdditionalButtonText = seaButton.DomainData = String.Format("{0}%", seaValue);
                     return;
                 }
 
-                if (SharedModuleManager.RadarHandler.STCSeaMode == 1 || SharedModuleManager.RadarHandler.STCSeaMode == 2) // Auto 1 is for normal and Auto 2 for SAM
+                if (SharedModuleManager.RadarHandler.STCSeaMode == (int)RadarModeEnum.RMode_Normal || SharedModuleManager.RadarHandler.STCSeaMode == (int)RadarModeEnum.RMode_SAM) // Auto 1 is for normal and Auto 2 for SAM
                 {
                     _seaClutter = seaButton.SliderValue = seaAuto;
                     seaButton.AdditionalButtonText = seaButton.DomainData = LT.Get("Auto");
@@ -64,8 +64,8 @@ namespace Torrimex.Obdatra.Applications.Chart
                 {
                     // This code changes the button so that it makes sense to the user when they select auto mode.  It was made
                     // more dynamic so that it can be easily changed if we have more Auto modes in the future
-                    _seaClutter = seaButton.SliderValue = _value;
-                    seaButton.AdditionalButtonText = seaButton.DomainData = String.Format("{0}%", _value);
+                    _seaClutter = seaButton.SliderValue = seaValue;
+                    seaButton.AdditionalButtonText = seaButton.DomainData = String.Format("{0}%", seaValue);
                 }
             }
         }
@@ -111,15 +111,15 @@ namespace Torrimex.Obdatra.Applications.Chart
 
                 if (seaButtonMode != null)
                 {
-                    string newString = Enum.GetName(typeof(SeaModeEnum), mode).Replace('_', ' ');
-                    seaButtonMode.SetValue(newString);
+                    string seaModeText = Enum.GetName(typeof(SeaModeEnum), mode).Replace('_', ' ');
+                    seaButtonMode.SetValue(seaModeText);
                 }
             }
 
         }
 
         [EventHandler( typeof( LocalSTCRainEventArgs ) )]
-        private void STCRainValueChanged( byte _value )
+        private void STCRainValueChanged( byte rainValue )
         {
         }
 
@@ -129,7 +129,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         }
 
         [EventHandler( typeof( LocalGainEventArgs ) )]
-        private void GainValueChanged( byte val )
+        private void GainValueChanged( byte gainValue )
         {
             RadarHandler radarHandler = SharedModuleManager.RadarHandler;
 
@@ -143,8 +143,8 @@ namespace Torrimex.Obdatra.Applications.Chart
 
                 if (radarHandler.IsGainRangeRiderSet)
                 {
-                    _gain = gainButton.SliderValue = val;
-                    gainButton.AdditionalButtonText = gainButton.DomainData = String.Format("{0}%", val);
+                    _gain = gainButton.SliderValue = gainValue;
+                    gainButton.AdditionalButtonText = gainButton.DomainData = String.Format("{0}%", gainValue);
                     return;
                 }
 
@@ -157,8 +157,8 @@ namespace Torrimex.Obdatra.Applications.Chart
                 {
                     // This code changes the button so that it makes sense to the user when they select auto mode.  It was made
                     // more dynamic so that it can be easily changed if we have more Auto modes in the future
-                    _gain = gainButton.SliderValue = val;
-                    gainButton.AdditionalButtonText = gainButton.DomainData = String.Format("{0}%", val);
+                    _gain = gainButton.SliderValue = gainValue;
+                    gainButton.AdditionalButtonText = gainButton.DomainData = String.Format("{0}%", gainValue);
                 }
             }
             
@@ -167,12 +167,12 @@ namespace Torrimex.Obdatra.Applications.Chart
         /// <summary>
         /// Handles gain range rider and sends the mode to GainModeChanged
         /// </summary>
-        /// <param name="toSet">false is off, true is on</param>
+        /// <param name="rangeRiderOn">false is off, true is on</param>
         [EventHandler(typeof(LocalGainRangeRiderModeChangedEventArgs))]
-        private void GainRangeRiderModeChanged(bool toSet)
+        private void GainRangeRiderModeChanged(bool rangeRiderOn)
         {
             GainModeEnum state;
-            if (toSet)
+            if (rangeRiderOn)
             {
                 state = GainModeEnum.RangeRider;
             }
@@ -187,12 +187,12 @@ namespace Torrimex.Obdatra.Applications.Chart
         /// <summary>
         /// Handles sea range rider and sends the mode to SeaModeChanged
         /// </summary>
-        /// <param name="toSet">false is off, true is on</param>
+        /// <param name="rangeRiderOn">false is off, true is on</param>
         [EventHandler(typeof(LocalSeaRangeRiderModeChangedEventArgs))]
-        private void SeaRangeRiderModeChanged(bool toSet)
+        private void SeaRangeRiderModeChanged(bool rangeRiderOn)
         {
             SeaModeEnum state;
-            if (toSet)
+            if (rangeRiderOn)
             {
                 state = SeaModeEnum.RangeRider;
             }
@@ -249,16 +249,16 @@ namespace Torrimex.Obdatra.Applications.Chart
         }
 
         [EventHandler(typeof(LocalFTCEventArgs))]
-        private void FTCValueChanged(byte val)
+        private void FTCValueChanged(byte ftcLevel)
         {
-            _FTCLevel = (float)val;
+            _FTCLevel = ftcLevel;
 
             MultiButton ftcButton = _pane.ApplicationMenu.GetButton("AdjustRadarPanel", "btnFTCLevel");
 
             if (ftcButton != null)
             {
-                ftcButton.SliderValue = (float)val;
-                ftcButton.AdditionalButtonText = String.Format("{0}%", val);
+                ftcButton.SliderValue = ftcLevel;
+                ftcButton.AdditionalButtonText = String.Format("{0}%", ftcLevel);
             }
 
         }
