@@ -18,7 +18,7 @@ using Torrimex.Toolkit.LanguageTranslation;
 namespace Torrimex.Obdatra.Applications.Chart
 {
     /// <summary>
-    /// This is the Radar chart specialized controller.
+    /// Radar settings, adjustment and installation handlers of the chart controller.
     /// </summary>
     public sealed partial class ChartController : ControllerBase, IChartController
     {
