@@ -262,7 +262,7 @@ namespace Torrimex.Obdatra.Applications.Chart
         /// <summary>
         /// Remove Routepoint
         /// </summary>
-        private void DoRemoveRoutePoint2(object sender, MultiChangedEventArgs e)
+        private void DoRemoveRoutePointFromContextB(object sender, MultiChangedEventArgs e)
         {
             RouteType routeType = RemoveRoutePoint();
             switch (routeType)

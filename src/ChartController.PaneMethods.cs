@@ -538,7 +538,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 			SharedModuleManager.VoyageHandler.ResetXTE();
 		}
 
-		private void DoFinishEditRoute1(Object sender, MultiChangedEventArgs e)
+		private void DoFinishCreateRoute(Object sender, MultiChangedEventArgs e)
 		{
 			Layer editRouteLayer = Canvas.GetLayer("EditRoute");
 			RouteShape rs = (RouteShape)editRouteLayer.FindFirst(new RouteShapeSearch());
@@ -551,7 +551,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 			AfterRouteSave(info);
 		}
 
-		private void DoFinishEditRoute2(Object sender, MultiChangedEventArgs e)
+		private void DoFinishEditRoute(Object sender, MultiChangedEventArgs e)
 		{
 			Layer editRouteLayer = Canvas.GetLayer("EditRoute");
 			RouteShape rs = (RouteShape)editRouteLayer.FindFirst(new RouteShapeSearch());
