@@ -20,7 +20,7 @@ namespace Torrimex.Obdatra.Applications.Chart
 
             ChartApp app = new ChartApp();
             app.Initialise();
-            PaneBaseControl pane = OpenPane(app, "Ch.Unshared");
+            PaneBaseControl pane = OpenPane(app, ChartHandler.Unshared);
 
             MainWindow window = new MainWindow(pane);
             window.Shown += delegate { pane.ActivatePane(); };
